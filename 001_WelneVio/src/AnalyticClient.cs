@@ -1,0 +1,1118 @@
+using System;
+using System.Linq;
+using System.Collections.Generic;
+using WelneVio.Internals;
+using WelneVio.Clients;
+using WelneVio.Clients.NoOp;
+using WelneVio.Clients.Composite;
+using WelneVio.Internals.Networking;
+using WelneVio.Internals.Networking.NetworkManagerImpl;
+using WelneVio.Internals.InternalErrorLogging;
+using WelneVio.Internals.Queuing;
+using WelneVio.Internals.Queuing.Durability;
+using WelneVio.Models.Common;
+using System.Threading;
+using WelneVio.Internals.DataProviders;
+using WelneVio.Internals.OptOut;
+using WelneVio.Models.Exceptions;
+using Windows.Foundation.Metadata;
+using Windows.Graphics.Display;
+using Windows.System.Profile;
+using Windows.UI;
+using Windows.UI.Core;
+using Windows.UI.ViewManagement;
+using Windows.UI.Xaml;
+using Windows.UI.Xaml.Controls;
+using Windows.UI.Xaml.Navigation;
+
+namespace WelneVio
+{
+    [MarshalingBehavior(MarshalingType.Agile)]
+    [Threading(ThreadingModel.Both)]
+    [Version(16973824u)]
+    [StaticAttribute(typeof(IAnalyticClientStatic), 16973824u)]
+    internal sealed class AnalyticClient : IAnalyticClientClass
+    {
+        #region Internal members
+
+        /// <summary>
+        /// These keys are kept for re-initialization on opt-in. The list is replaced, not appended
+        /// to, on each Initialize.
+        /// </summary>
+        static List<string> _apiKeys = new List<string>();
+
+        //zero-param ctor. Used by the application before initialization of the SDK
+        static AnalyticClient _instance = new AnalyticClient();
+
+        //Properties for managing initialization
+        static readonly ReaderWriterLockSlim IsInitializedLock = new ReaderWriterLockSlim();
+        static bool _isInitialized = false;
+
+        /// <summary>
+        /// This is the UTC time at which the current session started. It is null until SetUpEvents
+        /// runs, and while it is null the next resume or activation always starts a session.
+        /// </summary>
+        static long? TimeActivated = null;
+
+        readonly ICircularBuffer<OutboundMessage> _messageQueue;
+        readonly IPriorityQueue<OutboundMessage, int> _retryQueue;
+        readonly INetworkManager _networkManager;
+
+        IClient _client;
+
+        private AnalyticClient(IEnumerable<string> apiKeys)
+        {
+            // The outbound buffer holds 1000 messages. The retry queue holds 100 messages and is
+            // ordered by SecondsUntilSendable.
+            _messageQueue = QueueFactory.GetDurableBuffer(StoragePaths.OutboundQueueFolder, Constants.OutboundQueueFile, 1000);
+            _retryQueue = QueueFactory.GetDurablePriorityQueue(StoragePaths.RetryQueueFolder, Constants.RetryQueueFile, 100,
+                x => { return x.SecondsUntilSendable; });
+
+            // The composite client writes into the same buffer that the network manager drains, so
+            // both must be given this one instance.
+            _client = new CompositeClient(apiKeys.ToArray(), _messageQueue, DataProviders.Instance);
+            _networkManager = NetworkManagerFactory.GetNetworkManager(
+                _messageQueue,
+                _retryQueue);
+            LoggingManager.Instance.Log(InternalLogLevel.Debug, string.Format("Composite client successfully initialized with API keys {0}", string.Join(",", apiKeys.ToArray())));
+        }
+
+        /// <summary>
+        /// This constructor leaves the queues and the network manager null. It is only safe while
+        /// _client is NoOpClient.
+        /// </summary>
+        private AnalyticClient()
+        {
+            _client = new NoOpClient();
+        }
+
+        static AnalyticClient Instance { get { return _instance; } }
+
+        public static bool IsInitialized
+        {
+            get
+            {
+                try
+                {
+                    // The lock is entered inside try, so if EnterReadLock throws, the finally
+                    // still calls ExitReadLock on a lock that is not held.
+                    IsInitializedLock.EnterReadLock();
+                    return _isInitialized;
+                }
+                finally
+                {
+                    IsInitializedLock.ExitReadLock();
+                }
+            }
+            private set
+            {
+                try
+                {
+                    IsInitializedLock.EnterWriteLock();
+                    _isInitialized = value;
+                }
+                finally
+                {
+                    IsInitializedLock.ExitWriteLock();
+                }
+            }
+        }
+
+        public static void Initialize(string apiKey)
+        {
+            Initialize(new[] { apiKey });
+        }
+
+        /// <summary>
+        /// Main entry point to the SDK; called in App.xaml.cs
+        /// </summary>
+        [DefaultOverload]
+        public static async void Initialize(IEnumerable<string> apiKeys) {
+            // don't run initialization code twice
+            if (IsInitialized) return;
+
+            // The keys are stored before the opt-out check so that a later opt-in through OptOut
+            // can re-run Initialize with the same keys.
+            _apiKeys = apiKeys.ToList();
+
+            LoggingManager.Instance.Log(InternalLogLevel.Debug, String.Format("Initialize called with api keys {0}", string.Join(",", _apiKeys.ToArray())));
+
+            //Determine whether or not the user has opted out of analytics.
+            //This MUST be done first - we cannot proceed with client setup
+            //if the user does not wish to use analytics.
+            if(await OptOutManager.Instance.IsOptedOut())
+            {
+                // The flag is set even on the opt-out path so later Initialize calls return at
+                // once. _instance stays the parameterless no-op client, and every public API call
+                // then goes to NoOpClient.
+                IsInitialized = true;
+                LoggingManager.Instance.Log(InternalLogLevel.Debug, String.Format("User is opted-out of WelneVio Analytics; terminating SDK."));
+                return;
+            }
+
+            // The queues and network manager are built only after the opt-out check passes, so an
+            // opted-out user never touches the durable queue files.
+            _instance = new AnalyticClient(_apiKeys);
+            Instance._networkManager.Start();
+            //need to start restoring queues FIRST, in case some messages were dropped while we were offline last run;
+            //we don't want those messages to appear "out of order" when running analytics and the user looks for them.
+            await PersistenceManager.Instance.RestoreQueues().ConfigureAwait(false); //restore old queues from disk; new messages won't be read until they've been restored.
+
+            // Persistence is started only after RestoreQueues completes, so restored messages are
+            // in the queues before any new state is written.
+            PersistenceManager.Instance.Start();
+            //Setup internal event hooks
+            Instance.SetUpEvents();
+            // IsInitialized becomes true only at the very end. Until then a second Initialize call
+            // can pass the guard and run setup again, because the check and the set are separate
+            // lock acquisitions.
+            IsInitialized = true;
+        }
+
+        /// <summary>
+        /// Main entry point for logging exceptions caught from the global application error handlers
+        /// WinRT-specific
+        /// Private use only
+        /// </summary>
+        [DefaultOverload]
+        public static void LogLastChanceException(ILogMessage log)
+        {
+            // A null message is ignored, and failures are logged rather than rethrown because this
+            // runs from the app's global error handler.
+            if (log != null)
+            {
+                try
+                {
+                    var ex = new LastChanceExceptionRecord()
+                    {
+                        ExceptionType = !String.IsNullOrWhiteSpace(log.ExceptionType) ? log.ExceptionType : "Exception",
+                        Message = log.ErrorMessage,
+                        StackTrace = log.ErrorStackTrace
+                    };
+
+                    Instance._client.SaveLastChanceException(ex);
+                }
+                catch (Exception exc)
+                {
+                    LoggingManager.Instance.LogError("Unable to log last-chance exception", exc, log);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Main entry point for runtime opt-out / opt-in of the SDK analytics gathering
+        /// Cross-platform in characteristics.
+        /// </summary>
+        /// <param name="optOut">true to opt-out of analytics gathering; false to re-enable analytics gathering</param>
+        public static async void OptOut(bool optOut)
+        {
+            try
+            {
+                var currentSetting = await OptOutManager.Instance.IsOptedOut();
+                // When the stored preference already matches the request, nothing is done;
+                // repeated calls are therefore harmless.
+                if(currentSetting != optOut)
+                {
+                    if (optOut)
+                    {
+                        LoggingManager.Instance.Log(InternalLogLevel.Debug, String.Format("User is attempting to opt-out"));
+                        //already not opted out; switch to no-op client
+                        Instance._client.ChangeOptOutPreferences(optOut);
+                        if (!(Instance._client is NoOpClient))
+                        {
+                            // Only the client is replaced. The network manager and persistence
+                            // manager started by Initialize keep running.
+                            Instance._client = new NoOpClient();
+                        }
+                    }
+                    else
+                    {
+                        LoggingManager.Instance.Log(InternalLogLevel.Debug, String.Format("User is attempting to opt-in"));
+                        //already opted out; switch to composite client
+                        Instance._client.ChangeOptOutPreferences(optOut);
+                        if (Instance._client is NoOpClient)
+                        {
+                            IsInitialized = false;
+                            // Initialize bails out when IsInitialized is true, so the flag is
+                            // cleared just before this call. Initialize is async void and is not
+                            // awaited. It replaces _instance (and with it Instance._client) only
+                            // after the opt-out check and queue restore complete, so the next line
+                            // may still act on the old client.
+                            Initialize(_apiKeys);   //occurs before the client swap since this will overwrite Instance._client with a new composite client.
+                            Instance._client.ChangeOptOutPreferences(optOut);
+                        }
+                    }
+                }
+            }
+            catch (Exception e)
+            {
+                if (optOut)
+                {
+                    LoggingManager.Instance.LogError("Unable to process opt-out for user", e);
+                }
+                else
+                {
+                    LoggingManager.Instance.LogError("Unable to process opt-in for user", e);
+                }
+            }
+        }
+
+        void ReportLastChanceExceptions()
+        {
+            try
+            {
+                Instance._client.ReportLastChanceExceptions();
+            }
+            catch (Exception e)
+            {
+                LoggingManager.Instance.LogError("Failed trying to read last-chance exception from disk", e);
+            }
+        }
+
+        async void SaveState()
+        {
+            try
+            {
+                await PersistenceManager.Instance.PersistQueues().ConfigureAwait(false);
+            }
+            catch (AggregateException ex)
+            {
+                // Only AggregateException is caught here. Any other exception from PersistQueues
+                // escapes this async void method.
+                LoggingManager.Instance.LogError("Error persisting queues to disk", ex.Flatten());
+            }
+        }
+
+        void SetUpEvents()
+        {
+            LoggingManager.Instance.Log(InternalLogLevel.Debug, "Setting up event hooks");
+
+            //Initially set this value to ensure correct session creation behavior on start BEFORE OnActivated is fired
+            TimeActivated = DataProviders.Instance.DateTimeFactory.GetUtcDateTime();
+
+            //start the session first, before sending app starts
+            Instance._client.StartSession();
+
+            //report that the app has started
+            Instance._client.AppStart();
+            //try reading in any last-chance exceptions
+            ReportLastChanceExceptions();
+            //attempt to start analytics on the application
+            Instance._client.EnterPage(DataProviders.Instance.NavigationDataFactory.GetCurrentPageName());
+
+            ListenToConnectivityChanges();
+            ListenToDeviceOrientationChanges();
+            ListenToResumeSuspendChanges();
+            ListenToCurrentWindowChanges();
+        }
+
+        static void ResumeInternal()
+        {
+            LoggingManager.Instance.Log(InternalLogLevel.Debug, "Resuming SDK");
+
+            // A new session starts only when no activation time is recorded or the recorded time
+            // is older than Constants.MaxAppInActiveTime. The comparison subtracts UTC values and
+            // compares the difference with the timespan's Ticks, so GetUtcDateTime is assumed to
+            // return tick counts. For example, if the limit is 30 seconds (300,000,000 ticks), a
+            // resume 10 seconds after activation keeps the current session and a resume 40 seconds
+            // after starts a new one.
+            if (!TimeActivated.HasValue || DataProviders.Instance.DateTimeFactory.GetUtcDateTime() - TimeActivated.Value > Constants.MaxAppInActiveTime.Ticks)
+            {
+                Instance._client.StartSession();
+                // The timestamp is reset only when a session starts, so the inactivity window is
+                // measured from the start of the current session and not from the last resume.
+                TimeActivated = DataProviders.Instance.DateTimeFactory.GetUtcDateTime();
+            }
+
+            Instance._client.AppResume();
+            // The network and persistence managers are restarted on every resume because suspend
+            // stops persistence.
+            Instance._networkManager.Start();
+            PersistenceManager.Instance.Start();
+        }
+
+        void SuspendInternal()
+        {
+            LoggingManager.Instance.Log(InternalLogLevel.Debug, "Suspending SDK");
+
+            // AppSuspend is sent before EndSession so that the suspend event still belongs to the
+            // ending session.
+            Instance._client.AppSuspend();
+            Instance._client.EndSession();
+            // SaveState is async void and is not awaited, so the persistence manager may be
+            // stopped before the write finishes.
+            SaveState();
+            PersistenceManager.Instance.Stop();
+        }
+
+        void ShutdownInternal()
+        {
+            LoggingManager.Instance.Log(InternalLogLevel.Debug, "Shutting down SDK");
+            SuspendInternal();
+            // The network manager is stopped only on shutdown. A plain suspend leaves it running.
+            Instance._networkManager.Stop();
+        }
+
+        #endregion
+
+        #region Public API
+
+        /// <summary>
+        /// Called on the completion of an in-app purchase
+        /// </summary>
+        /// <param name="purchase">The in-app purchase which has been completed</param>
+        public static void InAppPurchaseComplete(InAppPurchase purchase)
+        {
+            Instance._client.InAppPurchaseComplete(purchase);
+        }
+
+        /// <summary>
+        /// Called when a trial has been converted to a full purchase
+        /// </summary>
+        /// <param name="purchase">The conversion event</param>
+        public static void TrialConversionComplete(TrialConversion purchase)
+        {
+            Instance._client.TrialConversionComplete(purchase);
+        }
+
+        #region Trace-level Logging
+        /// <summary>
+        /// Public API
+        /// Log a trace-level log message
+        /// </summary>
+        /// <param name="message">The simple, textual representation of the message.</param>
+        public static void Trace(string message)
+        {
+            ((ILoggingApi)Instance._client).Trace(message);
+        }
+
+        /// <summary>
+        /// Public API
+        /// Log a trace-level log message
+        /// </summary>
+        /// <param name="message">The simple, textual representation of the message.</param>
+        /// <param name="state">Any dictionary of key-value data pairs that should be 
+        /// associated with this log message</param>
+        public static void Trace(string message, IDictionary<string, string> state)
+        {
+            ((ILoggingApi)Instance._client).Trace(message, state);
+        }
+
+        /// <summary>
+        /// Public API
+        /// Log a trace-level log message
+        /// </summary>
+        /// <param name="message">The simple, textual representation of the message.</param>
+        /// <param name="exception">An Exception object</param>
+        [DefaultOverload]
+        public static void Trace(string message, Exception exception)
+        {
+            ((ILoggingApi)Instance._client).Trace(message, exception);
+        }
+
+        /// <summary>
+        /// Public API
+        /// Log a trace-level log message
+        /// </summary>
+        /// <param name="message">The simple, textual representation of the message.</param>
+        /// <param name="exception">An Exception object</param>
+        /// <param name="state">Any dictionary of key-value data pairs that should be 
+        /// associated with this log message</param>
+        public static void Trace(string message, Exception exception, IDictionary<string, string> state)
+        {
+            ((ILoggingApi)Instance._client).Trace(message, exception, state);
+        }
+
+        #endregion
+
+        #region Info-level Logging
+        /// <summary>
+        /// Public API
+        /// Log a info-level log message
+        /// </summary>
+        /// <param name="message">The simple, textual representation of the message.</param>
+        public static void Info(string message)
+        {
+            ((ILoggingApi)Instance._client).Info(message);
+        }
+
+        /// <summary>
+        /// Public API
+        /// Log a info-level log message
+        /// </summary>
+        /// <param name="message">The simple, textual representation of the message.</param>
+        /// <param name="state">Any dictionary of key-value data pairs that should be 
+        /// associated with this log message</param>
+        public static void Info(string message, IDictionary<string, string> state)
+        {
+            ((ILoggingApi)Instance._client).Info(message, state);
+        }
+
+        /// <summary>
+        /// Public API
+        /// Log a info-level log message
+        /// </summary>
+        /// <param name="message">The simple, textual representation of the message.</param>
+        /// <param name="exception">An Exception object</param>
+        [DefaultOverload]
+        public static void Info(string message, Exception exception)
+        {
+            ((ILoggingApi)Instance._client).Info(message, exception);
+        }
+
+        /// <summary>
+        /// Public API
+        /// Log a info-level log message
+        /// </summary>
+        /// <param name="message">The simple, textual representation of the message.</param>
+        /// <param name="exception">An Exception object</param>
+        /// <param name="state">Any dictionary of key-value data pairs that should be 
+        /// associated with this log message</param>
+        public static void Info(string message, Exception exception, IDictionary<string, string> state)
+        {
+            ((ILoggingApi)Instance._client).Info(message, exception, state);
+        }
+
+        #endregion
+
+        #region Debug-level Logging
+        /// <summary>
+        /// Public API
+        /// Log a debug-level log message
+        /// </summary>
+        /// <param name="message">The simple, textual representation of the message.</param>
+        public static void Debug(string message)
+        {
+            ((ILoggingApi)Instance._client).Debug(message);
+        }
+
+        /// <summary>
+        /// Public API
+        /// Log a debug-level log message
+        /// </summary>
+        /// <param name="message">The simple, textual representation of the message.</param>
+        /// <param name="state">Any dictionary of key-value data pairs that should be 
+        /// associated with this log message</param>
+        public static void Debug(string message, IDictionary<string, string> state)
+        {
+            ((ILoggingApi)Instance._client).Debug(message, state);
+        }
+
+        /// <summary>
+        /// Public API
+        /// Log a debug-level log message
+        /// </summary>
+        /// <param name="message">The simple, textual representation of the message.</param>
+        /// <param name="exception">An Exception object</param>
+        [DefaultOverload]
+        public static void Debug(string message, Exception exception)
+        {
+            ((ILoggingApi)Instance._client).Debug(message, exception);
+        }
+
+        /// <summary>
+        /// Public API
+        /// Log a debug-level log message
+        /// </summary>
+        /// <param name="message">The simple, textual representation of the message.</param>
+        /// <param name="exception">An Exception object</param>
+        /// <param name="state">Any dictionary of key-value data pairs that should be 
+        /// associated with this log message</param>
+        public static void Debug(string message, Exception exception, IDictionary<string, string> state)
+        {
+            ((ILoggingApi)Instance._client).Debug(message, exception, state);
+        }
+
+        #endregion
+
+        #region Error-level Logging
+        /// <summary>
+        /// Public API
+        /// Log a error-level log message
+        /// </summary>
+        /// <param name="message">The simple, textual representation of the message.</param>
+        public static void Error(string message)
+        {
+            ((ILoggingApi)Instance._client).Error(message);
+        }
+
+        /// <summary>
+        /// Public API
+        /// Log a error-level log message
+        /// </summary>
+        /// <param name="message">The simple, textual representation of the message.</param>
+        /// <param name="state">Any collection of key-value data pairs that should be 
+        /// associated with this log message</param>
+        public static void Error(string message, IDictionary<string, string> state)
+        {
+            ((ILoggingApi)Instance._client).Error(message, state);
+        }
+
+        /// <summary>
+        /// Public API
+        /// Log a error-level log message
+        /// </summary>
+        /// <param name="message">The simple, textual representation of the message.</param>
+        /// <param name="exception">An Exception object</param>
+        [DefaultOverload]
+        public static void Error(string message, Exception exception)
+        {
+            ((ILoggingApi)Instance._client).Error(message, exception);
+        }
+
+        /// <summary>
+        /// Public API
+        /// Log a error-level log message
+        /// </summary>
+        /// <param name="message">The simple, textual representation of the message.</param>
+        /// <param name="exception">An Exception object</param>
+        /// <param name="state">Any dictionary of key-value data pairs that should be 
+        /// associated with this log message</param>
+        public static void Error(string message, Exception exception, IDictionary<string, string> state)
+        {
+            ((ILoggingApi)Instance._client).Error(message, exception, state);
+        }
+        #endregion
+
+        #region Fatal-level Logging
+        /// <summary>
+        /// Public API
+        /// Log a fatal-level log message
+        /// </summary>
+        /// <param name="message">The simple, textual representation of the message.</param>
+        public static void Fatal(string message)
+        {
+            ((ILoggingApi)Instance._client).Fatal(message);
+        }
+
+        /// <summary>
+        /// Public API
+        /// Log a fatal-level log message
+        /// </summary>
+        /// <param name="message">The simple, textual representation of the message.</param>
+        /// <param name="state">Any dictionary of key-value data pairs that should be 
+        /// associated with this log message</param>
+        public static void Fatal(string message, IDictionary<string, string> state)
+        {
+            ((ILoggingApi)Instance._client).Fatal(message, state);
+        }
+
+        /// <summary>
+        /// Public API
+        /// Log a fatal-level log message
+        /// </summary>
+        /// <param name="message">The simple, textual representation of the message.</param>
+        /// <param name="exception">An Exception object</param>
+        [DefaultOverload]
+        public static void Fatal(string message, Exception exception)
+        {
+            ((ILoggingApi)Instance._client).Fatal(message, exception);
+        }
+
+        /// <summary>
+        /// Public API
+        /// Log a fatal-level log message
+        /// </summary>
+        /// <param name="message">The simple, textual representation of the message.</param>
+        /// <param name="exception">An Exception object</param>
+        /// <param name="state">Any dictionary of key-value data pairs that should be 
+        /// associated with this log message</param>
+        public static void Fatal(string message, Exception exception, IDictionary<string, string> state)
+        {
+            ((ILoggingApi)Instance._client).Fatal(message, exception, state);
+        }
+        #endregion
+
+        /// <summary>
+        /// Public API
+        /// Log a general message with one of the pre-defined severity levels
+        /// </summary>
+        /// <param name="log">The fully-populated log message; includes severity level, message, and any data associated with the message</param>
+        public static void Log(ILogMessage log)
+        {
+            Instance._client.Log(log);
+        }
+
+        /// <summary>
+        /// Public API
+        /// Called when the user enters a designated "page" within your app.
+        /// </summary>
+        /// <param name="page">The name of the page the user has entered</param>
+        public static void EnterPage(string page)
+        {
+            Instance._client.EnterPage(page);
+        }
+
+        /// <summary>
+        /// Public API
+        /// Called when the user exits a designated "page" within your app
+        /// </summary>
+        /// <param name="page">The name of the current active page</param>
+        public static void ExitPage(string page)
+        {
+            Instance._client.ExitPage(page);
+        }
+
+        /// <summary>
+        /// Public API
+        /// Tells us the device has changed orientation, e.g. it was tilted
+        /// </summary>
+        /// <param name="page">The current active page</param>
+        /// <param name="orientation">The new orientation of the user's device</param>
+        public static void OrientationChanged(string page, Orientation orientation)
+        {
+            Instance._client.OrientationChanged(page, orientation);
+        }
+
+        #region Session-level Events
+
+        /// <summary>
+        /// Public API
+        /// Track a session-level event, such as logging in, logging out, or starting a download.
+        /// </summary>
+        /// <param name="eventName">The name of the session-level event</param>
+        [DefaultOverload]
+        public static void SessionEvent(string eventName)
+        {
+            ((ISessionApi)Instance._client).SessionEvent(eventName);
+        }
+
+        /// <summary>
+        /// Public API
+        /// Track a session-level event, such as logging in, logging out, or starting a download.
+        /// </summary>
+        /// <param name="eventName">The name of the session-level event</param>
+        /// <param name="parameters">Dictionary of optional parameters to include with the session event</param>
+        public static void SessionEvent(string eventName, IDictionary<string, string> parameters)
+        {
+            ((ISessionApi)Instance._client).SessionEvent(eventName, parameters);
+        }
+
+        #endregion
+
+        #endregion
+
+        /// <summary>
+        /// STUB - does nothing
+        /// </summary>
+        public static void LogLastChanceException(UnhandledExceptionEventArgs ex)
+        {
+
+        }
+
+        /// <summary>
+        /// Main entry point for logging exceptions caught from the global application error handlers
+        /// WinRT-specific
+        /// Private use only
+        /// </summary>
+        internal static void LogLastChanceExceptionInternal(UnhandledExceptionEventArgs ex)
+        {
+            if (ex != null)
+            {
+                try
+                {
+                    var mappedException = ExceptionHelper.MapException(ex.Exception);
+
+                    var exceptionRecord = new LastChanceExceptionRecord()
+                    {
+                        ExceptionType = mappedException.ErrorType,
+                        Message = mappedException.ErrorMessage,
+                        StackTrace = mappedException.StackTrace ?? ex.Message
+                    };
+
+                    Instance._client.SaveLastChanceException(exceptionRecord);
+                }
+                catch (Exception exc)
+                {
+                    LoggingManager.Instance.LogError("Unable to record last chance exception on WinRT", exc, ex);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Helper method for registering frame-level navigation changes
+        /// </summary>
+        /// <param name="frame">The frame we wish to add listeners for. Make sure it's a root-level frame (not i.e. a Panorama item)</param>
+        public static void RegisterNavigationFrame(Frame frame)
+        {
+            try
+            {
+                if (frame == null)
+                {
+                    // A null frame is ignored.
+                    return; //abort - already detached.
+                }
+
+                //Have to include this here because we miss the original Navigated event on startup otherwise; the listener doesn't get setup fast enough
+                if (frame.Content != null)
+                    Instance._client.EnterPage(frame.Content.GetType().ToString());
+
+                frame.Navigated += (sender, args) =>
+                {
+                    // Refresh navigations are not counted as page changes; only New, Back and
+                    // Forward navigations are.
+                    if (args.NavigationMode == NavigationMode.New || args.NavigationMode == NavigationMode.Back || args.NavigationMode == NavigationMode.Forward)
+                    {
+                        if (args.Content != null)
+                        {
+                            var pageName = args.Content.GetType().Name.ToString();
+                            // The previous page is exited before the new one is entered, so at
+                            // most one page is open at a time.
+                            Instance._client.ExitPage(BackingStore.CurrentPageName);
+                            Instance._client.EnterPage(pageName);
+                        }
+                    }
+                };
+
+            }
+            catch (Exception e)
+            {
+                LoggingManager.Instance.LogError("Unable to listen to changes in NavigationFrame on WinRT", e);
+            }
+        }
+
+        internal void ListenToConnectivityChanges()
+        {
+            try
+            {
+                // The handler is attached every time this runs; calling SetUpEvents more than once
+                // would report each network change more than once.
+                Windows.Networking.Connectivity.NetworkInformation.NetworkStatusChanged += Instance._networkManager.OnNetworkConnectionChanged;
+            }
+            catch (Exception e)
+            {
+                LoggingManager.Instance.LogError("Error while listening to network connectivity change events in WinRT", e);
+            }
+        }
+
+        internal void ListenToDeviceOrientationChanges()
+        {
+            try
+            {
+                CoreWindowExtensions.FromCoreWindow(() =>
+                {
+                    var displayInformation = DisplayInformation.GetForCurrentView();
+                    // The handler reads the orientation again at the time of the event rather than
+                    // taking it from the event arguments. Values with no case, such as None, are
+                    // sent as Orientation.None.
+                    displayInformation.OrientationChanged += (sender, args) =>
+                    {
+                        try
+                        {
+                            var pageName = DataProviders.Instance.NavigationDataFactory.GetCurrentPageName();
+                            switch (DisplayInformation.GetForCurrentView().CurrentOrientation)
+                            {
+                                case DisplayOrientations.Landscape:
+                                    // Landscape is sent as LandscapeRight, and LandscapeFlipped as
+                                    // LandscapeLeft.
+                                    Instance._client.OrientationChanged(pageName, Orientation.LandscapeRight);
+                                    break;
+                                case DisplayOrientations.LandscapeFlipped:
+                                    Instance._client.OrientationChanged(pageName, Orientation.LandscapeLeft);
+                                    break;
+                                case DisplayOrientations.Portrait:
+                                    Instance._client.OrientationChanged(pageName, Orientation.Portrait);
+                                    break;
+                                case DisplayOrientations.PortraitFlipped:
+                                    Instance._client.OrientationChanged(pageName, Orientation.UpsideDown);
+                                    break;
+                                default:
+                                    Instance._client.OrientationChanged(pageName, Orientation.None);
+                                    break;
+                            }
+                        }
+                        catch (Exception ex)
+                        {
+                            LoggingManager.Instance.LogError("Error while listening to orientation change events in WinRT", ex);
+                        }
+                    };
+                });
+            }
+            catch (Exception e)
+            {
+                LoggingManager.Instance.LogError("Error while attempting to setup orientation change events in WinRT", e);
+            }
+        }
+
+        internal void ListenToResumeSuspendChanges()
+        {
+            try
+            {
+                /*
+                 * Also listen to session ends due to application having been abruptly terminated
+                 */
+                Windows.ApplicationModel.Core.CoreApplication.Resuming += OnResumeInternal;
+                Windows.ApplicationModel.Core.CoreApplication.Suspending += OnSuspendingInternal;
+                // On exit the session is ended without persisting the queues. Only suspend saves
+                // state.
+                Windows.ApplicationModel.Core.CoreApplication.Exiting += (sender, o) =>
+                {
+                    Instance._client.AppExit();
+                    Instance._client.EndSession();
+                };
+
+                // Application.Current can be null when there is no XAML application; in that case
+                // unhandled exceptions are not captured here.
+                if (Windows.UI.Xaml.Application.Current != null)
+                {
+                    var xamlApp = Windows.UI.Xaml.Application.Current;
+                    xamlApp.UnhandledException +=
+                       (sender, args) => { LogLastChanceExceptionInternal(args); };
+
+                }
+            }
+            catch (Exception e)
+            {
+                LoggingManager.Instance.LogError("Error binding to Application events for WinRT", e);
+            }
+        }
+
+        void OnResumeInternal(object sender, object o)
+        {
+            ResumeInternal();
+        }
+        void OnSuspendingInternal(object sender, Windows.ApplicationModel.SuspendingEventArgs suspendingEventArgs)
+        {
+            // The suspending deferral keeps the app alive until SuspendInternal returns. The
+            // asynchronous queue save it starts is not covered by the deferral.
+            var deffered = suspendingEventArgs.SuspendingOperation.GetDeferral();
+            SuspendInternal();
+            deffered.Complete();
+        }
+
+        internal async void ListenToCurrentWindowChanges()
+        {
+            try
+            {
+                // MainView.CoreWindow is read here, but the handler is attached through the
+                // window's dispatcher so that the attachment runs on the UI thread.
+                var window = Windows.ApplicationModel.Core.CoreApplication.MainView.CoreWindow; //can only be accessed on the UI thread.
+
+                if (window != null)
+                {
+                    await window.Dispatcher.RunAsync(Windows.UI.Core.CoreDispatcherPriority.Normal, () =>
+                        {
+                            window.Activated += (sender, e) =>
+                            {
+                                // Deactivation ends the session without resetting TimeActivated.
+                                // Reactivation within the inactivity window therefore does not
+                                // start a new one.
+                                if (e.WindowActivationState == CoreWindowActivationState.Deactivated)
+                                {
+                                    /* Window is get hidden, probaby a phonecall */
+                                    Instance._client.EndSession();
+                                }
+
+                                // Only code and pointer activations count; other activation states
+                                // leave the session untouched.
+                                if (e.WindowActivationState == CoreWindowActivationState.CodeActivated ||
+                                         e.WindowActivationState == CoreWindowActivationState.PointerActivated)
+                                {
+                                    /* A new session still need to be started depending on last user enter time */
+
+                                    if (!TimeActivated.HasValue || DataProviders.Instance.DateTimeFactory.GetUtcDateTime() - TimeActivated.Value > Constants.MaxAppInActiveTime.Ticks)
+                                    {
+                                        Instance._client.StartSession();
+                                        TimeActivated = DataProviders.Instance.DateTimeFactory.GetUtcDateTime();
+                                    }
+
+                                }
+
+                            };
+                        });
+                }
+            }
+            catch (Exception e)
+            {
+                LoggingManager.Instance.LogError("Error binding to current Window changes for WinRT", e);
+            }
+        }
+
+        #region PropertySet compatibility
+
+        #region Logging methods for compatibility with PropertySet
+
+        /// <summary>
+        /// Public API
+        /// Log a trace-level log message
+        /// </summary>
+        /// <remarks>
+        /// Windows Runtime custom version
+        /// </remarks>
+        /// <param name="message">The simple, textual representation of the message.</param>
+        /// <param name="state">Any dictionary of key-value data pairs that should be 
+        /// associated with this log message</param>
+        public static void Trace(string message, Windows.Foundation.Collections.PropertySet state)
+        {
+            ((ILoggingApi)Instance._client).Trace(message, state);
+        }
+
+        /// <summary>
+        /// Public API
+        /// Log a trace-level log message
+        /// </summary>
+        /// <remarks>
+        /// Windows Runtime custom version
+        /// </remarks>
+        /// <param name="message">The simple, textual representation of the message.</param>
+        /// <param name="exception">An Exception object</param>
+        /// <param name="state">Any dictionary of key-value data pairs that should be 
+        /// associated with this log message</param>
+        [DefaultOverload]
+        public static void Trace(string message, Exception exception, Windows.Foundation.Collections.PropertySet state)
+        {
+            ((ILoggingApi)Instance._client).Trace(message, exception, state);
+        }
+
+        /// <summary>
+        /// Public API
+        /// Log a info-level log message
+        /// </summary>
+        /// <remarks>
+        /// Windows Runtime custom version
+        /// </remarks>
+        /// <param name="message">The simple, textual representation of the message.</param>
+        /// <param name="state">Any dictionary of key-value data pairs that should be 
+        /// associated with this log message</param>
+        public static void Info(string message, Windows.Foundation.Collections.PropertySet state)
+        {
+            ((ILoggingApi)Instance._client).Info(message, state);
+        }
+
+        /// <summary>
+        /// Public API
+        /// Log a info-level log message
+        /// </summary>
+        /// <remarks>
+        /// Windows Runtime custom version
+        /// </remarks>
+        /// <param name="message">The simple, textual representation of the message.</param>
+        /// <param name="exception">An Exception object</param>
+        /// <param name="state">Any dictionary of key-value data pairs that should be 
+        /// associated with this log message</param>
+        [DefaultOverload]
+        public static void Info(string message, Exception exception, Windows.Foundation.Collections.PropertySet state)
+        {
+            ((ILoggingApi)Instance._client).Info(message, exception, state);
+        }
+
+        /// <summary>
+        /// Public API
+        /// Log a debug-level log message
+        /// </summary>
+        /// <remarks>
+        /// Windows Runtime custom version
+        /// </remarks>
+        /// <param name="message">The simple, textual representation of the message.</param>
+        /// <param name="state">Any dictionary of key-value data pairs that should be 
+        /// associated with this log message</param>
+        public static void Debug(string message, Windows.Foundation.Collections.PropertySet state)
+        {
+            ((ILoggingApi)Instance._client).Debug(message, state);
+        }
+
+        /// <summary>
+        /// Public API
+        /// Log a debug-level log message
+        /// </summary>
+        /// <remarks>
+        /// Windows Runtime custom version
+        /// </remarks>
+        /// <param name="message">The simple, textual representation of the message.</param>
+        /// <param name="exception">An Exception object</param>
+        /// <param name="state">Any dictionary of key-value data pairs that should be 
+        /// associated with this log message</param>
+        [DefaultOverload]
+        public static void Debug(string message, Exception exception, Windows.Foundation.Collections.PropertySet state)
+        {
+            ((ILoggingApi)Instance._client).Debug(message, exception, state);
+        }
+
+        /// <summary>
+        /// Public API
+        /// Log a error-level log message
+        /// </summary>
+        /// <remarks>
+        /// Windows Runtime custom version
+        /// </remarks>
+        /// <param name="message">The simple, textual representation of the message.</param>
+        /// <param name="state">Any collection of key-value data pairs that should be 
+        /// associated with this log message</param>
+        public static void Error(string message, Windows.Foundation.Collections.PropertySet state)
+        {
+            ((ILoggingApi)Instance._client).Error(message, state);
+
+        }
+
+        /// <summary>
+        /// Public API
+        /// Log a error-level log message
+        /// </summary>
+        /// <remarks>
+        /// Windows Runtime custom version
+        /// </remarks>
+        /// <param name="message">The simple, textual representation of the message.</param>
+        /// <param name="exception">An Exception object</param>
+        /// <param name="state">Any dictionary of key-value data pairs that should be 
+        /// associated with this log message</param>
+        [DefaultOverload]
+        public static void Error(string message, Exception exception, Windows.Foundation.Collections.PropertySet state)
+        {
+            ((ILoggingApi)Instance._client).Error(message, exception, state);
+        }
+
+        /// <summary>
+        /// Public API
+        /// Log a fatal-level log message
+        /// </summary>
+        /// <remarks>
+        /// Windows Runtime custom version
+        /// </remarks>
+        /// <param name="message">The simple, textual representation of the message.</param>
+        /// <param name="state">Any dictionary of key-value data pairs that should be 
+        /// associated with this log message</param>
+        public static void Fatal(string message, Windows.Foundation.Collections.PropertySet state)
+        {
+            ((ILoggingApi)Instance._client).Fatal(message, state);
+        }
+
+        /// <summary>
+        /// Public API
+        /// Log a fatal-level log message
+        /// </summary>
+        /// <remarks>
+        /// Windows Runtime custom version
+        /// </remarks>
+        /// <param name="message">The simple, textual representation of the message.</param>
+        /// <param name="exception">An Exception object</param>
+        /// <param name="state">Any dictionary of key-value data pairs that should be 
+        /// associated with this log message</param>
+        [DefaultOverload]
+        public static void Fatal(string message, Exception exception, Windows.Foundation.Collections.PropertySet state)
+        {
+            ((ILoggingApi)Instance._client).Fatal(message, exception, state);
+        }
+
+        #endregion
+
+        #region Analytics API for compatibility with PropertySet
+
+        /// <summary>
+        /// Public API
+        /// Track a session-level event, such as logging in, logging out, or starting a download.
+        /// </summary>
+        /// <remarks>
+        /// Windows Runtime custom version
+        /// </remarks>
+        /// <param name="eventName">The name of the session-level event</param>
+        /// <param name="parameters">Dictionary of optional parameters to include with the session event</param>
+        [DefaultOverload]
+        public static void SessionEvent(string eventName, Windows.Foundation.Collections.PropertySet parameters)
+        {
+            ((ISessionApi)Instance._client).SessionEvent(eventName, parameters);
+        }
+
+        #endregion
+        #endregion
+    }
+}

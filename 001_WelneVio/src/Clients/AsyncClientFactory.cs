@@ -1,0 +1,12 @@
+using WelneVio.Internals.InternalErrorLogging;
+using WelneVio.Internals.Networking;
+using WelneVio.Internals.OptOut;
+using WelneVio.Internals.Queuing.Durability;
+using WelneVio.Internals.Serializers;
+using WelneVio.Internals.Storage;
+using WelneVio.Internals.DataProviders;
+
+
+namespace WelneVio.Clients
+{
+}

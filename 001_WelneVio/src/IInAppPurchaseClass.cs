@@ -1,0 +1,13 @@
+using Windows.Foundation;
+using Windows.Foundation.Collections;
+using Windows.Foundation.Metadata;
+
+namespace WelneVio
+{
+    #region InAppPurchase
+
+    
+
+    #endregion
+
+}

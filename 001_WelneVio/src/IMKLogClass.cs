@@ -1,0 +1,7 @@
+using Windows.Foundation;
+using Windows.Foundation.Collections;
+using Windows.Foundation.Metadata;
+
+namespace WelneVio
+{
+}

@@ -1,0 +1,13 @@
+using WelneVio.Internals;
+using WelneVio.Internals.SessionEvents;
+using Windows.Foundation.Collections;
+
+namespace WelneVio
+{
+    /// <summary>
+    /// Windows Runtime activatable class; its public surface is declared by IInAppPurchaseClass.
+    /// </summary>
+    public sealed class InAppPurchase : IInAppPurchaseClass
+    {
+    }
+}

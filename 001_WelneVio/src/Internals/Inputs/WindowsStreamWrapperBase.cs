@@ -1,0 +1,6 @@
+using Windows.Storage.Streams;
+
+
+namespace WelneVio.Internals.Inputs
+{
+}

@@ -1,0 +1,6 @@
+using WelneVio.Models.Common;
+using WelneVio.Models.Enums;
+
+namespace WelneVio.Models
+{
+}

@@ -1,0 +1,7 @@
+using WelneVio.Internals;
+using WelneVio.Models.Enums;
+using Windows.Foundation.Collections;
+
+namespace WelneVio.Models
+{
+}

@@ -1,0 +1,10 @@
+namespace Dalnolia.Phone.App.Views.Capture
+{
+    public sealed partial class ResolutionView
+    {
+        public ResolutionView()
+        {
+            InitializeComponent();
+        }
+    }
+}
