@@ -1,0 +1,10 @@
+namespace Dalnolia.Model
+{
+    public enum TransitionType
+    {
+        None,
+        CrossFade,
+        WipeLeft,
+        WipeTop
+    }
+}

@@ -1,0 +1,7 @@
+namespace Dalnolia.Common.UI
+{
+    public interface IHandleWindowVisibility
+    {
+        void OnWindowVisibilityChanged(bool isVisible);
+    }
+}
