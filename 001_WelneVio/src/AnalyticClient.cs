@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Linq;
 using System.Collections.Generic;
 using WelneVio.Internals;
@@ -17,13 +18,12 @@ using WelneVio.Internals.OptOut;
 using WelneVio.Models.Exceptions;
 using Windows.Foundation.Metadata;
 using Windows.Graphics.Display;
-using Windows.System.Profile;
 using Windows.UI;
 using Windows.UI.Core;
-using Windows.UI.ViewManagement;
 using Windows.UI.Xaml;
 using Windows.UI.Xaml.Controls;
 using Windows.UI.Xaml.Navigation;
+using UnhandledExceptionEventArgs = Windows.UI.Xaml.UnhandledExceptionEventArgs;
 
 namespace WelneVio
 {
@@ -31,7 +31,7 @@ namespace WelneVio
     [Threading(ThreadingModel.Both)]
     [Version(16973824u)]
     [StaticAttribute(typeof(IAnalyticClientStatic), 16973824u)]
-    internal sealed class AnalyticClient : IAnalyticClientClass
+    public sealed class AnalyticClient : IAnalyticClientClass
     {
         #region Internal members
 
@@ -47,6 +47,44 @@ namespace WelneVio
         //Properties for managing initialization
         static readonly ReaderWriterLockSlim IsInitializedLock = new ReaderWriterLockSlim();
         static bool _isInitialized = false;
+
+        //Current pending logs
+        static ConcurrentQueue<Action> pendingCalls = new ConcurrentQueue<Action>();
+
+        /// <summary>
+        /// Runs a public call at once when Initialize has finished; before that it is kept in
+        /// pendingCalls and Initialize runs it.
+        /// </summary>
+        static void Call(Action call)
+        {
+            lock (pendingCalls)
+            {
+                if (!IsInitialized)
+                {
+                    pendingCalls.Enqueue(call);
+                    return;
+                }
+            }
+            call();
+        }
+
+        /// <summary>
+        /// Marks the SDK initialized and runs the calls made before, in order, under the same lock
+        /// so no call slips in between.
+        /// </summary>
+        static void SetInitialized()
+        {
+            lock (pendingCalls)
+            {
+                IsInitialized = true;
+                //process any pending calls
+                Action _call;
+                while (pendingCalls.TryDequeue(out _call))
+                {
+                    _call();
+                }
+            }
+        }
 
         /// <summary>
         /// This is the UTC time at which the current session started. It is null until SetUpEvents
@@ -145,7 +183,7 @@ namespace WelneVio
                 // The flag is set even on the opt-out path so later Initialize calls return at
                 // once. _instance stays the parameterless no-op client, and every public API call
                 // then goes to NoOpClient.
-                IsInitialized = true;
+                SetInitialized();
                 LoggingManager.Instance.Log(InternalLogLevel.Debug, String.Format("User is opted-out of WelneVio Analytics; terminating SDK."));
                 return;
             }
@@ -166,7 +204,7 @@ namespace WelneVio
             // IsInitialized becomes true only at the very end. Until then a second Initialize call
             // can pass the guard and run setup again, because the check and the set are separate
             // lock acquisitions.
-            IsInitialized = true;
+            SetInitialized();
         }
 
         /// <summary>
@@ -190,7 +228,7 @@ namespace WelneVio
                         StackTrace = log.ErrorStackTrace
                     };
 
-                    Instance._client.SaveLastChanceException(ex);
+                    Call(() => Instance._client.SaveLastChanceException(ex));
                 }
                 catch (Exception exc)
                 {
@@ -363,7 +401,7 @@ namespace WelneVio
         /// <param name="purchase">The in-app purchase which has been completed</param>
         public static void InAppPurchaseComplete(InAppPurchase purchase)
         {
-            Instance._client.InAppPurchaseComplete(purchase);
+            Call(() => Instance._client.InAppPurchaseComplete(purchase));
         }
 
         /// <summary>
@@ -372,7 +410,7 @@ namespace WelneVio
         /// <param name="purchase">The conversion event</param>
         public static void TrialConversionComplete(TrialConversion purchase)
         {
-            Instance._client.TrialConversionComplete(purchase);
+            Call(() => Instance._client.TrialConversionComplete(purchase));
         }
 
         #region Trace-level Logging
@@ -383,7 +421,7 @@ namespace WelneVio
         /// <param name="message">The simple, textual representation of the message.</param>
         public static void Trace(string message)
         {
-            ((ILoggingApi)Instance._client).Trace(message);
+            Call(() => ((ILoggingApi)Instance._client).Trace(message));
         }
 
         /// <summary>
@@ -395,7 +433,7 @@ namespace WelneVio
         /// associated with this log message</param>
         public static void Trace(string message, IDictionary<string, string> state)
         {
-            ((ILoggingApi)Instance._client).Trace(message, state);
+            Call(() => ((ILoggingApi)Instance._client).Trace(message, state));
         }
 
         /// <summary>
@@ -407,7 +445,7 @@ namespace WelneVio
         [DefaultOverload]
         public static void Trace(string message, Exception exception)
         {
-            ((ILoggingApi)Instance._client).Trace(message, exception);
+            Call(() => ((ILoggingApi)Instance._client).Trace(message, exception));
         }
 
         /// <summary>
@@ -420,7 +458,7 @@ namespace WelneVio
         /// associated with this log message</param>
         public static void Trace(string message, Exception exception, IDictionary<string, string> state)
         {
-            ((ILoggingApi)Instance._client).Trace(message, exception, state);
+            Call(() => ((ILoggingApi)Instance._client).Trace(message, exception, state));
         }
 
         #endregion
@@ -433,7 +471,7 @@ namespace WelneVio
         /// <param name="message">The simple, textual representation of the message.</param>
         public static void Info(string message)
         {
-            ((ILoggingApi)Instance._client).Info(message);
+            Call(() => ((ILoggingApi)Instance._client).Info(message));
         }
 
         /// <summary>
@@ -445,7 +483,7 @@ namespace WelneVio
         /// associated with this log message</param>
         public static void Info(string message, IDictionary<string, string> state)
         {
-            ((ILoggingApi)Instance._client).Info(message, state);
+            Call(() => ((ILoggingApi)Instance._client).Info(message, state));
         }
 
         /// <summary>
@@ -457,7 +495,7 @@ namespace WelneVio
         [DefaultOverload]
         public static void Info(string message, Exception exception)
         {
-            ((ILoggingApi)Instance._client).Info(message, exception);
+            Call(() => ((ILoggingApi)Instance._client).Info(message, exception));
         }
 
         /// <summary>
@@ -470,7 +508,7 @@ namespace WelneVio
         /// associated with this log message</param>
         public static void Info(string message, Exception exception, IDictionary<string, string> state)
         {
-            ((ILoggingApi)Instance._client).Info(message, exception, state);
+            Call(() => ((ILoggingApi)Instance._client).Info(message, exception, state));
         }
 
         #endregion
@@ -483,7 +521,7 @@ namespace WelneVio
         /// <param name="message">The simple, textual representation of the message.</param>
         public static void Debug(string message)
         {
-            ((ILoggingApi)Instance._client).Debug(message);
+            Call(() => ((ILoggingApi)Instance._client).Debug(message));
         }
 
         /// <summary>
@@ -495,7 +533,7 @@ namespace WelneVio
         /// associated with this log message</param>
         public static void Debug(string message, IDictionary<string, string> state)
         {
-            ((ILoggingApi)Instance._client).Debug(message, state);
+            Call(() => ((ILoggingApi)Instance._client).Debug(message, state));
         }
 
         /// <summary>
@@ -507,7 +545,7 @@ namespace WelneVio
         [DefaultOverload]
         public static void Debug(string message, Exception exception)
         {
-            ((ILoggingApi)Instance._client).Debug(message, exception);
+            Call(() => ((ILoggingApi)Instance._client).Debug(message, exception));
         }
 
         /// <summary>
@@ -520,7 +558,7 @@ namespace WelneVio
         /// associated with this log message</param>
         public static void Debug(string message, Exception exception, IDictionary<string, string> state)
         {
-            ((ILoggingApi)Instance._client).Debug(message, exception, state);
+            Call(() => ((ILoggingApi)Instance._client).Debug(message, exception, state));
         }
 
         #endregion
@@ -533,7 +571,7 @@ namespace WelneVio
         /// <param name="message">The simple, textual representation of the message.</param>
         public static void Error(string message)
         {
-            ((ILoggingApi)Instance._client).Error(message);
+            Call(() => ((ILoggingApi)Instance._client).Error(message));
         }
 
         /// <summary>
@@ -545,7 +583,7 @@ namespace WelneVio
         /// associated with this log message</param>
         public static void Error(string message, IDictionary<string, string> state)
         {
-            ((ILoggingApi)Instance._client).Error(message, state);
+            Call(() => ((ILoggingApi)Instance._client).Error(message, state));
         }
 
         /// <summary>
@@ -557,7 +595,7 @@ namespace WelneVio
         [DefaultOverload]
         public static void Error(string message, Exception exception)
         {
-            ((ILoggingApi)Instance._client).Error(message, exception);
+            Call(() => ((ILoggingApi)Instance._client).Error(message, exception));
         }
 
         /// <summary>
@@ -570,7 +608,7 @@ namespace WelneVio
         /// associated with this log message</param>
         public static void Error(string message, Exception exception, IDictionary<string, string> state)
         {
-            ((ILoggingApi)Instance._client).Error(message, exception, state);
+            Call(() => ((ILoggingApi)Instance._client).Error(message, exception, state));
         }
         #endregion
 
@@ -582,7 +620,7 @@ namespace WelneVio
         /// <param name="message">The simple, textual representation of the message.</param>
         public static void Fatal(string message)
         {
-            ((ILoggingApi)Instance._client).Fatal(message);
+            Call(() => ((ILoggingApi)Instance._client).Fatal(message));
         }
 
         /// <summary>
@@ -594,7 +632,7 @@ namespace WelneVio
         /// associated with this log message</param>
         public static void Fatal(string message, IDictionary<string, string> state)
         {
-            ((ILoggingApi)Instance._client).Fatal(message, state);
+            Call(() => ((ILoggingApi)Instance._client).Fatal(message, state));
         }
 
         /// <summary>
@@ -606,7 +644,7 @@ namespace WelneVio
         [DefaultOverload]
         public static void Fatal(string message, Exception exception)
         {
-            ((ILoggingApi)Instance._client).Fatal(message, exception);
+            Call(() => ((ILoggingApi)Instance._client).Fatal(message, exception));
         }
 
         /// <summary>
@@ -619,7 +657,7 @@ namespace WelneVio
         /// associated with this log message</param>
         public static void Fatal(string message, Exception exception, IDictionary<string, string> state)
         {
-            ((ILoggingApi)Instance._client).Fatal(message, exception, state);
+            Call(() => ((ILoggingApi)Instance._client).Fatal(message, exception, state));
         }
         #endregion
 
@@ -630,7 +668,7 @@ namespace WelneVio
         /// <param name="log">The fully-populated log message; includes severity level, message, and any data associated with the message</param>
         public static void Log(ILogMessage log)
         {
-            Instance._client.Log(log);
+            Call(() => Instance._client.Log((Models.Log)log));
         }
 
         /// <summary>
@@ -640,7 +678,7 @@ namespace WelneVio
         /// <param name="page">The name of the page the user has entered</param>
         public static void EnterPage(string page)
         {
-            Instance._client.EnterPage(page);
+            Call(() => Instance._client.EnterPage(page));
         }
 
         /// <summary>
@@ -650,7 +688,7 @@ namespace WelneVio
         /// <param name="page">The name of the current active page</param>
         public static void ExitPage(string page)
         {
-            Instance._client.ExitPage(page);
+            Call(() => Instance._client.ExitPage(page));
         }
 
         /// <summary>
@@ -659,9 +697,9 @@ namespace WelneVio
         /// </summary>
         /// <param name="page">The current active page</param>
         /// <param name="orientation">The new orientation of the user's device</param>
-        public static void OrientationChanged(string page, Orientation orientation)
+        public static void OrientationChanged(string page, DeviceOrientation orientation)
         {
-            Instance._client.OrientationChanged(page, orientation);
+            Call(() => Instance._client.OrientationChanged(page, orientation));
         }
 
         #region Session-level Events
@@ -674,7 +712,7 @@ namespace WelneVio
         [DefaultOverload]
         public static void SessionEvent(string eventName)
         {
-            ((ISessionApi)Instance._client).SessionEvent(eventName);
+            Call(() => ((ISessionApi)Instance._client).SessionEvent(eventName));
         }
 
         /// <summary>
@@ -685,7 +723,7 @@ namespace WelneVio
         /// <param name="parameters">Dictionary of optional parameters to include with the session event</param>
         public static void SessionEvent(string eventName, IDictionary<string, string> parameters)
         {
-            ((ISessionApi)Instance._client).SessionEvent(eventName, parameters);
+            Call(() => ((ISessionApi)Instance._client).SessionEvent(eventName, parameters));
         }
 
         #endregion
@@ -693,11 +731,12 @@ namespace WelneVio
         #endregion
 
         /// <summary>
-        /// STUB - does nothing
+        /// Public entry point for the app's own UnhandledException handler; saves the exception
+        /// for reporting on the next start.
         /// </summary>
         public static void LogLastChanceException(UnhandledExceptionEventArgs ex)
         {
-
+            Call(() => LogLastChanceExceptionInternal(ex));
         }
 
         /// <summary>
@@ -734,6 +773,11 @@ namespace WelneVio
         /// </summary>
         /// <param name="frame">The frame we wish to add listeners for. Make sure it's a root-level frame (not i.e. a Panorama item)</param>
         public static void RegisterNavigationFrame(Frame frame)
+        {
+            Call(() => RegisterNavigationFrameInternal(frame));
+        }
+
+        static void RegisterNavigationFrameInternal(Frame frame)
         {
             try
             {
@@ -794,7 +838,7 @@ namespace WelneVio
                     var displayInformation = DisplayInformation.GetForCurrentView();
                     // The handler reads the orientation again at the time of the event rather than
                     // taking it from the event arguments. Values with no case, such as None, are
-                    // sent as Orientation.None.
+                    // sent as DeviceOrientation.None.
                     displayInformation.OrientationChanged += (sender, args) =>
                     {
                         try
@@ -805,19 +849,19 @@ namespace WelneVio
                                 case DisplayOrientations.Landscape:
                                     // Landscape is sent as LandscapeRight, and LandscapeFlipped as
                                     // LandscapeLeft.
-                                    Instance._client.OrientationChanged(pageName, Orientation.LandscapeRight);
+                                    Instance._client.OrientationChanged(pageName, DeviceOrientation.LandscapeRight);
                                     break;
                                 case DisplayOrientations.LandscapeFlipped:
-                                    Instance._client.OrientationChanged(pageName, Orientation.LandscapeLeft);
+                                    Instance._client.OrientationChanged(pageName, DeviceOrientation.LandscapeLeft);
                                     break;
                                 case DisplayOrientations.Portrait:
-                                    Instance._client.OrientationChanged(pageName, Orientation.Portrait);
+                                    Instance._client.OrientationChanged(pageName, DeviceOrientation.Portrait);
                                     break;
                                 case DisplayOrientations.PortraitFlipped:
-                                    Instance._client.OrientationChanged(pageName, Orientation.UpsideDown);
+                                    Instance._client.OrientationChanged(pageName, DeviceOrientation.UpsideDown);
                                     break;
                                 default:
-                                    Instance._client.OrientationChanged(pageName, Orientation.None);
+                                    Instance._client.OrientationChanged(pageName, DeviceOrientation.None);
                                     break;
                             }
                         }
@@ -944,7 +988,7 @@ namespace WelneVio
         /// associated with this log message</param>
         public static void Trace(string message, Windows.Foundation.Collections.PropertySet state)
         {
-            ((ILoggingApi)Instance._client).Trace(message, state);
+            Call(() => ((ILoggingApi)Instance._client).Trace(message, state));
         }
 
         /// <summary>
@@ -961,7 +1005,7 @@ namespace WelneVio
         [DefaultOverload]
         public static void Trace(string message, Exception exception, Windows.Foundation.Collections.PropertySet state)
         {
-            ((ILoggingApi)Instance._client).Trace(message, exception, state);
+            Call(() => ((ILoggingApi)Instance._client).Trace(message, exception, state));
         }
 
         /// <summary>
@@ -976,7 +1020,7 @@ namespace WelneVio
         /// associated with this log message</param>
         public static void Info(string message, Windows.Foundation.Collections.PropertySet state)
         {
-            ((ILoggingApi)Instance._client).Info(message, state);
+            Call(() => ((ILoggingApi)Instance._client).Info(message, state));
         }
 
         /// <summary>
@@ -993,7 +1037,7 @@ namespace WelneVio
         [DefaultOverload]
         public static void Info(string message, Exception exception, Windows.Foundation.Collections.PropertySet state)
         {
-            ((ILoggingApi)Instance._client).Info(message, exception, state);
+            Call(() => ((ILoggingApi)Instance._client).Info(message, exception, state));
         }
 
         /// <summary>
@@ -1008,7 +1052,7 @@ namespace WelneVio
         /// associated with this log message</param>
         public static void Debug(string message, Windows.Foundation.Collections.PropertySet state)
         {
-            ((ILoggingApi)Instance._client).Debug(message, state);
+            Call(() => ((ILoggingApi)Instance._client).Debug(message, state));
         }
 
         /// <summary>
@@ -1025,7 +1069,7 @@ namespace WelneVio
         [DefaultOverload]
         public static void Debug(string message, Exception exception, Windows.Foundation.Collections.PropertySet state)
         {
-            ((ILoggingApi)Instance._client).Debug(message, exception, state);
+            Call(() => ((ILoggingApi)Instance._client).Debug(message, exception, state));
         }
 
         /// <summary>
@@ -1040,7 +1084,7 @@ namespace WelneVio
         /// associated with this log message</param>
         public static void Error(string message, Windows.Foundation.Collections.PropertySet state)
         {
-            ((ILoggingApi)Instance._client).Error(message, state);
+            Call(() => ((ILoggingApi)Instance._client).Error(message, state));
 
         }
 
@@ -1058,7 +1102,7 @@ namespace WelneVio
         [DefaultOverload]
         public static void Error(string message, Exception exception, Windows.Foundation.Collections.PropertySet state)
         {
-            ((ILoggingApi)Instance._client).Error(message, exception, state);
+            Call(() => ((ILoggingApi)Instance._client).Error(message, exception, state));
         }
 
         /// <summary>
@@ -1073,7 +1117,7 @@ namespace WelneVio
         /// associated with this log message</param>
         public static void Fatal(string message, Windows.Foundation.Collections.PropertySet state)
         {
-            ((ILoggingApi)Instance._client).Fatal(message, state);
+            Call(() => ((ILoggingApi)Instance._client).Fatal(message, state));
         }
 
         /// <summary>
@@ -1090,7 +1134,7 @@ namespace WelneVio
         [DefaultOverload]
         public static void Fatal(string message, Exception exception, Windows.Foundation.Collections.PropertySet state)
         {
-            ((ILoggingApi)Instance._client).Fatal(message, exception, state);
+            Call(() => ((ILoggingApi)Instance._client).Fatal(message, exception, state));
         }
 
         #endregion
@@ -1109,7 +1153,7 @@ namespace WelneVio
         [DefaultOverload]
         public static void SessionEvent(string eventName, Windows.Foundation.Collections.PropertySet parameters)
         {
-            ((ISessionApi)Instance._client).SessionEvent(eventName, parameters);
+            Call(() => ((ISessionApi)Instance._client).SessionEvent(eventName, parameters));
         }
 
         #endregion

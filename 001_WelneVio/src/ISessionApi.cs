@@ -5,14 +5,12 @@ using WelneVio.Internals.InternalErrorLogging;
 using WelneVio.Internals.Networking;
 using WelneVio.Internals.Queuing;
 using WelneVio.Internals.Queuing.Durability;
-using WelneVio.Internals.Serializers;
 using WelneVio.Internals.Storage;
 using WelneVio.Internals.Storage.Serialization;
 using WelneVio.Models;
 using WelneVio.Models.Common;
 using WelneVio.Models.Enums;
 using WelneVio.Models.Exceptions;
-using WelneVio.Models.FlushRules;
 using WelneVio.Internals.OptOut;
 using Newtonsoft.Json;
 using WelneVio.Internals.SessionEvents;
@@ -45,7 +43,7 @@ namespace WelneVio
         /// </summary>
         void EnterPage(string page);
         void ExitPage(string page);
-        void OrientationChanged(string page, DisplayOrientations orientation);
+        void OrientationChanged(string page, DeviceOrientation orientation);
         /// <summary>
         /// DefaultOverload picks this single-argument overload for Windows Runtime callers, which
         /// cannot resolve overloads of equal arity by type.

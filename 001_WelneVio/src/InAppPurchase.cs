@@ -9,5 +9,7 @@ namespace WelneVio
     /// </summary>
     public sealed class InAppPurchase : IInAppPurchaseClass
     {
+        public string ProductId { get; set; }
+        public string ProductName { get; set; }
     }
 }

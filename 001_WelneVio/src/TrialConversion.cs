@@ -9,5 +9,7 @@ namespace WelneVio
     /// </summary>
     public sealed class TrialConversion : ITrialConversionClass
     {
+        public string ProductId { get; set; }
+        public string ProductName { get; set; }
     }
 }

@@ -46,7 +46,7 @@ namespace Dalnolia.Phone.AppService
             AnalyticClient.Info("Properties", GetImportantProperties());
         }
 
-        public void SessionEvent(string eventName, IDictionary<string, string> parameters, [System.Runtime.CompilerServices.CallerMemberName] string caller = "")
+        public void SessionEvent(string eventName, IDictionary<string, string> parameters, [System.Runtime.CompilerServices.CallerMemberName] string methodName = "")
         {
             var actualParameters = GetImportantProperties();
             if (parameters != null)
@@ -58,11 +58,11 @@ namespace Dalnolia.Phone.AppService
             }
             // The caller member name is filled in by the compiler, so the report names the calling
             // method without the call site passing it.
-            actualParameters.Add("Caller", caller);
+            actualParameters.Add("Caller", methodName);
             AnalyticClient.SessionEvent(eventName, actualParameters);
         }
 
-        public void Error(string message, Exception exception = null, IDictionary<string, string> state = null, [System.Runtime.CompilerServices.CallerMemberName] string caller = "")
+        public void Error(string message, Exception exception = null, IDictionary<string, string> state = null, [System.Runtime.CompilerServices.CallerMemberName] string methodName = "")
         {
             var actualState = GetImportantProperties();
             // Null state is allowed and sends only the memory properties and the caller.
@@ -71,7 +71,7 @@ namespace Dalnolia.Phone.AppService
                 foreach (var param in state)
                     actualState.Add(param);
             }
-            actualState.Add("Caller", caller);
+            actualState.Add("Caller", methodName);
             AnalyticClient.Error(message, exception, actualState);
         }
 

@@ -8,7 +8,6 @@ using Nokia.Graphics.Imaging;
 using Windows.Foundation.Collections;
 using Windows.Media.Effects;
 using Windows.Storage;
-using Windows.UI.Popups;
 
 namespace Dalnolia.Phone.AppService
 {

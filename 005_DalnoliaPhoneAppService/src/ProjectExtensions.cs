@@ -1,6 +1,5 @@
 using System;
 using System.Threading.Tasks;
-using Caliburn.Micro;
 using Dalnolia.Common;
 using Dalnolia.Phone.Common.Extensions;
 using Dalnolia.Model;

@@ -15,8 +15,8 @@ namespace WelneVio.Clients
     /// </summary>
     internal interface IAsyncCommerceApi
     {
-        Task InAppPurchaseCompleteAsync(InAppPurchasePacket purchase);
-        Task TrialConversionCompleteAsync(TrialConversionPacket purchase);
+        Task InAppPurchaseCompleteAsync(InAppPurchase purchase);
+        Task TrialConversionCompleteAsync(TrialConversion purchase);
     }
 
     /// <summary>
@@ -79,7 +79,7 @@ namespace WelneVio.Clients
 
         Task EnterPageAsync(string page);
         Task ExitPageAsync(string page);
-        Task OrientationChangedAsync(string page, DisplayOrientations orientation);
+        Task OrientationChangedAsync(string page, DeviceOrientation orientation);
 
         Task SessionEventAsync(string eventName);
         Task SessionEventAsync(string eventName, IDictionary<string, string> parameters);

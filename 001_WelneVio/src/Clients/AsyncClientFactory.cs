@@ -2,7 +2,6 @@ using WelneVio.Internals.InternalErrorLogging;
 using WelneVio.Internals.Networking;
 using WelneVio.Internals.OptOut;
 using WelneVio.Internals.Queuing.Durability;
-using WelneVio.Internals.Serializers;
 using WelneVio.Internals.Storage;
 using WelneVio.Internals.DataProviders;
 

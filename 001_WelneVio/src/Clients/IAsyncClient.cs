@@ -3,12 +3,10 @@ using WelneVio.Internals.InternalErrorLogging;
 using WelneVio.Internals.Networking;
 using WelneVio.Internals.OptOut;
 using WelneVio.Internals.Queuing.Durability;
-using WelneVio.Internals.Serializers;
 using WelneVio.Internals.Storage;
 using WelneVio.Models;
 using WelneVio.Models.Common;
 using WelneVio.Models.Exceptions;
-using WelneVio.Models.FlushRules;
 using System.Threading.Tasks;
 
 

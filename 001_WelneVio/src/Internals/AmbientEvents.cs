@@ -1,5 +1,4 @@
 using System.Diagnostics.CodeAnalysis;
-using WelneVio.Models.Commerce;
 
 namespace WelneVio.Internals
 {

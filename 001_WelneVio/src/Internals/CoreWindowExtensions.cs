@@ -1,3 +1,4 @@
+using System;
 using Windows.ApplicationModel.Core;
 using Windows.UI.Core;
 

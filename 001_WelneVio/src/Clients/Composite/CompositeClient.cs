@@ -5,21 +5,13 @@ using System.Linq;
 using System.Threading.Tasks;
 using WelneVio.Clients.Instance;
 using WelneVio.Internals;
-using WelneVio.Internals.Configuration;
 using WelneVio.Internals.DataProviders;
-using WelneVio.Internals.Heartbeats;
-using WelneVio.Internals.LogChunks;
 using WelneVio.Internals.Networking;
 using WelneVio.Internals.Queuing;
 using WelneVio.Models;
 using WelneVio.Models.Exceptions;
-using WelneVio.Models.Users;
-using WelneVio.Models.Generics;
-using WelneVio.Internals.LogFormatters;
 using WelneVio.Internals.InternalErrorLogging;
-using WelneVio.Models.Environment;
-using WelneVio.Models.Sessions;
-using WelneVio.Models.Commerce;
+using Windows.Foundation.Collections;
 
 namespace WelneVio.Clients.Composite
 {
@@ -37,7 +29,7 @@ namespace WelneVio.Clients.Composite
         /// When all of the applications close at the same time, we want to send one InAppPurchase
         /// notification to each application instead of sending 3
         /// </summary>
-        public async void InAppPurchaseComplete(WelneVio.Models.Commerce.AppPurchase purchase)
+        public async void InAppPurchaseComplete(InAppPurchase purchase)
         {
             // As an async void method, any exception from the awaited task is raised on the
             // caller's synchronization context and cannot be caught by the caller. Callers that
@@ -49,7 +41,7 @@ namespace WelneVio.Clients.Composite
         /// When all of the applications close at the same time, we want to send one TrialConversion
         /// notification to each application instead of sending 3
         /// </summary>
-        public async void TrialConversionComplete(WelneVio.Models.Commerce.TrialConversion purchase)
+        public async void TrialConversionComplete(TrialConversion purchase)
         {
             await TrialConversionCompleteAsync(purchase);
         }
@@ -58,7 +50,7 @@ namespace WelneVio.Clients.Composite
         /// When all of the applications close at the same time, we want to send one InAppPurchase
         /// notification to each application instead of sending 3
         /// </summary>
-        public async Task InAppPurchaseCompleteAsync(WelneVio.Models.Commerce.AppPurchase purchase)
+        public async Task InAppPurchaseCompleteAsync(InAppPurchase purchase)
         {
             // The whole fan-out runs inside Task.Run, so the caller's thread never blocks on the
             // per-stream Wait calls. Streams are served one after another in list order, and each
@@ -80,7 +72,7 @@ namespace WelneVio.Clients.Composite
         /// When all of the applications close at the same time, we want to send one TrialConversion
         /// notification to each application instead of sending 3
         /// </summary>
-        public async Task TrialConversionCompleteAsync(WelneVio.Models.Commerce.TrialConversion purchase)
+        public async Task TrialConversionCompleteAsync(TrialConversion purchase)
         {
             await Task.Run(() =>
             {
@@ -519,5 +511,379 @@ namespace WelneVio.Clients.Composite
         }
 
         #endregion 
+
+        #region ILoggingApi Members
+
+        /// <summary>
+        /// Fire-and-forget wrapper. As an async void method it returns to the caller at its first
+        /// incomplete await. The caller cannot observe completion, and exceptions from the inner
+        /// client go to the synchronization context instead of back to the caller.
+        /// </summary>
+        public async void Fatal(string message, Exception exception, IDictionary<string, string> state)
+        {
+            await FatalAsync(message, exception, state);
+        }
+
+        public async Task FatalAsync(string message)
+        {
+            // The cast is needed because a bare null would match the Exception, IDictionary and
+            // PropertySet overloads alike. The cast picks the Exception overload, with no state.
+            await FatalAsync(message, (Exception)null);
+        }
+
+        public async Task FatalAsync(string message, IDictionary<string, string> state)
+        {
+            await FatalAsync(message, null, state);
+        }
+
+        public async Task FatalAsync(string message, Exception exception)
+        {
+            // A bare null third argument would match both the IDictionary<string, string> and the
+            // PropertySet overloads. The cast keeps this on the dictionary overload.
+            await FatalAsync(message, exception, (IDictionary<string, string>)null);
+        }
+
+        public async Task FatalAsync(string message, Exception exception, IDictionary<string, string> state)
+        {
+            // Goes through the fire-and-forget Log, so this method itself does not await the inner
+            // client.
+            Log(new Log(LogLevel.Fatal, message, exception, state));
+        }
+
+        public async void Log(Log log)
+        {
+            await LogAsync(log);
+        }
+
+        /// <summary>
+        /// Every log entry, from any overload, reaches the inner client through this method.
+        /// </summary>
+        public async Task LogAsync(Log log)
+        {
+            await Task.Run(() =>
+            {
+                foreach (var stream in ReportingStreams)
+                {
+                    stream.LogAsync(log).Wait();
+                }
+            });
+        }
+
+        #endregion
+
+        #region ISessionApi Members
+
+        /// <summary>
+        /// The session wrappers below each forward to their awaitable counterpart, which passes the
+        /// call unchanged to every reporting stream. Arguments, including null page names or
+        /// parameters, are not checked here.
+        /// </summary>
+        public async void AppStart()
+        {
+            await AppStartAsync();
+        }
+
+        public async void AppSuspend()
+        {
+            await AppSuspendAsync();
+        }
+
+        public async void AppExit()
+        {
+            await AppExitAsync();
+        }
+
+        public async void AppResume()
+        {
+            await AppResumeAsync();
+        }
+
+        public async Task AppStartAsync()
+        {
+            await Task.Run(() =>
+            {
+                foreach (var stream in ReportingStreams)
+                {
+                    stream.AppStartAsync().Wait();
+                }
+            });
+        }
+
+        public async Task AppSuspendAsync()
+        {
+            await Task.Run(() =>
+            {
+                foreach (var stream in ReportingStreams)
+                {
+                    stream.AppSuspendAsync().Wait();
+                }
+            });
+        }
+
+        public async Task AppExitAsync()
+        {
+            await Task.Run(() =>
+            {
+                foreach (var stream in ReportingStreams)
+                {
+                    stream.AppExitAsync().Wait();
+                }
+            });
+        }
+
+        public async Task AppResumeAsync()
+        {
+            await Task.Run(() =>
+            {
+                foreach (var stream in ReportingStreams)
+                {
+                    stream.AppResumeAsync().Wait();
+                }
+            });
+        }
+
+        public async void EnterPage(string page)
+        {
+            await EnterPageAsync(page);
+        }
+
+        public async void ExitPage(string page)
+        {
+            await ExitPageAsync(page);
+        }
+
+        public async void OrientationChanged(string page, DeviceOrientation orientation)
+        {
+            await OrientationChangedAsync(page, orientation);
+        }
+
+        public async Task EnterPageAsync(string page)
+        {
+            // The page entered is the current page that the frame's next navigation exits.
+            BackingStore.CurrentPageName = page;
+            await Task.Run(() =>
+            {
+                foreach (var stream in ReportingStreams)
+                {
+                    stream.EnterPageAsync(page).Wait();
+                }
+            });
+        }
+
+        public async Task ExitPageAsync(string page)
+        {
+            await Task.Run(() =>
+            {
+                foreach (var stream in ReportingStreams)
+                {
+                    stream.ExitPageAsync(page).Wait();
+                }
+            });
+        }
+
+        public async Task OrientationChangedAsync(string page, DeviceOrientation orientation)
+        {
+            await Task.Run(() =>
+            {
+                foreach (var stream in ReportingStreams)
+                {
+                    stream.OrientationChangedAsync(page, orientation).Wait();
+                }
+            });
+        }
+
+        public async void SessionEvent(string eventName)
+        {
+            await SessionEventAsync(eventName);
+        }
+
+        public async void SessionEvent(string eventName, IDictionary<string, string> parameters)
+        {
+            await SessionEventAsync(eventName, parameters);
+        }
+
+        public async Task SessionEventAsync(string eventName)
+        {
+            await Task.Run(() =>
+            {
+                foreach (var stream in ReportingStreams)
+                {
+                    stream.SessionEventAsync(eventName).Wait();
+                }
+            });
+        }
+
+        public async Task SessionEventAsync(string eventName, IDictionary<string, string> parameters)
+        {
+            await Task.Run(() =>
+            {
+                foreach (var stream in ReportingStreams)
+                {
+                    stream.SessionEventAsync(eventName, parameters).Wait();
+                }
+            });
+        }
+
+        public async void StartSession()
+        {
+            await StartSessionAsync();
+        }
+
+        public async void EndSession()
+        {
+            await EndSessionAsync();
+        }
+
+        public async Task StartSessionAsync()
+        {
+            await Task.Run(() =>
+            {
+                foreach (var stream in ReportingStreams)
+                {
+                    stream.StartSessionAsync().Wait();
+                }
+            });
+        }
+
+        public async Task EndSessionAsync()
+        {
+            await Task.Run(() =>
+            {
+                foreach (var stream in ReportingStreams)
+                {
+                    stream.EndSessionAsync().Wait();
+                }
+            });
+        }
+
+        #endregion
+
+        #region Soon to be deprecated API methods
+
+        /// <summary>
+        /// These overloads take a PropertySet and have no await of their own. Each returns once the
+        /// Log entry has been handed to the fire-and-forget Log.
+        /// </summary>
+        public async void Trace(string message, PropertySet state)
+        {
+            Log(new Log(LogLevel.Trace, message, null, state));
+        }
+
+        public async void Trace(string message, Exception exception, PropertySet state)
+        {
+            Log(new Log(LogLevel.Trace, message, exception, state));
+        }
+
+        public async void Info(string message, PropertySet state)
+        {
+            Log(new Log(LogLevel.Info, message, null, state));
+        }
+
+        public async void Info(string message, Exception exception, PropertySet state)
+        {
+            Log(new Log(LogLevel.Info, message, exception, state));
+        }
+
+        public async void Debug(string message, PropertySet state)
+        {
+            Log(new Log(LogLevel.Debug, message, null, state));
+        }
+
+        public async void Debug(string message, Exception exception, PropertySet state)
+        {
+            Log(new Log(LogLevel.Debug, message, exception, state));
+        }
+
+        public async void Error(string message, PropertySet state)
+        {
+            Log(new Log(LogLevel.Error, message, null, state));
+        }
+
+        public async void Error(string message, Exception exception, PropertySet state)
+        {
+            Log(new Log(LogLevel.Error, message, exception, state));
+        }
+
+        public async void Fatal(string message, PropertySet state)
+        {
+            Log(new Log(LogLevel.Fatal, message, null, state));
+        }
+
+        public async void Fatal(string message, Exception exception, PropertySet state)
+        {
+            Log(new Log(LogLevel.Fatal, message, exception, state));
+        }
+
+        public async void SessionEvent(string eventName, PropertySet parameters)
+        {
+            await SessionEventAsync(eventName, parameters);
+        }
+
+        public async Task SessionEventAsync(string eventName, PropertySet parameters)
+        {
+            await Task.Run(() =>
+            {
+                foreach (var stream in ReportingStreams)
+                {
+                    stream.SessionEventAsync(eventName, parameters).Wait();
+                }
+            });
+        }
+
+        /// <summary>
+        /// The awaitable legacy overloads await LogAsync directly, so their tasks complete only
+        /// after the inner client finishes, unlike the void forms above.
+        /// </summary>
+        public async Task TraceAsync(string message, PropertySet state)
+        {
+            await LogAsync(new Log(LogLevel.Trace, message, null, state));
+        }
+
+        public async Task TraceAsync(string message, Exception exception, PropertySet state)
+        {
+            await LogAsync(new Log(LogLevel.Trace, message, exception, state));
+        }
+
+        public async Task InfoAsync(string message, PropertySet state)
+        {
+            await LogAsync(new Log(LogLevel.Info, message, null, state));
+        }
+
+        public async Task InfoAsync(string message, Exception exception, PropertySet state)
+        {
+            await LogAsync(new Log(LogLevel.Info, message, exception, state));
+        }
+
+        public async Task DebugAsync(string message, PropertySet state)
+        {
+            await LogAsync(new Log(LogLevel.Debug, message, null, state));
+        }
+
+        public async Task DebugAsync(string message, Exception exception, PropertySet state)
+        {
+            await LogAsync(new Log(LogLevel.Debug, message, exception, state));
+        }
+
+        public async Task ErrorAsync(string message, PropertySet state)
+        {
+            await LogAsync(new Log(LogLevel.Error, message, null, state));
+        }
+
+        public async Task ErrorAsync(string message, Exception exception, PropertySet state)
+        {
+            await LogAsync(new Log(LogLevel.Error, message, exception, state));
+        }
+
+        public async Task FatalAsync(string message, PropertySet state)
+        {
+            await LogAsync(new Log(LogLevel.Fatal, message, null, state));
+        }
+
+        public async Task FatalAsync(string message, Exception exception, PropertySet state)
+        {
+            await LogAsync(new Log(LogLevel.Fatal, message, exception, state));
+        }
+
+        #endregion
     }
 }

@@ -122,7 +122,7 @@ namespace WelneVio.Clients.NoOp
         /// <summary>
         /// A prebuilt LogMessage is dropped the same way as the string overloads.
         /// </summary>
-        public void Log(LogMessage log)
+        public void Log(Models.Log log)
         {
             return;
         }
@@ -211,52 +211,52 @@ namespace WelneVio.Clients.NoOp
         /// Commerce events are dropped. The purchase objects are never read, so null arguments are
         /// accepted here.
         /// </summary>
-        public void InAppPurchaseCancelled(Models.Commerce.iap purchase)
+        public void InAppPurchaseCancelled(InAppPurchase purchase)
         {
             return;
         }
 
-        public void InAppPurchaseComplete(Models.Commerce.iap purchase)
+        public void InAppPurchaseComplete(InAppPurchase purchase)
         {
             return;
         }
 
-        public void TrialConversionOfferShown(Models.Commerce.tc purchase)
+        public void TrialConversionOfferShown(TrialConversion purchase)
         {
             return;
         }
 
-        public void TrialConversionOfferDismissed(Models.Commerce.tc purchase)
+        public void TrialConversionOfferDismissed(TrialConversion purchase)
         {
             return;
         }
 
-        public void TrialConversionOfferSelected(Models.Commerce.tc purchase)
+        public void TrialConversionOfferSelected(TrialConversion purchase)
         {
             return;
         }
 
-        public void TrialConversionComplete(Models.Commerce.tc purchase)
+        public void TrialConversionComplete(TrialConversion purchase)
         {
             return;
         }
 
-        public void TrialConversionCancelled(Models.Commerce.tc purchase)
+        public void TrialConversionCancelled(TrialConversion purchase)
         {
             return;
         }
 
-        public void InAppPurchaseOfferShown(Models.Commerce.iap purchase)
+        public void InAppPurchaseOfferShown(InAppPurchase purchase)
         {
             return;
         }
 
-        public void InAppPurchaseOfferDismissed(Models.Commerce.iap purchase)
+        public void InAppPurchaseOfferDismissed(InAppPurchase purchase)
         {
             return;
         }
 
-        public void InAppPurchaseSelected(Models.Commerce.iap purchase)
+        public void InAppPurchaseSelected(InAppPurchase purchase)
         {
             return;
         }
@@ -268,7 +268,7 @@ namespace WelneVio.Clients.NoOp
         /// <summary>
         /// The orientation argument is not copied into BackingStore.DeviceOrientation.
         /// </summary>
-        public void OrientationChanged(string page, Models.Enums.Orientation orientation)
+        public void OrientationChanged(string page, DeviceOrientation orientation)
         {
             return;
         }

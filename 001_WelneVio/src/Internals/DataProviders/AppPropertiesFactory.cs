@@ -30,7 +30,7 @@ namespace WelneVio.Internals.DataProviders
         /// <summary>
         /// Used to fill Orientation metadata when the caller does not supply it.
         /// </summary>
-        DisplayOrientations GetDeviceOrientation();
+        DeviceOrientation GetDeviceOrientation();
         NetworkConnectivity GetNetworkConnectivity();
     }
 

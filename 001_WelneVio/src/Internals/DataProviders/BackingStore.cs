@@ -1,6 +1,5 @@
 using System;
 using System.Threading;
-using WelneVio.Models.Commerce;
 using WelneVio.Models.Enums;
 
 namespace WelneVio.Internals.DataProviders
@@ -25,8 +24,8 @@ namespace WelneVio.Internals.DataProviders
         /// <summary>
         /// Reports LandscapeLeft until some caller sets the orientation.
         /// </summary>
-        private static Orientation _deviceOrientation = Orientation.LandscapeLeft;
-        public static Orientation DeviceOrientation 
+        private static DeviceOrientation _deviceOrientation = DeviceOrientation.LandscapeLeft;
+        public static DeviceOrientation DeviceOrientation 
         { 
             get
             {
@@ -92,8 +91,8 @@ namespace WelneVio.Internals.DataProviders
         /// <summary>
         /// The listing stays null until it is set. Readers must handle the null case.
         /// </summary>
-        private static AppStoreListing _currentAppStoreListing = null;
-        public static AppStoreListing CurrentAppStoreListing
+        private static ListingInformation _currentAppStoreListing = null;
+        public static ListingInformation CurrentAppStoreListing
         {
             get
             {

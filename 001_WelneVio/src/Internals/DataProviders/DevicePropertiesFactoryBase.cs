@@ -17,7 +17,7 @@ namespace WelneVio.Internals.DataProviders
 
         public abstract DeviceProperties GetDeviceProperties();
 
-        public abstract Orientation GetDeviceOrientation();
+        public abstract DeviceOrientation GetDeviceOrientation();
 
         public abstract NetworkConnectivity GetNetworkConnectivity();
     }

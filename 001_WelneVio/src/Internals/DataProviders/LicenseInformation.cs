@@ -30,11 +30,10 @@ namespace WelneVio.Internals.DataProviders
         /// <param name="value">Method that handles the event</param>
         public event LicenseChangedEventHandler LicenseChanged
         {
-            // Returns the registration token, as Windows Runtime events require, so the event can
-            // be exposed across the WinRT boundary.
+            // The table hands out a registration token per handler, as Windows Runtime events do.
             add
             {
-                return EventRegistrationTokenTable<LicenseChangedEventHandler>
+                EventRegistrationTokenTable<LicenseChangedEventHandler>
                     .GetOrCreateEventRegistrationTokenTable(ref this.licenseChangedEventHandler)
                     .AddEventHandler(value);
             }

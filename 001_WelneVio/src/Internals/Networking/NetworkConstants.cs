@@ -8,7 +8,12 @@ namespace WelneVio.Internals.Networking
 
         public static string ApiDomain
         {
-            get { return ProductionDomain; }
+            get
+            {
+                // WELNEVIO_API_DOMAIN points the SDK at another server, such as a local stand-in.
+                var domain = Environment.GetEnvironmentVariable("WELNEVIO_API_DOMAIN");
+                return String.IsNullOrEmpty(domain) ? ProductionDomain : domain.TrimEnd('/');
+            }
         }
 
         public static string CreateLogMessageUri

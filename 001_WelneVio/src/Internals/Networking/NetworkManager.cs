@@ -1,7 +1,6 @@
 using System;
 using System.Threading;
 using System.Threading.Tasks;
-using WelneVio.Internals.ApplicationEvents;
 using WelneVio.Internals.InternalErrorLogging;
 using WelneVio.Internals.OptOut;
 using WelneVio.Internals.Queuing;

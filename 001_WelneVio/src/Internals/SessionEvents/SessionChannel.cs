@@ -1,4 +1,3 @@
-using WelneVio.Internals.Circuits;
 using WelneVio.Internals.DataProviders;
 using WelneVio.Internals.InternalErrorLogging;
 using WelneVio.Internals.Networking;

@@ -7,7 +7,6 @@ namespace WelneVio.Internals.DataProviders.DevicePropertiesImpl
     using WelneVio.Models.Common;
     using WelneVio.Models.Enums;
 
-    using Marketplace;
     using Networking;
     using Windows.Graphics.Display;
     using Windows.Security.ExchangeActiveSyncProvisioning;
@@ -60,10 +59,8 @@ namespace WelneVio.Internals.DataProviders.DevicePropertiesImpl
             try
             {
                 var task = OSVersionHelper.GetOSVersion();
-                // Waits at most 200 ms. If the task is still running, reading Result then blocks
-                // until it finishes.
-                task.Wait(200);
-                var tuple = task.Result;
+                // Waits at most 200 ms; a lookup still running by then counts as unreadable.
+                var tuple = task.Wait(200) ? task.Result : null;
                 if (tuple == null)
                 {
                     // Fallback when the user agent could not be read at all.

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using WelneVio.Internals.InternalErrorLogging;
-using WelneVio.Internals.NullObjectPattern;
 using WelneVio.Internals.Storage;
 using WelneVio.Models.Common;
 using Windows.ApplicationModel;

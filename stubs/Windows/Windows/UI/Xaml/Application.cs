@@ -1,0 +1,105 @@
+// Stand-in for Windows.UI.Xaml.Application: the app object, and the phone's start of it
+// (Application.Start, which the generated Main calls).
+using System;
+using System.Collections.Generic;
+using Windows.ApplicationModel.Activation;
+using Windows.UI.Xaml.Controls;
+
+namespace Windows.UI.Xaml
+{
+    public class ApplicationInitializationCallbackParams
+    {
+        internal ApplicationInitializationCallbackParams() { }
+    }
+
+    public delegate void ApplicationInitializationCallback(ApplicationInitializationCallbackParams p);
+
+    public delegate void UnhandledExceptionEventHandler(object sender, UnhandledExceptionEventArgs e);
+
+    public sealed class UnhandledExceptionEventArgs
+    {
+        internal UnhandledExceptionEventArgs(Exception exception)
+        {
+            Exception = exception;
+            Message = exception.Message;
+        }
+
+        public Exception Exception { get; }
+        public string Message { get; }
+        public bool Handled { get; set; }
+    }
+
+    public class ResourceDictionary : Dictionary<object, object>
+    {
+    }
+
+    public class Application
+    {
+        ResourceDictionary _resources = new ResourceDictionary();
+
+        public Application()
+        {
+            Current = this;
+        }
+
+        public static Application Current { get; private set; }
+
+        public ResourceDictionary Resources
+        {
+            get { return _resources; }
+            set { _resources = value; }
+        }
+
+        public event UnhandledExceptionEventHandler UnhandledException;
+
+        protected virtual void OnLaunched(LaunchActivatedEventArgs args) { }
+
+        protected virtual void OnActivated(IActivatedEventArgs args) { }
+
+        /// <summary>
+        /// The phone's start: a fresh window, the app made by the callback, OnLaunched, then the UI
+        /// dispatcher run until nothing is left to do. Each page a frame navigates to is printed.
+        /// </summary>
+        public static void Start(ApplicationInitializationCallback callback)
+        {
+            Window.Reset();
+            Windows.Phone.UI.Input.HardwareButtons.Reset();
+            Windows.Storage.Pickers.PickerHost.TakePending();
+            Frame.NavigatedToPage = type => Console.WriteLine("Navigated: " + type.Name);
+            RunOnUIThread(() =>
+            {
+                callback(new ApplicationInitializationCallbackParams());
+                Current.OnLaunched(new LaunchActivatedEventArgs());
+            });
+        }
+
+        /// <summary>
+        /// Stand-in hook for the start and for tests: runs the action as UI work on the calling thread,
+        /// then the dispatcher until nothing is left to do (awaits resume on it). A picker shown
+        /// meanwhile hands its result back to the app through OnActivated, as the phone does.
+        /// </summary>
+        public static void RunOnUIThread(Action action)
+        {
+            var dispatcher = Window.Current.Dispatcher;
+            dispatcher.HandleException = e => Current != null && Current.RaiseUnhandledException(e);
+            dispatcher.Post(action);
+            dispatcher.RunUntilIdle();
+            IActivatedEventArgs continuation;
+            while (Current != null && (continuation = Windows.Storage.Pickers.PickerHost.TakePending()) != null)
+            {
+                dispatcher.Post(() => Current.OnActivated(continuation));
+                dispatcher.RunUntilIdle();
+            }
+        }
+
+        bool RaiseUnhandledException(Exception exception)
+        {
+            var handler = UnhandledException;
+            if (handler == null)
+                return false;
+            var args = new UnhandledExceptionEventArgs(exception);
+            handler(this, args);
+            return args.Handled;
+        }
+    }
+}

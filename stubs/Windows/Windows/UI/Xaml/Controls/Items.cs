@@ -1,0 +1,145 @@
+// Stand-in for Windows.UI.Xaml.Controls' item lists, text box and selectors: plain objects keeping
+// their items, selection and text. No item containers are generated (nothing is rendered).
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+
+namespace Windows.UI.Xaml.Controls
+{
+    public delegate void SelectionChangedEventHandler(object sender, SelectionChangedEventArgs e);
+
+    public delegate void ItemClickEventHandler(object sender, ItemClickEventArgs e);
+
+    public enum ListViewReorderMode { Disabled, Enabled }
+
+    public class SelectionChangedEventArgs : RoutedEventArgs
+    {
+        public SelectionChangedEventArgs(IList<object> removedItems, IList<object> addedItems)
+        {
+            RemovedItems = removedItems;
+            AddedItems = addedItems;
+        }
+
+        public IList<object> AddedItems { get; }
+        public IList<object> RemovedItems { get; }
+    }
+
+    public sealed class ItemClickEventArgs : RoutedEventArgs
+    {
+        public ItemClickEventArgs(object clickedItem) { ClickedItem = clickedItem; }
+
+        public object ClickedItem { get; }
+    }
+
+    public class ItemsControl : Control
+    {
+        public object ItemsSource { get; set; }
+        public IList<object> Items { get; } = new ObservableCollection<object>();
+
+        /// <summary>Items get no containers in the stand-in.</summary>
+        public DependencyObject ContainerFromItem(object item) => null;
+    }
+
+    public class Selector : ItemsControl
+    {
+        public static readonly DependencyProperty SelectedItemProperty =
+            DependencyProperty.Register("SelectedItem", typeof(object), typeof(Selector), new PropertyMetadata(null));
+
+        public event SelectionChangedEventHandler SelectionChanged;
+
+        public object SelectedItem
+        {
+            get { return GetValue(SelectedItemProperty); }
+            set { SetValue(SelectedItemProperty, value); }
+        }
+
+        internal override void OnPropertyChanged(DependencyProperty dp, object oldValue, object newValue)
+        {
+            if (dp == SelectedItemProperty)
+                SelectionChanged?.Invoke(this, new SelectionChangedEventArgs(
+                    oldValue == null ? new object[0] : new[] { oldValue }, newValue == null ? new object[0] : new[] { newValue }));
+        }
+    }
+
+    public class ListBox : Selector
+    {
+        /// <summary>Remembers the item last scrolled to.</summary>
+        public void ScrollIntoView(object item) => ScrolledTo = item;
+
+        internal object ScrolledTo { get; private set; }
+    }
+
+    public class ListViewBase : Selector
+    {
+        public static readonly DependencyProperty ReorderModeProperty =
+            DependencyProperty.Register("ReorderMode", typeof(ListViewReorderMode), typeof(ListViewBase), new PropertyMetadata(ListViewReorderMode.Disabled));
+
+        public event ItemClickEventHandler ItemClick;
+
+        public ListViewReorderMode ReorderMode
+        {
+            get { return (ListViewReorderMode)GetValue(ReorderModeProperty); }
+            set { SetValue(ReorderModeProperty, value); }
+        }
+
+        public void ScrollIntoView(object item) => ScrolledTo = item;
+
+        internal object ScrolledTo { get; private set; }
+    }
+
+    public class ListView : ListViewBase
+    {
+    }
+
+    public class SelectorItem : ContentControl
+    {
+    }
+
+    public class ListBoxItem : SelectorItem
+    {
+    }
+
+    public class ListViewItem : SelectorItem
+    {
+    }
+
+    public class ContentPresenter : FrameworkElement
+    {
+        public object Content { get; set; }
+    }
+
+    public class TextBox : Control
+    {
+        public static readonly DependencyProperty TextProperty =
+            DependencyProperty.Register("Text", typeof(string), typeof(TextBox), new PropertyMetadata(""));
+
+        public string Text
+        {
+            get { return (string)GetValue(TextProperty); }
+            set { SetValue(TextProperty, value); }
+        }
+
+        public int SelectionStart { get; set; }
+        public int SelectionLength { get; set; }
+
+        public void SelectAll()
+        {
+            SelectionStart = 0;
+            SelectionLength = Text.Length;
+        }
+    }
+
+    public class StyleSelector
+    {
+        public Style SelectStyle(object item, DependencyObject container) => SelectStyleCore(item, container);
+
+        protected virtual Style SelectStyleCore(object item, DependencyObject container) => null;
+    }
+
+    public class DataTemplateSelector
+    {
+        public DataTemplate SelectTemplate(object item, DependencyObject container) => SelectTemplateCore(item, container);
+
+        protected virtual DataTemplate SelectTemplateCore(object item, DependencyObject container) => null;
+    }
+}

@@ -1,0 +1,109 @@
+// Stand-in for Windows.UI.Xaml.Controls.MediaElement: a player without output. It opens a source
+// (its length from the file's header or the composition), and its position runs with the clock
+// while playing.
+using System;
+using System.Diagnostics;
+using System.IO;
+using Windows.Media.Core;
+using Windows.Storage.Streams;
+using Windows.UI.Xaml.Media;
+
+namespace Windows.UI.Xaml.Controls
+{
+    public enum MediaElementState { Closed, Opening, Buffering, Playing, Paused, Stopped }
+
+    public sealed class MediaElement : FrameworkElement
+    {
+        readonly Stopwatch _clock = new Stopwatch();
+        TimeSpan _position;
+        MediaElementState _state;
+
+        public event RoutedEventHandler MediaOpened;
+        public event RoutedEventHandler CurrentStateChanged;
+
+        public bool AutoPlay { get; set; } = true;
+        public Stretch Stretch { get; set; }
+        public Duration NaturalDuration { get; private set; }
+        public MediaElementState CurrentState => _state;
+
+        Uri _source;
+
+        public Uri Source
+        {
+            get { return _source; }
+            set
+            {
+                _source = value;
+                Open(value == null ? (TimeSpan?)null : Windows.Media.Editing.MediaFileHeaders.ReadDuration(value.LocalPath));
+            }
+        }
+
+        public TimeSpan Position
+        {
+            get
+            {
+                var position = _position + _clock.Elapsed;
+                return position < NaturalDuration.TimeSpan ? position : NaturalDuration.TimeSpan;
+            }
+            set
+            {
+                _position = value < TimeSpan.Zero ? TimeSpan.Zero : value;
+                if (_clock.IsRunning)
+                    _clock.Restart();
+                else
+                    _clock.Reset();
+            }
+        }
+
+        public void SetSource(IRandomAccessStream stream, string mimeType)
+        {
+            var file = (stream as RandomAccessStreamOverStream)?.Stream as FileStream;
+            Open(file == null ? TimeSpan.Zero : Windows.Media.Editing.MediaFileHeaders.ReadDuration(file.Name));
+        }
+
+        public void SetMediaStreamSource(IMediaSource source)
+        {
+            Open((source as MediaStreamSource)?.Duration ?? TimeSpan.Zero);
+        }
+
+        public void Play() => SetState(MediaElementState.Playing);
+
+        public void Pause() => SetState(MediaElementState.Paused);
+
+        public void Stop()
+        {
+            SetState(MediaElementState.Stopped);
+            Position = TimeSpan.Zero;
+        }
+
+        /// <summary>Opens a source of that length (null closes); MediaOpened follows on the dispatcher.</summary>
+        void Open(TimeSpan? duration)
+        {
+            SetState(MediaElementState.Stopped);
+            Position = TimeSpan.Zero;
+            NaturalDuration = new Duration(duration ?? TimeSpan.Zero);
+            if (duration == null)
+            {
+                SetState(MediaElementState.Closed);
+                return;
+            }
+            SetState(MediaElementState.Opening);
+            Window.Current.Dispatcher.Post(() =>
+            {
+                MediaOpened?.Invoke(this, new RoutedEventArgs { OriginalSource = this });
+                SetState(AutoPlay ? MediaElementState.Playing : MediaElementState.Paused);
+            });
+        }
+
+        void SetState(MediaElementState state)
+        {
+            var position = Position;
+            _state = state;
+            _position = position;
+            _clock.Reset();
+            if (state == MediaElementState.Playing)
+                _clock.Start();
+            CurrentStateChanged?.Invoke(this, new RoutedEventArgs { OriginalSource = this });
+        }
+    }
+}

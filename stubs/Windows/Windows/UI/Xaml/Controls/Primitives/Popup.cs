@@ -1,0 +1,61 @@
+// Stand-in for Windows.UI.Xaml.Controls.Primitives.Popup: shows its child while open (the child is
+// loaded) and raises Closed when IsOpen goes false.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Windows.UI.Xaml.Controls.Primitives
+{
+    public sealed class Popup : FrameworkElement
+    {
+        public static readonly DependencyProperty IsOpenProperty =
+            DependencyProperty.Register("IsOpen", typeof(bool), typeof(Popup), new PropertyMetadata(false));
+
+        UIElement _child;
+
+        public event EventHandler<object> Opened;
+        public event EventHandler<object> Closed;
+
+        public bool IsLightDismissEnabled { get; set; }
+        public double HorizontalOffset { get; set; }
+        public double VerticalOffset { get; set; }
+
+        public UIElement Child
+        {
+            get { return _child; }
+            set
+            {
+                RemoveChild(_child);
+                _child = value;
+                AddChild(_child);
+            }
+        }
+
+        public bool IsOpen
+        {
+            get { return (bool)GetValue(IsOpenProperty); }
+            set { SetValue(IsOpenProperty, value); }
+        }
+
+        /// <summary>The child is in the tree only while the popup is open.</summary>
+        internal override IEnumerable<UIElement> LogicalChildren => Enumerable.Repeat(_child, _child != null && IsOpen ? 1 : 0);
+
+        internal override void OnPropertyChanged(DependencyProperty dp, object oldValue, object newValue)
+        {
+            if (dp != IsOpenProperty)
+                return;
+            var child = _child as FrameworkElement;
+            if ((bool)newValue)
+            {
+                // An open popup shows even outside the page's tree.
+                child?.SetLoaded(IsLoaded || Parent == null);
+                Opened?.Invoke(this, null);
+            }
+            else
+            {
+                child?.SetLoaded(false);
+                Closed?.Invoke(this, null);
+            }
+        }
+    }
+}

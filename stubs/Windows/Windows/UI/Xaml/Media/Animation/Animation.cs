@@ -1,0 +1,24 @@
+// Stand-in for Windows.UI.Xaml.Media.Animation: storyboards as plain descriptions; nothing animates.
+using System.Collections.Generic;
+
+namespace Windows.UI.Xaml.Media.Animation
+{
+    public class Timeline : DependencyObject
+    {
+    }
+
+    public sealed class TimelineCollection : List<Timeline>
+    {
+    }
+
+    public sealed class Storyboard : Timeline
+    {
+        public TimelineCollection Children { get; } = new TimelineCollection();
+    }
+
+    public sealed class DoubleAnimation : Timeline
+    {
+        public double? From { get; set; }
+        public double? To { get; set; }
+    }
+}

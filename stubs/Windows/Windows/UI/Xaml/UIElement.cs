@@ -1,0 +1,225 @@
+// Stand-in for Windows.UI.Xaml's UIElement and FrameworkElement: plain objects with a parent link,
+// sizes, data context, names and Loaded/Unloaded raised (through the dispatcher) as elements join or
+// leave the window's tree. No layout or drawing.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Windows.UI.Xaml
+{
+    public enum Visibility { Visible, Collapsed }
+
+    public delegate void RoutedEventHandler(object sender, RoutedEventArgs e);
+
+    public class RoutedEventArgs
+    {
+        public object OriginalSource { get; set; }
+    }
+
+    public sealed class RoutedEvent
+    {
+        internal RoutedEvent() { }
+    }
+
+    public class UIElement : DependencyObject
+    {
+        public static readonly DependencyProperty VisibilityProperty =
+            DependencyProperty.Register("Visibility", typeof(Visibility), typeof(UIElement), new PropertyMetadata(Visibility.Visible));
+        public static readonly DependencyProperty OpacityProperty =
+            DependencyProperty.Register("Opacity", typeof(double), typeof(UIElement), new PropertyMetadata(1.0));
+        public static readonly DependencyProperty IsHitTestVisibleProperty =
+            DependencyProperty.Register("IsHitTestVisible", typeof(bool), typeof(UIElement), new PropertyMetadata(true));
+
+        public Visibility Visibility
+        {
+            get { return (Visibility)GetValue(VisibilityProperty); }
+            set { SetValue(VisibilityProperty, value); }
+        }
+
+        public double Opacity
+        {
+            get { return (double)GetValue(OpacityProperty); }
+            set { SetValue(OpacityProperty, value); }
+        }
+
+        public bool IsHitTestVisible
+        {
+            get { return (bool)GetValue(IsHitTestVisibleProperty); }
+            set { SetValue(IsHitTestVisibleProperty, value); }
+        }
+
+        public Windows.UI.Xaml.Media.Transform RenderTransform { get; set; }
+        public Windows.Foundation.Point RenderTransformOrigin { get; set; }
+
+        public event Windows.UI.Xaml.Input.KeyEventHandler KeyUp;
+        public event RoutedEventHandler GotFocus;
+
+        internal void RaiseGotFocus() => GotFocus?.Invoke(this, new RoutedEventArgs { OriginalSource = this });
+        public event Windows.UI.Xaml.Input.TappedEventHandler Tapped;
+        public event Windows.UI.Xaml.Input.HoldingEventHandler Holding;
+
+        public static RoutedEvent PointerPressedEvent { get; } = new RoutedEvent();
+        public static RoutedEvent PointerCaptureLostEvent { get; } = new RoutedEvent();
+
+        /// <summary>Kept for the routed event; the stand-in raises no pointer input.</summary>
+        public void AddHandler(RoutedEvent routedEvent, object handler, bool handledEventsToo)
+        {
+        }
+
+        /// <summary>No layout: every element sits at its parent's origin.</summary>
+        public Windows.UI.Xaml.Media.GeneralTransform TransformToVisual(UIElement visual)
+        {
+            return new Windows.UI.Xaml.Media.CompositeTransform();
+        }
+
+        /// <summary>The elements directly below this one in the tree.</summary>
+        internal virtual IEnumerable<UIElement> LogicalChildren => Enumerable.Empty<UIElement>();
+    }
+
+    public class FrameworkElement : UIElement
+    {
+        public static readonly DependencyProperty DataContextProperty =
+            DependencyProperty.Register("DataContext", typeof(object), typeof(FrameworkElement), new PropertyMetadata(null));
+        public static readonly DependencyProperty WidthProperty =
+            DependencyProperty.Register("Width", typeof(double), typeof(FrameworkElement), new PropertyMetadata(double.NaN));
+        public static readonly DependencyProperty HeightProperty =
+            DependencyProperty.Register("Height", typeof(double), typeof(FrameworkElement), new PropertyMetadata(double.NaN));
+        public static readonly DependencyProperty NameProperty =
+            DependencyProperty.Register("Name", typeof(string), typeof(FrameworkElement), new PropertyMetadata(""));
+        public static readonly DependencyProperty TagProperty =
+            DependencyProperty.Register("Tag", typeof(object), typeof(FrameworkElement), new PropertyMetadata(null));
+
+        ResourceDictionary _resources;
+
+        public event RoutedEventHandler Loaded;
+        public event RoutedEventHandler Unloaded;
+
+        public DependencyObject Parent { get; private set; }
+
+        public object DataContext
+        {
+            get
+            {
+                var value = ReadLocalValue(DataContextProperty);
+                if (value != DependencyProperty.UnsetValue)
+                    return value;
+                return (Parent as FrameworkElement)?.DataContext;
+            }
+            set { SetValue(DataContextProperty, value); }
+        }
+
+        public double Width
+        {
+            get { return (double)GetValue(WidthProperty); }
+            set { SetValue(WidthProperty, value); }
+        }
+
+        public double Height
+        {
+            get { return (double)GetValue(HeightProperty); }
+            set { SetValue(HeightProperty, value); }
+        }
+
+        /// <summary>The set width, else the parent's (the window's for the root).</summary>
+        public double ActualWidth => Actual(Width, e => e.ActualWidth, Window.Current.Bounds.Width);
+
+        public double ActualHeight => Actual(Height, e => e.ActualHeight, Window.Current.Bounds.Height);
+
+        double Actual(double set, Func<FrameworkElement, double> parent, double window)
+        {
+            if (!double.IsNaN(set))
+                return set;
+            if (Parent is FrameworkElement)
+                return parent((FrameworkElement)Parent);
+            return Window.Current.Content == this ? window : 0;
+        }
+
+        public string Name
+        {
+            get { return (string)GetValue(NameProperty); }
+            set { SetValue(NameProperty, value); }
+        }
+
+        public object Tag
+        {
+            get { return GetValue(TagProperty); }
+            set { SetValue(TagProperty, value); }
+        }
+
+        public Thickness Margin { get; set; }
+
+        public ResourceDictionary Resources
+        {
+            get { return _resources ?? (_resources = new ResourceDictionary()); }
+            set { _resources = value; }
+        }
+
+        Dictionary<string, object> _names;
+
+        /// <summary>Puts an x:Name'd object of this element's XAML in its name scope and sets its Name
+        /// (the stubs/Xaml build step's InitializeComponent calls this).</summary>
+        public void RegisterName(string name, object scopedElement)
+        {
+            (_names ?? (_names = new Dictionary<string, object>()))[name] = scopedElement;
+            var property = scopedElement.GetType().GetProperty("Name", typeof(string));
+            if (property != null && property.CanWrite)
+                property.SetValue(scopedElement, name);
+        }
+
+        /// <summary>The element of that name in this element's tree, or null.</summary>
+        public object FindName(string name)
+        {
+            object named;
+            if (_names != null && _names.TryGetValue(name, out named))
+                return named;
+            if (Name == name)
+                return this;
+            foreach (var child in LogicalChildren.OfType<FrameworkElement>())
+            {
+                var found = child.FindName(name);
+                if (found != null)
+                    return found;
+            }
+            return null;
+        }
+
+        internal bool IsLoaded { get; private set; }
+
+        /// <summary>Links a child below this element; it loads when this element is loaded.</summary>
+        internal void AddChild(UIElement child)
+        {
+            var element = child as FrameworkElement;
+            if (element == null)
+                return;
+            element.Parent = this;
+            if (IsLoaded && LogicalChildren.Contains(child))
+                element.SetLoaded(true);
+        }
+
+        internal void RemoveChild(UIElement child)
+        {
+            var element = child as FrameworkElement;
+            if (element == null || element.Parent != this)
+                return;
+            element.Parent = null;
+            element.SetLoaded(false);
+        }
+
+        /// <summary>Marks this tree as (no longer) shown and queues its Loaded or Unloaded events.</summary>
+        internal void SetLoaded(bool loaded)
+        {
+            if (IsLoaded == loaded)
+                return;
+            IsLoaded = loaded;
+            Window.Current.Dispatcher.Post(() =>
+            {
+                if (IsLoaded != loaded)
+                    return;
+                var handler = loaded ? Loaded : Unloaded;
+                handler?.Invoke(this, new RoutedEventArgs { OriginalSource = this });
+            });
+            foreach (var child in LogicalChildren.OfType<FrameworkElement>())
+                child.SetLoaded(loaded);
+        }
+    }
+}

@@ -1,0 +1,209 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using Dalnolia.AppService;
+using Dalnolia.Model;
+using Dalnolia.Phone.AppService;
+using Dalnolia.Phone.Common.Storage;
+using Windows.ApplicationModel.Store;
+using Windows.Media.Editing;
+using Windows.Storage;
+using Windows.Storage.AccessCache;
+using Windows.UI.Xaml;
+using Windows.UI.Xaml.Controls;
+using Xunit;
+using Keys = Dalnolia.Phone.AppService.CompositionService.UserDataKeys;
+
+namespace Dalnolia.Tests
+{
+    public class CompositionTests : PhoneTest
+    {
+        readonly ProjectsService _projects;
+        readonly PublishedVideosService _videos;
+        readonly CompositionService _service;
+        readonly ResourceService _resources = new ResourceService();
+
+        public CompositionTests()
+        {
+            var storage = new JsonStorageService();
+            _projects = new ProjectsService(storage);
+            _videos = new PublishedVideosService(storage);
+            _service = new CompositionService(_projects, _videos, new ColorsService(), new TitlesService(), new TilesService(),
+                new EffectsService(_resources), new FontsService(_resources));
+        }
+
+        static StorageFile Media(string name, Action<Stream> write)
+        {
+            var path = Path.Combine(ApplicationData.Current.LocalFolder.Path, name);
+            using (var stream = File.Create(path)) write(stream);
+            return StorageFile.GetFileFromPathAsync(path).AsTask().Result;
+        }
+
+        static StorageFile Video(string name, double seconds)
+        {
+            return Media(name, s => MediaFileHeaders.WriteMp4(s, TimeSpan.FromSeconds(seconds)));
+        }
+
+        /// <summary>An 8-bit mono WAV at 1000 bytes a second.</summary>
+        static StorageFile Wav(string name, int seconds)
+        {
+            return Media(name, s =>
+            {
+                var w = new BinaryWriter(s);
+                w.Write("RIFF".ToCharArray()); w.Write(36 + seconds * 1000); w.Write("WAVEfmt ".ToCharArray());
+                w.Write(16); w.Write((short)1); w.Write((short)1); w.Write(1000); w.Write(1000); w.Write((short)1); w.Write((short)8);
+                w.Write("data".ToCharArray()); w.Write(seconds * 1000); w.Write(new byte[seconds * 1000]);
+            });
+        }
+
+        async Task<MediaComposition> ThreeClipsAsync()
+        {
+            var composition = new MediaComposition();
+            for (var i = 0; i < 3; i++)
+                composition.Clips.Add(await MediaClip.CreateFromFileAsync(Video("v" + i + ".mp4", 10)));
+            return composition;
+        }
+
+        [Fact]
+        public async Task PrepareCompositionDropsClipsPastTheLengthAndTrimsTheLast()
+        {
+            var composition = await ThreeClipsAsync();
+
+            var prepared = _service.PrepareComposition(composition, TimeSpan.FromSeconds(15));
+
+            Assert.Equal(2, prepared.Clips.Count);
+            Assert.Equal(TimeSpan.FromSeconds(5), prepared.Clips[1].TrimTimeFromEnd);
+            Assert.Equal(TimeSpan.FromSeconds(15), prepared.Duration);
+            Assert.Equal(TimeSpan.FromSeconds(30), composition.Duration);
+        }
+
+        [Fact]
+        public async Task PrepareCompositionLoopsTheFirstTrackOnlyWhenFlagged()
+        {
+            var composition = await ThreeClipsAsync();
+            composition.BackgroundAudioTracks.Add(await BackgroundAudioTrack.CreateFromFileAsync(Wav("a.wav", 12)));
+
+            Assert.Single(_service.PrepareComposition(composition, null).BackgroundAudioTracks);
+
+            composition.BackgroundAudioTracks[0].UserData[Keys.IsLooped] = "True";
+            var tracks = _service.PrepareComposition(composition, null).BackgroundAudioTracks;
+            Assert.Equal(new[] { 0d, 12, 24 }, tracks.Select(t => t.Delay.TotalSeconds));
+        }
+
+        [Fact]
+        public async Task ClipsGetTheirUserDataAndTheProjectCountsTheTokens()
+        {
+            var project = new Project("p");
+            Window.Current.Content = new Frame { Content = new Page { Content = new Grid() } };
+
+            var video = await _service.PrepareMediaClipForProjectAsync(project, Video("clip.mp4", 10));
+            var image = await _service.PrepareImageMediaClipForProjectAsync(project, Media("photo.png", s => s.WriteByte(0)));
+            var title = await _service.PrepareTitleClipForProjectAsync("title1", "Hello");
+
+            Assert.Equal(new[] { "Video", "clip" }, new[] { video.UserData[Keys.Type], video.UserData[Keys.Filename] });
+            Assert.Equal(TimeSpan.FromSeconds(5), image.TrimmedDuration);
+            Assert.Equal("Image", image.UserData[Keys.Type]);
+            Assert.True(project.UsesToken(video.UserData[Keys.PermissionToken]) && project.UsesToken(image.UserData[Keys.PermissionToken]));
+            Assert.Equal(new[] { "Title", "0", "0", "57.5" },
+                new[] { Keys.Type, Keys.Foreground, Keys.Background, Keys.Size }.Select(k => title.UserData[k]));
+            Assert.Equal(new FontsService(_resources).GetDefault().Id.ToString(), title.UserData[Keys.Font]);
+            Assert.False(title.UserData.ContainsKey(Keys.PermissionToken));
+            Assert.True(File.Exists(Path.Combine(ApplicationData.Current.LocalFolder.Path, "titles", "title1.png")));
+        }
+
+        [Fact]
+        public async Task CleaningAClipFreesItsTokenOnlyWhenNothingElseUsesIt()
+        {
+            var project = new Project("p");
+            var clip = await _service.PrepareMediaClipForProjectAsync(project, Video("clip.mp4", 10));
+            var token = clip.UserData[Keys.PermissionToken];
+            var other = await _projects.CreateAsync("other");
+            other.AddToken(token);
+            await _projects.SaveAsync();
+
+            await _service.CleanupMediaClipFromProjectAsync(project, clip);
+            Assert.True(StorageApplicationPermissions.FutureAccessList.ContainsItem(token));
+
+            other.RemoveToken(token);
+            await _projects.SaveAsync();
+            project.AddToken(token);
+            await _service.CleanupMediaClipFromProjectAsync(project, clip);
+            Assert.False(StorageApplicationPermissions.FutureAccessList.ContainsItem(token));
+        }
+
+        [Fact]
+        public async Task SavedCompositionLoadsBackAndAMissingSourceLoadsAsNull()
+        {
+            var project = new Project("p");
+            var composition = await ThreeClipsAsync();
+            composition.Clips[1].TrimTimeFromStart = TimeSpan.FromSeconds(2);
+            composition.Clips[1].UserData[Keys.Filename] = "v1";
+
+            await project.SaveCompositionAsync(composition);
+            var loaded = await project.LoadCompositionAsync();
+
+            Assert.Equal(3, loaded.Clips.Count);
+            Assert.Equal(TimeSpan.FromSeconds(2), loaded.Clips[1].TrimTimeFromStart);
+            Assert.Equal("v1", loaded.Clips[1].UserData[Keys.Filename]);
+            Assert.Equal(TimeSpan.FromSeconds(28), loaded.Duration);
+
+            File.Delete(Path.Combine(ApplicationData.Current.LocalFolder.Path, "v2.mp4"));
+            Assert.Null(await project.LoadCompositionAsync());
+        }
+
+        [Fact]
+        public async Task ThumbnailPointSkipsTitleClips()
+        {
+            var composition = await ThreeClipsAsync();
+            composition.Clips[0].UserData[Keys.Type] = CompositionService.MediaClipTypes.Title;
+
+            Assert.Equal(TimeSpan.FromSeconds(10), composition.GetThumbnailPoint());
+        }
+
+        [Fact]
+        public async Task PublishingIsLimitedTo30SecondsUntilTheLicenceIsActive()
+        {
+            var store = new StoreService(_resources, new AnalyticsService());
+            Assert.False(store.CanPublish(TimeSpan.FromSeconds(1)));
+
+            Assert.True(await store.InitialiseAsync());
+            Assert.True(store.CanPublish(TimeSpan.FromSeconds(30)));
+            Assert.False(store.CanPublish(TimeSpan.FromSeconds(31)));
+            Assert.False(await store.RemoveLengthRestrictionAsync());
+
+            CurrentApp.SetProductLicenseActive("UnlimitedLength", true);
+            try
+            {
+                Assert.True(store.CanPublish(TimeSpan.FromMinutes(10)));
+            }
+            finally
+            {
+                CurrentApp.SetProductLicenseActive("UnlimitedLength", false);
+            }
+        }
+
+        [Fact]
+        public async Task ProjectTileGetsItsFrameAndAnUpdate()
+        {
+            var project = new Project("p");
+            var composition = await ThreeClipsAsync();
+            var output = new StringWriter();
+            var console = Console.Out;
+            Console.SetOut(output);
+            try
+            {
+                await new TilesService().UpdateProjectNotificationAsync(project, composition);
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+
+            var frame = File.ReadAllBytes(Path.Combine(ApplicationData.Current.LocalFolder.Path, "tiles", project.Id.ToString(), "0.png"));
+            Assert.Equal(new byte[] { 0, 0, 1, 64, 0, 0, 0, 180 }, frame.Skip(16).Take(8));
+            Assert.Contains("[" + project.Id.GetHashCode() + "]", output.ToString());
+            Assert.Contains("ms-appdata:///local/tiles/" + project.Id + "/0.png", output.ToString());
+        }
+    }
+}
