@@ -23,6 +23,7 @@ namespace Caliburn.Micro
         void Subscribe(object subscriber);
         void Unsubscribe(object subscriber);
         void Publish(object message, Action<System.Action> marshal);
+        void PublishOnUIThread(object message);
     }
 
     /// <summary>Hands each message to the subscribers' IHandle&lt;T&gt; for its type; subscribers are held weakly.</summary>
@@ -43,6 +44,11 @@ namespace Caliburn.Micro
         {
             lock (_subscribers)
                 _subscribers.RemoveAll(s => s.Target == subscriber);
+        }
+
+        public void PublishOnUIThread(object message)
+        {
+            Publish(message, Execute.OnUIThread);
         }
 
         public void Publish(object message, Action<System.Action> marshal)
@@ -68,14 +74,6 @@ namespace Caliburn.Micro
                             ExceptionDispatchInfo.Capture(e.InnerException).Throw();
                         }
             });
-        }
-    }
-
-    public static class EventAggregatorExtensions
-    {
-        public static void PublishOnUIThread(this IEventAggregator eventAggregator, object message)
-        {
-            eventAggregator.Publish(message, Execute.OnUIThread);
         }
     }
 

@@ -1,4 +1,5 @@
-// Stand-in for Caliburn.Micro's PropertyChangedBase and BindableCollection: change notification.
+// Stand-in for Caliburn.Micro's PropertyChangedBase and BindableCollection (change notification), and
+// its Apply over a sequence.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -44,6 +45,15 @@ namespace Caliburn.Micro
             OnPropertyChanged(new PropertyChangedEventArgs("Count"));
             OnPropertyChanged(new PropertyChangedEventArgs("Item[]"));
             OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
+        }
+    }
+
+    public static class EnumerableExtensions
+    {
+        public static void Apply<T>(this IEnumerable<T> enumerable, Action<T> action)
+        {
+            foreach (var item in enumerable)
+                action(item);
         }
     }
 }

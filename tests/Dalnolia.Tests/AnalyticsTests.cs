@@ -25,7 +25,7 @@ namespace Dalnolia.Tests
     /// <summary>
     /// WelneVio against an HTTP listener on 127.0.0.1 standing for the analytics server.
     /// </summary>
-    public class AnalyticsTests : IDisposable
+    public class AnalyticsTests : PhoneTest
     {
         readonly HttpListener _server = new HttpListener();
         readonly List<string> _requests = new List<string>();
@@ -33,7 +33,6 @@ namespace Dalnolia.Tests
 
         public AnalyticsTests()
         {
-            Environment.SetEnvironmentVariable("DALNOLIA_PHONE_ROOT", Directory.CreateTempSubdirectory("phone").FullName);
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
             var domain = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port;
@@ -45,7 +44,11 @@ namespace Dalnolia.Tests
             Restart();
         }
 
-        public void Dispose() => _server.Close();
+        public override void Dispose()
+        {
+            _server.Close();
+            base.Dispose();
+        }
 
         void Serve()
         {

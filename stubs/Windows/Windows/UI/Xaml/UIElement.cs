@@ -59,6 +59,7 @@ namespace Windows.UI.Xaml
         public event Windows.UI.Xaml.Input.HoldingEventHandler Holding;
 
         public static RoutedEvent PointerPressedEvent { get; } = new RoutedEvent();
+        public static RoutedEvent PointerReleasedEvent { get; } = new RoutedEvent();
         public static RoutedEvent PointerCaptureLostEvent { get; } = new RoutedEvent();
 
         /// <summary>Kept for the routed event; the stand-in raises no pointer input.</summary>
@@ -147,6 +148,7 @@ namespace Windows.UI.Xaml
         }
 
         public Thickness Margin { get; set; }
+        public HorizontalAlignment HorizontalAlignment { get; set; } = HorizontalAlignment.Stretch;
 
         public ResourceDictionary Resources
         {
