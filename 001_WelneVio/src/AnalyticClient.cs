@@ -668,7 +668,7 @@ namespace WelneVio
         /// <param name="log">The fully-populated log message; includes severity level, message, and any data associated with the message</param>
         public static void Log(ILogMessage log)
         {
-            Call(() => Instance._client.Log((Models.Log)log));
+            Call(() => Instance._client.Log(log as Models.Log));
         }
 
         /// <summary>

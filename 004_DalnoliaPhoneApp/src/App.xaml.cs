@@ -7,7 +7,6 @@ using Windows.Phone.UI.Input;
 using Windows.UI.Core;
 using Windows.UI.Popups;
 using Windows.UI.Xaml;
-using Windows.UI.Xaml.Automation;
 using Windows.UI.Xaml.Controls;
 using Windows.UI.Xaml.Data;
 using Windows.UI.Xaml.Input;
@@ -253,7 +252,7 @@ namespace Dalnolia.Phone.App
             eventAggregator.PublishOnUIThread(new FileOpenPickerCompletedMessage(args.Files.ToList(), args.ContinuationData));
         }
 
-        protected override async void OnUnhandledException(object sender, UnhandledExceptionEventArgs e)
+        protected override async void OnUnhandledException(object sender, Windows.UI.Xaml.UnhandledExceptionEventArgs e)
         {
             // Marking the exception handled keeps the app running after any unhandled error.
             e.Handled = true;

@@ -24,7 +24,7 @@ public class GenerateXamlCode : Task
 
     static GenerateXamlCode()
     {
-        Add("", "Application DataTemplate DependencyObject FrameworkElement ResourceDictionary Setter Style UIElement VisualState VisualStateGroup VisualTransition");
+        Add("", "Application DataTemplate DependencyObject FrameworkElement ResourceDictionary Setter Style UIElement VisualState VisualStateGroup VisualStateManager VisualTransition");
         Add(".Controls.Primitives", "ButtonBase LoopingSelector PivotHeaderPanel Popup RangeBase RepeatButton ScrollBar Selector SelectorItem Thumb ToggleButton");
         Add(".Data", "Binding CollectionViewSource");
         Add(".Documents", "Bold Hyperlink InlineUIContainer Italic LineBreak Paragraph Run Span Underline");
@@ -88,12 +88,10 @@ public class GenerateXamlCode : Task
         sb.AppendLine("        {");
         sb.AppendLine("            if (_contentLoaded) return;");
         sb.AppendLine("            _contentLoaded = true;");
-        foreach (var f in fields)
-        {
-            sb.Append("            ").Append(f.Key).Append(" = new ").Append(f.Value).AppendLine("();");
-            sb.Append("            RegisterName(\"").Append(f.Key).Append("\", ").Append(f.Key).AppendLine(");");
-        }
+        var counter = 0;
+        foreach (var child in root.Elements()) Build(child, "this", null, sb, usings, ref counter);
         sb.AppendLine("        }");
+        sb.AppendLine(XamlAdd);
         if (isApp)
         {
             sb.AppendLine("        public static void Main(string[] args)");
@@ -105,6 +103,44 @@ public class GenerateXamlCode : Task
         if (dot > 0) sb.AppendLine("}");
         return sb.ToString();
     }
+
+    // The element tree as the XAML nests it (attribute values and events are not applied): each element
+    // is created and added to its parent's content, to the property its property element names, or to
+    // the list an attached owner's Get<Property> returns (VisualStateManager.VisualStateGroups).
+    static void Build(XElement element, string parent, string property, StringBuilder sb, SortedSet<string> usings, ref int counter)
+    {
+        if (element.Name.NamespaceName == Presentation && Templates.Contains(element.Name.LocalName)) return;
+        var parts = element.Name.LocalName.Split('.');
+        if (parts.Length == 2)
+        {
+            foreach (var child in element.Elements())
+            {
+                if (parts[0] == "VisualStateManager")
+                    Build(child, "global::" + Xaml + ".VisualStateManager.Get" + parts[1] + "(" + parent + ")", null, sb, usings, ref counter);
+                else
+                    Build(child, parent, "\"" + parts[1] + "\"", sb, usings, ref counter);
+            }
+            return;
+        }
+        var name = (string)element.Attribute(XName.Get("Name", XamlNs)) ?? (string)element.Attribute("Name");
+        var type = TypeOf(element, usings, false);
+        var variable = name ?? "e" + counter++;
+        sb.Append("            ").Append(name == null ? "var " : "").Append(variable).Append(" = new ").Append(type).AppendLine("();");
+        if (name != null) sb.Append("            RegisterName(\"").Append(name).Append("\", ").Append(name).AppendLine(");");
+        sb.Append("            XamlAdd(").Append(parent).Append(", ").Append(property ?? "null").Append(", ").Append(variable).AppendLine(");");
+        foreach (var child in element.Elements()) Build(child, variable, null, sb, usings, ref counter);
+    }
+
+    const string XamlAdd = @"        static void XamlAdd(object parent, string property, object child)
+        {
+            var list = parent as global::System.Collections.IList;
+            if (property == null && list == null)
+                foreach (var content in new[] { ""Children"", ""Child"", ""Content"", ""Storyboard"", ""States"", ""Items"", ""KeyFrames"", ""PrimaryCommands"" })
+                    if (global::System.Linq.Enumerable.Any(parent.GetType().GetProperties(), p => p.Name == content)) { property = content; break; }
+            var info = property == null ? null : global::System.Linq.Enumerable.FirstOrDefault(parent.GetType().GetProperties(), p => p.Name == property);
+            if (info != null && info.CanWrite && info.PropertyType.IsInstanceOfType(child)) info.SetValue(parent, child);
+            else if ((list = info?.GetValue(parent) as global::System.Collections.IList ?? list) != null) list.Add(child);
+        }";
 
     static void Collect(XElement element, SortedSet<string> usings, List<KeyValuePair<string, string>> fields)
     {

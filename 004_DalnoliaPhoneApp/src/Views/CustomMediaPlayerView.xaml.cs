@@ -4,14 +4,13 @@ using Windows.Storage.Streams;
 using Windows.UI.Core;
 using Windows.UI.Xaml;
 using Windows.UI.Xaml.Controls;
+using Windows.UI.Xaml.Controls.Primitives;
 using Windows.UI.Xaml.Input;
 using Windows.UI.Xaml.Media;
 using Caliburn.Micro;
-using Caliburn.Micro.Extensions;
 using Dalnolia.Phone.Common.UI;
 using Dalnolia.Common.Extensions;
 using Windows.Media.Core;
-using Windows.Media.Playback;
 
 namespace Dalnolia.Phone.App.Views
 {

@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using Windows.UI.Xaml;
 using Windows.UI.Xaml.Controls;
 using Windows.UI.Xaml.Controls.Primitives;
-using Caliburn.Micro.Extensions;
 
 namespace Dalnolia.Phone.App.Views
 {

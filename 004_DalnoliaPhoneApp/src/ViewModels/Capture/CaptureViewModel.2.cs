@@ -1,11 +1,8 @@
 using Caliburn.Micro;
 using Dalnolia.AppService;
 using Dalnolia.Model;
-using Dalnolia.Phone.App.Mvvm;
-using Dalnolia.Phone.App.Services;
 using Dalnolia.Phone.App.Views;
 using Dalnolia.Phone.App.Views.Capture;
-using Dalnolia.Services;
 using System.Runtime.InteropServices.WindowsRuntime;
 using Windows.Media.Core;
 using Windows.Storage;

@@ -8,7 +8,6 @@ using Dalnolia.Phone.App.Resources;
 using Dalnolia.Phone.App.ViewModels.Projects;
 using Dalnolia.Phone.App.Views.Editing;
 using Dalnolia.Phone.AppService;
-using Dalnolia.Phone.AppService.Messages;
 using Dalnolia.Phone.Common.UI;
 using System;
 using System.Collections.Generic;

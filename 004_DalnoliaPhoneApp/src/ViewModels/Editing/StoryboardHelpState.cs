@@ -1,13 +1,10 @@
 using Caliburn.Micro;
 using Dalnolia.AppService;
 using Dalnolia.Model;
-using Dalnolia.Phone.App.Mvvm;
-using Dalnolia.Phone.App.Services;
 using Dalnolia.Phone.App.Views;
 using Dalnolia.Phone.App.Views.Capture;
 using Dalnolia.Phone.App.Views.Editing;
 using Dalnolia.Phone.Common;
-using Dalnolia.Services;
 
 namespace Dalnolia.Phone.App.ViewModels.Editing
 {
@@ -16,7 +13,7 @@ namespace Dalnolia.Phone.App.ViewModels.Editing
     /// </summary>
     public enum StoryboardHelpState
     {
-        Shown,
-        Hidden
+        HelpVisible,
+        HelpNotVisible
     }
 }

@@ -10,7 +10,6 @@ using Caliburn.Micro;
 using Dalnolia.Phone.App.Resources;
 using Dalnolia.Phone.App.Views.Editing;
 using Dalnolia.Phone.AppService;
-using Dalnolia.Phone.AppService.Editing;
 using Dalnolia.Phone.Common.UI;
 
 namespace Dalnolia.Phone.App.ViewModels.Editing

@@ -7,12 +7,10 @@ using Dalnolia.Common.Extensions;
 using Dalnolia.Model;
 using Dalnolia.Phone.App.Messages;
 using Dalnolia.Phone.App.Resources;
-using Dalnolia.Phone.App.ViewModels.Editing.Window;
 using Dalnolia.Phone.App.Views.Editing;
 using Dalnolia.Phone.Common.UI;
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using ArgumentException = Dalnolia.Common.ArgumentException;
 using DisposableAction = Dalnolia.Common.DisposableAction;
 
 namespace Dalnolia.Phone.App.ViewModels.Editing

@@ -1,13 +1,9 @@
 using Caliburn.Micro;
 using Dalnolia.AppService;
-using Dalnolia.Common.Data;
 using Dalnolia.Model;
-using Dalnolia.Phone.App.Mvvm;
-using Dalnolia.Phone.App.Services;
 using Dalnolia.Phone.App.Views;
 using Dalnolia.Phone.App.Views.Editing;
 using Dalnolia.Phone.Common;
-using Dalnolia.Services;
 using System.Runtime.InteropServices.WindowsRuntime;
 using Windows.Storage;
 using Windows.UI.Popups;

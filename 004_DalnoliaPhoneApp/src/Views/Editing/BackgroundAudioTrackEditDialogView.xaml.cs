@@ -1,6 +1,3 @@
-using Dalnolia.AppService.Commands;
-using Dalnolia.AppService.Services;
-using Dalnolia.Common.Loggers;
 using Dalnolia.Model;
 using Dalnolia.Phone.App.ViewModels.Editing;
 using Dalnolia.Phone.Common.UI.Controls;

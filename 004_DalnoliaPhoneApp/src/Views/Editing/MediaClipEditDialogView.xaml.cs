@@ -7,11 +7,9 @@ using Windows.UI.Xaml.Media.Animation;
 using Windows.UI.Xaml.Navigation;
 using Dalnolia.Phone.Common;
 using Windows.Media.Core;
-using Dalnolia.Common.Threading;
 using Windows.Foundation;
 
 using Dalnolia.Phone.Common.UI.Controls;
-using Windows.ApplicationModel.Resources.Core;
 
 namespace Dalnolia.Phone.App.Views.Editing
 {

@@ -3,7 +3,6 @@ using Windows.UI.Xaml;
 using Windows.UI.Xaml.Controls;
 using Windows.UI.Xaml.Input;
 using Microsoft.Xaml.Interactivity;
-using Dalnolia.Phone.App.Behaviors;
 using Dalnolia.Phone.App.ViewModels.Projects;
 
 namespace Dalnolia.Phone.App.Views.Projects {

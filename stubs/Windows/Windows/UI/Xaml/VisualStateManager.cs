@@ -35,6 +35,14 @@ namespace Windows.UI.Xaml
             return true;
         }
 
+        static readonly ConditionalWeakTable<FrameworkElement, IList<VisualStateGroup>> Groups = new ConditionalWeakTable<FrameworkElement, IList<VisualStateGroup>>();
+
+        /// <summary>The element's visual state groups (the XAML's VisualStateManager.VisualStateGroups).</summary>
+        public static IList<VisualStateGroup> GetVisualStateGroups(FrameworkElement obj)
+        {
+            return Groups.GetValue(obj, o => new List<VisualStateGroup>());
+        }
+
         /// <summary>Stand-in hook for tests: the state the control last went to, or null.</summary>
         public static string GetCurrentState(Control control)
         {

@@ -130,6 +130,14 @@ namespace Windows.UI.Xaml.Controls
         internal override IEnumerable<UIElement> LogicalChildren => Children;
     }
 
+    public sealed class RowDefinition : DependencyObject
+    {
+    }
+
+    public sealed class ColumnDefinition : DependencyObject
+    {
+    }
+
     public class Grid : Panel
     {
         public static readonly DependencyProperty RowProperty =

@@ -21,4 +21,18 @@ namespace Windows.UI.Xaml.Media.Animation
         public double? From { get; set; }
         public double? To { get; set; }
     }
+
+    public sealed class ObjectAnimationUsingKeyFrames : Timeline
+    {
+        public List<DiscreteObjectKeyFrame> KeyFrames { get; } = new List<DiscreteObjectKeyFrame>();
+    }
+
+    public sealed class DiscreteObjectKeyFrame : DependencyObject
+    {
+        public object Value { get; set; }
+    }
+
+    public sealed class CubicEase : DependencyObject
+    {
+    }
 }
