@@ -53,6 +53,7 @@ namespace Caliburn.Micro
             {
                 element.DataContext = viewModel;
                 BindTexts(viewModel, element);
+                Conventions.Apply(viewModel, element);
             }
             (viewModel as IViewAware)?.AttachView(view, context);
         }

@@ -74,6 +74,9 @@ public class GenerateXamlCode : Task
         var usings = new SortedSet<string>();
         var fields = new List<KeyValuePair<string, string>>();
         foreach (var child in root.Elements()) Collect(child, usings, fields);
+        var body = new StringBuilder();
+        var counter = 0;
+        foreach (var child in root.Elements()) Build(child, "this", null, body, usings, ref counter);
 
         var dot = className.LastIndexOf('.');
         var sb = new StringBuilder();
@@ -88,8 +91,7 @@ public class GenerateXamlCode : Task
         sb.AppendLine("        {");
         sb.AppendLine("            if (_contentLoaded) return;");
         sb.AppendLine("            _contentLoaded = true;");
-        var counter = 0;
-        foreach (var child in root.Elements()) Build(child, "this", null, sb, usings, ref counter);
+        sb.Append(body);
         sb.AppendLine("        }");
         sb.AppendLine(XamlAdd);
         if (isApp)

@@ -30,7 +30,7 @@ namespace Dalnolia.Phone.App.Extensions
             }
         }
 
-        public static IEnumerable<EnumDescription<T>> Localize<T>(params T[] items)
+        public static IEnumerable<EnumDescription<T>> Localize<T>(this T[] items)
         {
             Type type = typeof(T);
 

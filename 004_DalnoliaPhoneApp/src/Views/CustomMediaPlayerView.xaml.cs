@@ -19,6 +19,13 @@ namespace Dalnolia.Phone.App.Views
         DispatcherTimer _positionUpdateTimer;
         ExpiringTimer _controlsStateTimer;
 
+        public CustomMediaPlayerView()
+        {
+            InitializeComponent();
+            Loaded += OnLoaded;
+            Unloaded += OnUnloaded;
+        }
+
         public event EventHandler PositionChanged;
 
         private void OnPositionChanged(EventArgs e)

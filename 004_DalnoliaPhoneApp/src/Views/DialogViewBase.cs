@@ -8,6 +8,11 @@ namespace Dalnolia.Phone.App.Views
 {
     public class DialogViewBase : UserControl, IDialogView
     {
+        public DialogViewBase()
+        {
+            Loaded += OnLoaded;
+        }
+
         protected class VisualStates
         {
             public const string Opened = "Opened";

@@ -1,3 +1,4 @@
+using System;
 using Windows.ApplicationModel;
 using Windows.UI.Popups;
 using Windows.UI.ViewManagement;
@@ -11,6 +12,11 @@ namespace Dalnolia.Phone.App.Views
     /// </summary>
     public class ViewBase : Page, IView
     {
+        public ViewBase()
+        {
+            Loaded += OnLoaded;
+        }
+
         /// <summary>
         /// Called when the page is loaded.
         /// </summary>

@@ -19,6 +19,27 @@ using Windows.UI.Xaml;
 
 namespace Dalnolia.Phone.App.ViewModels.Capture
 {
+    /// <summary>
+    /// The capture screen is in exactly one of these at a time, and the view receives it through
+    /// ICaptureView.SetCaptureState.
+    /// </summary>
+    public enum CaptureState
+    {
+        Setup,
+        Capturing,
+        Preview
+    }
+
+    /// <summary>
+    /// Which panel is drawn over the capture screen; None means no overlay is open.
+    /// </summary>
+    public enum OverlayState
+    {
+        None,
+        SelectEffect,
+        ChangeSettings
+    }
+
     public class CaptureViewModel : ViewModelBase, IHandleWindowVisibility
     {
         #region Class members

@@ -1,8 +1,13 @@
 using Dalnolia.Model;
+using Dalnolia.Phone.AppService;
 using Dalnolia.Phone.App.Views.Editing;
 using Dalnolia.Phone.Common.UI;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using Windows.Foundation.Collections;
+using Windows.Media.Effects;
 
 namespace Dalnolia.Phone.App.ViewModels.Editing
 {
@@ -123,9 +128,45 @@ namespace Dalnolia.Phone.App.ViewModels.Editing
             }
         }
 
+        /// <summary>
+        /// Keeps the chosen transition and its duration in the clip's UserData, and as a begin and an
+        /// end transition effect on the clip in place of any earlier ones; "none" only removes them.
+        /// </summary>
         public void Apply(MediaClipViewModel mediaClip)
         {
+            var clip = mediaClip.Clip;
+            var id = SelectedAvailableTransition.Id.ToString(CultureInfo.InvariantCulture);
+            var duration = Duration.ToString(CultureInfo.InvariantCulture);
 
+            clip.UserData["Transition"] = id;
+            clip.UserData["TransitionDuration"] = duration;
+
+            foreach (var old in clip.VideoEffectDefinitions.Where(e => IsTransitionEffect(e)).ToList())
+            {
+                clip.VideoEffectDefinitions.Remove(old);
+            }
+
+            if (SelectedAvailableTransition.Id == (int)TransitionType.None)
+            {
+                return;
+            }
+
+            foreach (var type in new[] { EffectsService.EffectTypes.TransitionBegin, EffectsService.EffectTypes.TransitionEnd })
+            {
+                var properties = new PropertySet();
+                properties[EffectsService.PropertyKeys.Type] = type;
+                properties["Transition"] = id;
+                properties["Duration"] = duration;
+                clip.VideoEffectDefinitions.Add(new VideoEffectDefinition(null, properties));
+            }
+        }
+
+        private static bool IsTransitionEffect(IVideoEffectDefinition effect)
+        {
+            if (effect.Properties == null || !effect.Properties.ContainsKey(EffectsService.PropertyKeys.Type))
+                return false;
+            var type = effect.Properties[EffectsService.PropertyKeys.Type].ToString();
+            return type == EffectsService.EffectTypes.TransitionBegin || type == EffectsService.EffectTypes.TransitionEnd;
         }
 
         private void UpdatePreview()

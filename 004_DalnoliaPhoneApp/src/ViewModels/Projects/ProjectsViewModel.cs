@@ -4,6 +4,7 @@ using System.Linq;
 using Caliburn.Micro;
 using Dalnolia.Common.Extensions;
 using Dalnolia.Phone.App.Resources;
+using Dalnolia.Phone.Common.Extensions;
 using Dalnolia.Phone.Common.UI;
 using Dalnolia.Model;
 using Dalnolia.Phone.AppService;
@@ -90,7 +91,7 @@ namespace Dalnolia.Phone.App.ViewModels.Projects
             listItem.DismissMenu();
 
             var result = await ViewModelService.WindowManager.ShowConfirmationDialogAsync(
-                    dialogViewModel: new MessageDialogViewModel(ViewModelService)
+                    rootModel: new MessageDialogViewModel(ViewModelService)
                     {
                         Title = AppResources.ProjectsDeleteTitle,
                         Message = String.Format(AppResources.ProjectsDeleteMessageFormat, listItem.Project.Name),

@@ -5,6 +5,7 @@ using Caliburn.Micro;
 using Dalnolia.Common.Extensions;
 using Dalnolia.Model;
 using Dalnolia.Phone.App.Resources;
+using Dalnolia.Phone.Common.Extensions;
 using Windows.Storage;
 using Windows.Storage.Streams;
 using Windows.ApplicationModel.DataTransfer;

@@ -20,6 +20,30 @@ namespace Dalnolia.Phone.App.Views.Editing
 {
     public sealed partial class BackgroundAudioTrackEditDialogView : DialogViewBase, IPreviewDialogView
     {
+        public BackgroundAudioTrackEditDialogView()
+        {
+            InitializeComponent();
+            Loaded += OnLoaded;
+            Loaded += (s, e) => JoinTrimSlider();
+        }
+
+        /// <summary>
+        /// The trim thumbs show the view model's range, and the user's moves go back to it.
+        /// </summary>
+        private void JoinTrimSlider()
+        {
+            var viewModel = (BackgroundAudioTrackEditDialogViewModel)DataContext;
+            TrimSlider.Minimum = viewModel.Minimum;
+            TrimSlider.Maximum = viewModel.Maximum;
+            TrimSlider.LowerValue = viewModel.LowerValue;
+            TrimSlider.UpperValue = viewModel.UpperValue;
+            TrimSlider.RangeChanged += (s, e) =>
+            {
+                viewModel.LowerValue = TrimSlider.LowerValue;
+                viewModel.UpperValue = TrimSlider.UpperValue;
+            };
+        }
+
         private void OnLoaded(object sender, RoutedEventArgs e)
         {
             // handledEventsToo is true so these fire even when the slider marks pointer events

@@ -6,6 +6,7 @@ using Windows.UI.Xaml.Media;
 using Windows.UI.Xaml.Media.Animation;
 using Windows.UI.Xaml.Navigation;
 using Dalnolia.Phone.Common;
+using Dalnolia.Phone.App.ViewModels.Editing;
 using Windows.Media.Core;
 using Windows.Foundation;
 
@@ -15,6 +16,30 @@ namespace Dalnolia.Phone.App.Views.Editing
 {
     public sealed partial class MediaClipEditDialogView : DialogViewBase, IPreviewDialogView
     {
+        public MediaClipEditDialogView()
+        {
+            InitializeComponent();
+            Loaded += OnLoaded;
+            Loaded += (s, e) => JoinTrimSlider();
+        }
+
+        /// <summary>
+        /// The trim thumbs show the view model's range, and the user's moves go back to it.
+        /// </summary>
+        private void JoinTrimSlider()
+        {
+            var viewModel = (MediaClipEditDialogViewModel)DataContext;
+            TrimSlider.Minimum = viewModel.Minimum;
+            TrimSlider.Maximum = viewModel.Maximum;
+            TrimSlider.LowerValue = viewModel.LowerValue;
+            TrimSlider.UpperValue = viewModel.UpperValue;
+            TrimSlider.RangeChanged += (s, e) =>
+            {
+                viewModel.LowerValue = TrimSlider.LowerValue;
+                viewModel.UpperValue = TrimSlider.UpperValue;
+            };
+        }
+
         /// <summary>
         /// Attaches pointer handlers to the trim slider, selects the effects editor, and indents
         /// the dialog by the bottom app bar's height when a page has one.

@@ -6,6 +6,7 @@ using Windows.UI.Xaml.Media;
 using Windows.UI.Xaml.Media.Animation;
 using Windows.UI.Xaml.Navigation;
 using Dalnolia.Phone.Common;
+using Dalnolia.Phone.App.ViewModels.Editing;
 using Windows.Media.Core;
 using Windows.Foundation;
 
@@ -15,6 +16,25 @@ namespace Dalnolia.Phone.App.Views.Editing
 {
     public sealed partial class SplitMediaClipDialogView : DialogViewBase, IPreviewDialogView
     {
+        public SplitMediaClipDialogView()
+        {
+            InitializeComponent();
+            Loaded += OnLoaded;
+            Loaded += (s, e) => JoinSplitSlider();
+        }
+
+        /// <summary>
+        /// The split thumb shows the view model's split point, and the user's moves go back to it.
+        /// </summary>
+        private void JoinSplitSlider()
+        {
+            var viewModel = (SplitMediaClipDialogViewModel)DataContext;
+            SplitSlider.Minimum = viewModel.Minimum;
+            SplitSlider.Maximum = viewModel.Maximum;
+            SplitSlider.Value = viewModel.SplitValue;
+            SplitSlider.ValueChanged += (s, e) => viewModel.SplitValue = SplitSlider.Value;
+        }
+
         /// <summary>
         /// Same setup as the edit dialog but for the split slider; handledEventsToo keeps pointer
         /// events visible even if the slider handles them.

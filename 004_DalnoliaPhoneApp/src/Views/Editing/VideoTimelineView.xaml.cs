@@ -12,6 +12,14 @@ namespace Dalnolia.Phone.App.Views.Editing
 {
     public sealed partial class VideoTimelineView : UserControl, IVideoTimelineView
     {
+        public VideoTimelineView()
+        {
+            InitializeComponent();
+            Loaded += OnLoaded;
+            Unloaded += OnUnloaded;
+            Clips.Holding += OnVideoTimelineHolding;
+        }
+
         /// <summary>
         /// Throws if the DataContext is another type; this view assumes it was bound by its own
         /// view model.

@@ -10,14 +10,36 @@ namespace Dalnolia.Phone.Common.UI.Controls
     public class RangeSlider : Control
     {
         private double _value;
+        private double _lowerValue;
+        private double _upperValue;
 
         public double Minimum { get; set; }
 
         public double Maximum { get; set; }
 
-        public double LowerValue { get; set; }
+        public double LowerValue
+        {
+            get { return _lowerValue; }
+            set
+            {
+                if (value == _lowerValue)
+                    return;
+                _lowerValue = value;
+                RangeChanged?.Invoke(this, EventArgs.Empty);
+            }
+        }
 
-        public double UpperValue { get; set; }
+        public double UpperValue
+        {
+            get { return _upperValue; }
+            set
+            {
+                if (value == _upperValue)
+                    return;
+                _upperValue = value;
+                RangeChanged?.Invoke(this, EventArgs.Empty);
+            }
+        }
 
         public double Value
         {
@@ -32,5 +54,8 @@ namespace Dalnolia.Phone.Common.UI.Controls
         }
 
         public event EventHandler ValueChanged;
+
+        /// <summary>Raised when the lower or the upper thumb moves.</summary>
+        public event EventHandler RangeChanged;
     }
 }

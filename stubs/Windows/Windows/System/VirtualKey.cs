@@ -1,5 +1,5 @@
 // Stand-in for Windows.System.VirtualKey: the keys the app reacts to.
 namespace Windows.System
 {
-    public enum VirtualKey { None = 0, Enter = 13 }
+    public enum VirtualKey { Enter = 13 }
 }

@@ -19,6 +19,12 @@ namespace Windows.Graphics.Display
 
         public float LogicalDpi => 96f;
 
+        public float RawDpiX => 96f;
+
+        public float RawDpiY => 96f;
+
+        public double RawPixelsPerViewPixel => 1.0;
+
         public event TypedEventHandler<DisplayInformation, object> OrientationChanged;
     }
 }

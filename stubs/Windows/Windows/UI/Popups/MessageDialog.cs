@@ -1,14 +1,10 @@
-// Stand-in for Windows.UI.Popups.MessageDialog: showing it prints one line; the user takes the first
-// command (or closes it).
+// Stand-in for Windows.UI.Popups.MessageDialog: showing it prints one line; the user closes it.
 using System;
-using System.Collections.Generic;
 using System.Threading.Tasks;
 using Windows.Foundation;
 
 namespace Windows.UI.Popups
 {
-    public delegate void UICommandInvokedHandler(IUICommand command);
-
     public interface IUICommand
     {
         string Label { get; }
@@ -18,10 +14,7 @@ namespace Windows.UI.Popups
     {
         public UICommand(string label) { Label = label; }
 
-        public UICommand(string label, UICommandInvokedHandler action) : this(label) { Invoked = action; }
-
         public string Label { get; }
-        public UICommandInvokedHandler Invoked { get; }
     }
 
     public sealed class MessageDialog
@@ -36,14 +29,11 @@ namespace Windows.UI.Popups
 
         public string Content { get; set; }
         public string Title { get; set; }
-        public IList<IUICommand> Commands { get; } = new List<IUICommand>();
 
         public IAsyncOperation<IUICommand> ShowAsync()
         {
             Console.WriteLine("MessageDialog: " + Title + ": " + Content);
-            var command = Commands.Count > 0 ? Commands[0] : new UICommand("close");
-            (command as UICommand)?.Invoked?.Invoke(command);
-            return Task.FromResult(command).AsAsyncOperation();
+            return Task.FromResult<IUICommand>(new UICommand("Close")).AsAsyncOperation();
         }
     }
 }

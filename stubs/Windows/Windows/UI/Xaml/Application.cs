@@ -2,6 +2,8 @@
 // (Application.Start, which the generated Main calls).
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
+using System.Threading.Tasks;
 using Windows.ApplicationModel.Activation;
 using Windows.UI.Xaml.Controls;
 
@@ -35,8 +37,6 @@ namespace Windows.UI.Xaml
 
     public class Application
     {
-        ResourceDictionary _resources = new ResourceDictionary();
-
         public Application()
         {
             Current = this;
@@ -44,11 +44,7 @@ namespace Windows.UI.Xaml
 
         public static Application Current { get; private set; }
 
-        public ResourceDictionary Resources
-        {
-            get { return _resources; }
-            set { _resources = value; }
-        }
+        public ResourceDictionary Resources { get; } = new ResourceDictionary();
 
         public event UnhandledExceptionEventHandler UnhandledException;
 
@@ -90,6 +86,22 @@ namespace Windows.UI.Xaml
                 dispatcher.Post(() => Current.OnActivated(continuation));
                 dispatcher.RunUntilIdle();
             }
+        }
+
+        /// <summary>
+        /// Stand-in hook for tests: runs the work as UI work and the dispatcher until the work's task has
+        /// completed and nothing is left to do; the task's exception is rethrown.
+        /// </summary>
+        public static void RunOnUIThread(Func<Task> work)
+        {
+            Task task = null;
+            RunOnUIThread(() => { task = work(); });
+            var waited = Stopwatch.StartNew();
+            while (!task.IsCompleted && waited.Elapsed < TimeSpan.FromSeconds(30))
+                RunOnUIThread(() => { });
+            if (!task.IsCompleted)
+                throw new TimeoutException("The UI work did not complete.");
+            task.GetAwaiter().GetResult();
         }
 
         bool RaiseUnhandledException(Exception exception)

@@ -55,8 +55,6 @@ namespace Windows.UI.Xaml
         public Type OwnerType { get; }
         internal PropertyMetadata Metadata { get; }
 
-        public PropertyMetadata GetMetadata(Type forType) => Metadata;
-
         public static DependencyProperty Register(string name, Type propertyType, Type ownerType, PropertyMetadata typeMetadata)
         {
             return new DependencyProperty(name, propertyType, ownerType, typeMetadata);
@@ -80,10 +78,9 @@ namespace Windows.UI.Xaml
         public object GetValue(DependencyProperty dp)
         {
             object value;
-            return _values.TryGetValue(dp, out value) ? value : GetDefaultValue(dp);
+            return _values.TryGetValue(dp, out value) ? value : dp.Metadata.DefaultValue;
         }
 
-        internal virtual object GetDefaultValue(DependencyProperty dp) => dp.Metadata.DefaultValue;
 
         public object ReadLocalValue(DependencyProperty dp)
         {
@@ -96,13 +93,6 @@ namespace Windows.UI.Xaml
             var old = GetValue(dp);
             _values[dp] = value;
             Changed(dp, old, value);
-        }
-
-        public void ClearValue(DependencyProperty dp)
-        {
-            var old = GetValue(dp);
-            _values.Remove(dp);
-            Changed(dp, old, GetValue(dp));
         }
 
         /// <summary>Calls back after each change of the property's value on this object.</summary>

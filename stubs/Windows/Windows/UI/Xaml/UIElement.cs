@@ -25,27 +25,11 @@ namespace Windows.UI.Xaml
     {
         public static readonly DependencyProperty VisibilityProperty =
             DependencyProperty.Register("Visibility", typeof(Visibility), typeof(UIElement), new PropertyMetadata(Visibility.Visible));
-        public static readonly DependencyProperty OpacityProperty =
-            DependencyProperty.Register("Opacity", typeof(double), typeof(UIElement), new PropertyMetadata(1.0));
-        public static readonly DependencyProperty IsHitTestVisibleProperty =
-            DependencyProperty.Register("IsHitTestVisible", typeof(bool), typeof(UIElement), new PropertyMetadata(true));
 
         public Visibility Visibility
         {
             get { return (Visibility)GetValue(VisibilityProperty); }
             set { SetValue(VisibilityProperty, value); }
-        }
-
-        public double Opacity
-        {
-            get { return (double)GetValue(OpacityProperty); }
-            set { SetValue(OpacityProperty, value); }
-        }
-
-        public bool IsHitTestVisible
-        {
-            get { return (bool)GetValue(IsHitTestVisibleProperty); }
-            set { SetValue(IsHitTestVisibleProperty, value); }
         }
 
         public Windows.UI.Xaml.Media.Transform RenderTransform { get; set; }
@@ -87,10 +71,6 @@ namespace Windows.UI.Xaml
             DependencyProperty.Register("Height", typeof(double), typeof(FrameworkElement), new PropertyMetadata(double.NaN));
         public static readonly DependencyProperty NameProperty =
             DependencyProperty.Register("Name", typeof(string), typeof(FrameworkElement), new PropertyMetadata(""));
-        public static readonly DependencyProperty TagProperty =
-            DependencyProperty.Register("Tag", typeof(object), typeof(FrameworkElement), new PropertyMetadata(null));
-
-        ResourceDictionary _resources;
 
         public event RoutedEventHandler Loaded;
         public event RoutedEventHandler Unloaded;
@@ -141,20 +121,8 @@ namespace Windows.UI.Xaml
             set { SetValue(NameProperty, value); }
         }
 
-        public object Tag
-        {
-            get { return GetValue(TagProperty); }
-            set { SetValue(TagProperty, value); }
-        }
-
         public Thickness Margin { get; set; }
         public HorizontalAlignment HorizontalAlignment { get; set; } = HorizontalAlignment.Stretch;
-
-        public ResourceDictionary Resources
-        {
-            get { return _resources ?? (_resources = new ResourceDictionary()); }
-            set { _resources = value; }
-        }
 
         Dictionary<string, object> _names;
 

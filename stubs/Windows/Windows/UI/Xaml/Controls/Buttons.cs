@@ -18,8 +18,6 @@ namespace Windows.UI.Xaml.Controls
 
     public sealed class SymbolIcon : IconElement
     {
-        public SymbolIcon() { }
-
         public SymbolIcon(Symbol symbol) { Symbol = symbol; }
 
         public Symbol Symbol { get; set; }
@@ -42,7 +40,6 @@ namespace Windows.UI.Xaml.Controls
     public class CommandBar : AppBar
     {
         public ObservableCollection<ICommandBarElement> PrimaryCommands { get; } = new ObservableCollection<ICommandBarElement>();
-        public ObservableCollection<ICommandBarElement> SecondaryCommands { get; } = new ObservableCollection<ICommandBarElement>();
     }
 
     public class Slider : RangeBase
@@ -52,7 +49,14 @@ namespace Windows.UI.Xaml.Controls
 
     public class ToggleSwitch : Control
     {
-        public bool IsOn { get; set; }
+        public static readonly DependencyProperty IsOnProperty =
+            DependencyProperty.Register("IsOn", typeof(bool), typeof(ToggleSwitch), new PropertyMetadata(false));
+
+        public bool IsOn
+        {
+            get { return (bool)GetValue(IsOnProperty); }
+            set { SetValue(IsOnProperty, value); }
+        }
     }
 }
 

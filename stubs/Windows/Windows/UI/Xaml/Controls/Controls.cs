@@ -2,7 +2,6 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using Windows.UI.Xaml.Navigation;
 
 namespace Windows.UI.Xaml.Controls
 {
@@ -79,12 +78,6 @@ namespace Windows.UI.Xaml.Controls
     public class Page : UserControl
     {
         public AppBar BottomAppBar { get; set; }
-
-        public Frame Frame { get; internal set; }
-
-        protected internal virtual void OnNavigatedTo(NavigationEventArgs e) { }
-
-        protected internal virtual void OnNavigatedFrom(NavigationEventArgs e) { }
     }
 
     public sealed class UIElementCollection : Collection<UIElement>
@@ -144,8 +137,6 @@ namespace Windows.UI.Xaml.Controls
             DependencyProperty.RegisterAttached("Row", typeof(int), typeof(Grid), new PropertyMetadata(0));
 
         public static void SetRow(FrameworkElement element, int value) => element.SetValue(RowProperty, value);
-
-        public static int GetRow(FrameworkElement element) => (int)element.GetValue(RowProperty);
     }
 
     public class StackPanel : Panel
@@ -161,11 +152,7 @@ namespace Windows.UI.Xaml.Controls
 
         public static void SetLeft(UIElement element, double length) => element.SetValue(LeftProperty, length);
 
-        public static double GetLeft(UIElement element) => (double)element.GetValue(LeftProperty);
-
         public static void SetTop(UIElement element, double length) => element.SetValue(TopProperty, length);
-
-        public static double GetTop(UIElement element) => (double)element.GetValue(TopProperty);
     }
 
     public class Border : FrameworkElement

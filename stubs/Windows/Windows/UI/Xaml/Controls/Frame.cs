@@ -17,13 +17,8 @@ namespace Windows.UI.Xaml.Controls
         public event NavigatingCancelEventHandler Navigating;
 
         public IList<PageStackEntry> BackStack { get; } = new List<PageStackEntry>();
-        public int BackStackDepth => BackStack.Count;
         public bool CanGoBack => BackStack.Count > 0;
         public Type CurrentSourcePageType { get; private set; }
-        public Type SourcePageType => CurrentSourcePageType;
-
-        public bool Navigate(Type sourcePageType) => Navigate(sourcePageType, null);
-
         public bool Navigate(Type sourcePageType, object parameter)
         {
             if (!Show(sourcePageType, parameter, NavigationMode.New))
@@ -47,9 +42,6 @@ namespace Windows.UI.Xaml.Controls
                 return false;
 
             var page = Activator.CreateInstance(sourcePageType);
-            var old = Content as Page;
-            old?.OnNavigatedFrom(new NavigationEventArgs(page, parameter, sourcePageType, mode));
-
             if (mode == NavigationMode.Back)
                 BackStack.RemoveAt(BackStack.Count - 1);
             else if (CurrentSourcePageType != null)
@@ -57,14 +49,11 @@ namespace Windows.UI.Xaml.Controls
 
             CurrentSourcePageType = sourcePageType;
             _parameter = parameter;
-            if (page is Page)
-                ((Page)page).Frame = this;
             Content = page;
             NavigatedToPage?.Invoke(sourcePageType);
 
             var args = new NavigationEventArgs(page, parameter, sourcePageType, mode);
             Navigated?.Invoke(this, args);
-            (page as Page)?.OnNavigatedTo(args);
             return true;
         }
     }

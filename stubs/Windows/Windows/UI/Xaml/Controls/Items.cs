@@ -2,13 +2,10 @@
 // their items, selection and text. No item containers are generated (nothing is rendered).
 using System;
 using System.Collections.Generic;
-using System.Collections.ObjectModel;
 
 namespace Windows.UI.Xaml.Controls
 {
     public delegate void SelectionChangedEventHandler(object sender, SelectionChangedEventArgs e);
-
-    public delegate void ItemClickEventHandler(object sender, ItemClickEventArgs e);
 
     public enum ListViewReorderMode { Disabled, Enabled }
 
@@ -34,7 +31,6 @@ namespace Windows.UI.Xaml.Controls
     public class ItemsControl : Control
     {
         public object ItemsSource { get; set; }
-        public IList<object> Items { get; } = new ObservableCollection<object>();
 
         /// <summary>Items get no containers in the stand-in.</summary>
         public DependencyObject ContainerFromItem(object item) => null;
@@ -73,8 +69,6 @@ namespace Windows.UI.Xaml.Controls
     {
         public static readonly DependencyProperty ReorderModeProperty =
             DependencyProperty.Register("ReorderMode", typeof(ListViewReorderMode), typeof(ListViewBase), new PropertyMetadata(ListViewReorderMode.Disabled));
-
-        public event ItemClickEventHandler ItemClick;
 
         public ListViewReorderMode ReorderMode
         {
@@ -119,8 +113,8 @@ namespace Windows.UI.Xaml.Controls
             set { SetValue(TextProperty, value); }
         }
 
-        public int SelectionStart { get; set; }
-        public int SelectionLength { get; set; }
+        public int SelectionStart { get; private set; }
+        public int SelectionLength { get; private set; }
 
         public void SelectAll()
         {

@@ -2,15 +2,17 @@
 // (its length from the file's header or the composition), and its position runs with the clock
 // while playing.
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using Windows.Foundation.Collections;
 using Windows.Media.Core;
 using Windows.Storage.Streams;
 using Windows.UI.Xaml.Media;
 
 namespace Windows.UI.Xaml.Controls
 {
-    public enum MediaElementState { Closed, Opening, Buffering, Playing, Paused, Stopped }
+    public enum MediaElementState { Closed, Opening, Playing, Paused, Stopped }
 
     public sealed class MediaElement : FrameworkElement
     {
@@ -65,6 +67,13 @@ namespace Windows.UI.Xaml.Controls
         {
             Open((source as MediaStreamSource)?.Duration ?? TimeSpan.Zero);
         }
+
+        readonly List<string> _effects = new List<string>();
+
+        /// <summary>Effects applied to what plays (their class ids are kept; nothing is drawn).</summary>
+        public void AddVideoEffect(string effectID, bool effectOptional, IPropertySet effectConfiguration) => _effects.Add(effectID);
+
+        public void RemoveAllEffects() => _effects.Clear();
 
         public void Play() => SetState(MediaElementState.Playing);
 

@@ -13,7 +13,6 @@ namespace Windows.UI.Xaml.Controls.Primitives
 
         UIElement _child;
 
-        public event EventHandler<object> Opened;
         public event EventHandler<object> Closed;
 
         public bool IsLightDismissEnabled { get; set; }
@@ -49,7 +48,6 @@ namespace Windows.UI.Xaml.Controls.Primitives
             {
                 // An open popup shows even outside the page's tree.
                 child?.SetLoaded(IsLoaded || Parent == null);
-                Opened?.Invoke(this, null);
             }
             else
             {

@@ -18,7 +18,6 @@ namespace Windows.UI.Xaml.Media.Animation
 
     public sealed class DoubleAnimation : Timeline
     {
-        public double? From { get; set; }
         public double? To { get; set; }
     }
 

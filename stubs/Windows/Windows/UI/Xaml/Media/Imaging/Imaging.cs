@@ -30,11 +30,6 @@ namespace Windows.UI.Xaml.Media.Imaging
 
     public sealed class BitmapImage : BitmapSource
     {
-        public BitmapImage() { }
-
-        public BitmapImage(Uri uriSource) { UriSource = uriSource; }
-
-        public Uri UriSource { get; set; }
     }
 
     public sealed class RenderTargetBitmap : ImageSource
