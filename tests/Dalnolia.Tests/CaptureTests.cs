@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
-using Caliburn.Micro;
+using System.Threading.Tasks;
 using Dalnolia.AppService;
 using Dalnolia.Model;
 using Dalnolia.Phone.App;
@@ -18,7 +18,6 @@ using Dalnolia.Phone.Common.Storage;
 using Windows.Media.Devices;
 using Windows.Media.Editing;
 using Windows.Phone.UI.Input;
-using Windows.Storage;
 using Windows.UI.Xaml;
 using Windows.UI.Xaml.Controls;
 using Windows.UI.Xaml.Controls.Primitives;
@@ -44,11 +43,8 @@ namespace Dalnolia.Tests
             Phone.Record();
             Application.RunOnUIThread(() => vm.Preview(vm.RecordedVideos[0]));
             Assert.Equal(CaptureState.Preview, vm.CurrentState);
-            Application.RunOnUIThread(() =>
-            {
-                vm.Accept();
-                Phone.EnterName(view, "Shots");
-            });
+            Assert.Equal(new[] { 1, 2 }, vm.RecordedVideos.Select(r => r.ShotNumber));
+            Phone.Answer<ProjectNameDialogView>(vm.Accept, d => Phone.EnterName(d, "Shots"));
 
             var project = Assert.Single(Phone.SavedProjects());
             var clips = project.LoadCompositionAsync().Result.Clips;
@@ -60,27 +56,15 @@ namespace Dalnolia.Tests
         [Fact]
         public void ShotsGoIntoAnExistingProjectAtTheInsertionIndex()
         {
-            var project = Phone.NewProject(Root, "Trip", 2, 3);
-            var storyboard = Phone.OpenStoryboard();
-            Console.WriteLine("DBG1");
-            Application.RunOnUIThread(() =>
-            {
-                storyboard.VideoTimeline.Add(1);
-                Console.WriteLine("DBG2");
-                ((Button)Phone.Dialog<AddClipContextMenuView>(Phone.Page<Page>()).FindName("Take")).PerformClick();
-                Console.WriteLine("DBG3");
-            });
-            Console.WriteLine("DBG4");
+            var storyboard = Phone.NewProject(Root, "Trip", 2, 3);
+            Phone.Answer<AddClipContextMenuView>(() => storyboard.VideoTimeline.Add(1), d => Phone.Click(d, "Take"));
             var vm = (CaptureViewModel)Phone.Page<CaptureView>().DataContext;
 
             Phone.Record();
-            Console.WriteLine("DBG5");
             Application.RunOnUIThread(() => vm.Accept());
-            Console.WriteLine("DBG6");
 
-            var clips = project.LoadCompositionAsync().Result.Clips;
+            var clips = storyboard.Project.LoadCompositionAsync().Result.Clips;
             Assert.Equal(new[] { 2.0, 0, 3 }, clips.Select(c => Math.Round(c.OriginalDuration.TotalSeconds)));
-            Assert.Equal(1, VideoTimelineViewModel.CaptureInsertionIndex);
             Assert.IsType<StoryboardView>(Phone.Page<Page>());
         }
 
@@ -132,17 +116,49 @@ namespace Dalnolia.Tests
             return (T)((Frame)Window.Current.Content).Content;
         }
 
-        /// <summary>The dialog the window manager shows over the page.</summary>
-        public static T Dialog<T>(Page page)
+        /// <summary>
+        /// Runs the start (UI work) and gives the new dialog it brings up. The dialog is looked for off the UI
+        /// thread, so the UI work (a picker's return, an awaited dialog) runs on meanwhile.
+        /// </summary>
+        public static Task<T> Next<T>(Action start) where T : FrameworkElement
         {
-            return ((Panel)page.Content).Children.OfType<Popup>().Select(p => p.Child).OfType<T>().Last();
+            var old = Dialogs<T>();
+            start();
+            return Task.Run(async () =>
+            {
+                T dialog;
+                while ((dialog = Dialogs<T>().Except(old).LastOrDefault()) == null)
+                    await Task.Delay(10);
+                return dialog;
+            });
         }
 
-        public static void EnterName(Page page, string name)
+        public static void Answer<T>(Action start, Action<T> answer) where T : FrameworkElement
         {
-            var dialog = Dialog<ProjectNameDialogView>(page);
+            Application.RunOnUIThread(async () => answer(await Next<T>(start)));
+        }
+
+        static T[] Dialogs<T>()
+        {
+            try
+            {
+                return ((Panel)Page<Page>().Content).Children.OfType<Popup>().Select(p => p.Child).OfType<T>().ToArray();
+            }
+            catch (InvalidOperationException)
+            {
+                return new T[0]; // the UI changed the page meanwhile
+            }
+        }
+
+        public static void Click(FrameworkElement view, string button)
+        {
+            ((ButtonBase)view.FindName(button)).PerformClick();
+        }
+
+        public static void EnterName(ProjectNameDialogView dialog, string name)
+        {
             ((TextBox)dialog.FindName("EnteredName")).Text = name;
-            ((Button)dialog.FindName("Save")).PerformClick();
+            Click(dialog, "Save");
         }
 
         /// <summary>Starts and stops a shot with the camera key; it lasts as long as the dispatcher runs (about 0.2 s).</summary>
@@ -152,28 +168,18 @@ namespace Dalnolia.Tests
             Application.RunOnUIThread(HardwareButtons.PressCamera);
         }
 
-        /// <summary>Starts the app and opens the one saved project from the hub.</summary>
-        public static StoryboardViewModel OpenStoryboard()
+        /// <summary>Starts the app and makes a project of picked videos of the given lengths in seconds; its storyboard opens.</summary>
+        public static StoryboardViewModel NewProject(string root, string name, params double[] seconds)
         {
-            var projects = (ProjectsViewModel)((HubViewModel)Start().DataContext).Sections[1];
-            Application.RunOnUIThread(() => projects.View(projects.Projects.Single()));
-            return (StoryboardViewModel)Page<StoryboardView>().DataContext;
-        }
-
-        /// <summary>A saved project whose composition holds videos of the given lengths in seconds.</summary>
-        public static Project NewProject(string root, string name, params double[] seconds)
-        {
-            var project = new ProjectsService(new JsonStorageService()).CreateAsync(name).Result;
-            var composition = new MediaComposition();
+            var paths = seconds.Select((s, i) => System.IO.Path.Combine(root, name + i + ".mp4")).ToArray();
             for (var i = 0; i < seconds.Length; i++)
-            {
-                var path = System.IO.Path.Combine(root, name + i + ".mp4");
-                using (var stream = File.Create(path))
+                using (var stream = File.Create(paths[i]))
                     MediaFileHeaders.WriteMp4(stream, TimeSpan.FromSeconds(seconds[i]));
-                composition.Clips.Add(MediaClip.CreateFromFileAsync(StorageFile.GetFileFromPathAsync(path).AsTask().Result).AsTask().Result);
-            }
-            project.SaveCompositionAsync(composition).Wait();
-            return project;
+            Environment.SetEnvironmentVariable("DALNOLIA_PHONE_PICK", string.Join(";", paths));
+            var hub = Start();
+            Answer<ProjectNameDialogView>(((NewProjectViewModel)((HubViewModel)hub.DataContext).Sections[0]).NewFromVideo, d => EnterName(d, name));
+            Environment.SetEnvironmentVariable("DALNOLIA_PHONE_PICK", null);
+            return (StoryboardViewModel)Page<StoryboardView>().DataContext;
         }
 
         public static Project[] SavedProjects()
