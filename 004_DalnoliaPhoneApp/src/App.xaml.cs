@@ -45,9 +45,6 @@ namespace Dalnolia.Phone.App
         public App()
         {
             InitializeComponent();
-            // App.xaml's theme colour, which the stand-in XAML step does not load; the background
-            // audio dialog plays its preview over it.
-            Resources["ShadowThemeColor"] = Windows.UI.Color.FromArgb(0xFF, 0x1F, 0x1F, 0x1F);
             // Subscribed once for the app's lifetime; back presses are routed to the root frame
             // instead of the default handling.
             Windows.Phone.UI.Input.HardwareButtons.BackPressed += OnHardwareBackButton;

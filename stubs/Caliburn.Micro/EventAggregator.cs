@@ -23,7 +23,14 @@ namespace Caliburn.Micro
         void Subscribe(object subscriber);
         void Unsubscribe(object subscriber);
         void Publish(object message, Action<System.Action> marshal);
-        void PublishOnUIThread(object message);
+    }
+
+    public static class EventAggregatorExtensions
+    {
+        public static void PublishOnUIThread(this IEventAggregator eventAggregator, object message)
+        {
+            eventAggregator.Publish(message, Execute.OnUIThread);
+        }
     }
 
     /// <summary>Hands each message to the subscribers' IHandle&lt;T&gt; for its type; subscribers are held weakly.</summary>
@@ -44,11 +51,6 @@ namespace Caliburn.Micro
         {
             lock (_subscribers)
                 _subscribers.RemoveAll(s => s.Target == subscriber);
-        }
-
-        public void PublishOnUIThread(object message)
-        {
-            Publish(message, Execute.OnUIThread);
         }
 
         public void Publish(object message, Action<System.Action> marshal)

@@ -112,6 +112,15 @@ public class GenerateXamlCode : Task
     static void Build(XElement element, string parent, string property, StringBuilder sb, SortedSet<string> usings, ref int counter)
     {
         if (element.Name.NamespaceName == Presentation && Templates.Contains(element.Name.LocalName)) return;
+        var key = (string)element.Attribute(XName.Get("Key", XamlNs));
+        if (key != null && element.Name.LocalName == "Color")
+        {
+            // A keyed colour resource (#AARRGGBB) goes into the root's Resources.
+            var argb = Convert.ToUInt32(element.Value.Trim().TrimStart('#'), 16);
+            sb.Append("            Resources[\"").Append(key).Append("\"] = global::Windows.UI.Color.FromArgb(")
+                .Append(argb >> 24).Append(", ").Append((argb >> 16) & 0xFF).Append(", ").Append((argb >> 8) & 0xFF).Append(", ").Append(argb & 0xFF).AppendLine(");");
+            return;
+        }
         var parts = element.Name.LocalName.Split('.');
         if (parts.Length == 2)
         {

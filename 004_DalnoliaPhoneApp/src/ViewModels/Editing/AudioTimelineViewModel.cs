@@ -1,3 +1,4 @@
+using Caliburn.Micro;
 using Dalnolia.Phone.App.Messages;
 using Dalnolia.Phone.Common.UI;
 using System;
