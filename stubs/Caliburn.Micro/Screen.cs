@@ -16,18 +16,13 @@ namespace Caliburn.Micro
     {
         bool IsActive { get; }
         void Activate();
-        event EventHandler<ActivationEventArgs> Activated;
+        event EventHandler Activated;
     }
 
     public interface IDeactivate
     {
         void Deactivate(bool close);
         event EventHandler<DeactivationEventArgs> Deactivated;
-    }
-
-    public class ActivationEventArgs : EventArgs
-    {
-        public bool WasInitialized { get; set; }
     }
 
     public class DeactivationEventArgs : EventArgs
@@ -54,7 +49,6 @@ namespace Caliburn.Micro
                 };
                 element.Loaded += loaded;
             }
-            OnViewAttached(view, context);
         }
 
         public virtual object GetView(object context = null)
@@ -62,8 +56,6 @@ namespace Caliburn.Micro
             object view;
             return _views.TryGetValue(context ?? DefaultContext, out view) ? view : null;
         }
-
-        protected virtual void OnViewAttached(object view, object context) { }
 
         protected virtual void OnViewLoaded(object view) { }
 
@@ -80,7 +72,7 @@ namespace Caliburn.Micro
             _displayName = GetType().FullName;
         }
 
-        public event EventHandler<ActivationEventArgs> Activated;
+        public event EventHandler Activated;
         public event EventHandler<DeactivationEventArgs> Deactivated;
 
         public virtual string DisplayName
@@ -101,15 +93,14 @@ namespace Caliburn.Micro
         {
             if (IsActive)
                 return;
-            var initialized = false;
             if (!IsInitialized)
             {
-                IsInitialized = initialized = true;
+                IsInitialized = true;
                 OnInitialize();
             }
             IsActive = true;
             OnActivate();
-            Activated?.Invoke(this, new ActivationEventArgs { WasInitialized = initialized });
+            Activated?.Invoke(this, EventArgs.Empty);
         }
 
         void IDeactivate.Deactivate(bool close)

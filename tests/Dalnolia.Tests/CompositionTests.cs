@@ -33,28 +33,15 @@ namespace Dalnolia.Tests
                 new EffectsService(_resources), new FontsService(_resources));
         }
 
-        static StorageFile Media(string name, Action<Stream> write)
+        /// <summary>The file the writer made in the local folder.</summary>
+        static StorageFile Local(string name, Func<string, string> write)
         {
-            var path = Path.Combine(ApplicationData.Current.LocalFolder.Path, name);
-            using (var stream = File.Create(path)) write(stream);
-            return StorageFile.GetFileFromPathAsync(path).AsTask().Result;
+            return StorageFile.GetFileFromPathAsync(write(Path.Combine(ApplicationData.Current.LocalFolder.Path, name))).AsTask().Result;
         }
 
         static StorageFile Video(string name, double seconds)
         {
-            return Media(name, s => MediaFileHeaders.WriteMp4(s, TimeSpan.FromSeconds(seconds)));
-        }
-
-        /// <summary>An 8-bit mono WAV at 1000 bytes a second.</summary>
-        static StorageFile Wav(string name, int seconds)
-        {
-            return Media(name, s =>
-            {
-                var w = new BinaryWriter(s);
-                w.Write("RIFF".ToCharArray()); w.Write(36 + seconds * 1000); w.Write("WAVEfmt ".ToCharArray());
-                w.Write(16); w.Write((short)1); w.Write((short)1); w.Write(1000); w.Write(1000); w.Write((short)1); w.Write((short)8);
-                w.Write("data".ToCharArray()); w.Write(seconds * 1000); w.Write(new byte[seconds * 1000]);
-            });
+            return Local(name, path => Phone.Video(path, seconds));
         }
 
         async Task<MediaComposition> ThreeClipsAsync()
@@ -82,7 +69,7 @@ namespace Dalnolia.Tests
         public async Task PrepareCompositionLoopsTheFirstTrackOnlyWhenFlagged()
         {
             var composition = await ThreeClipsAsync();
-            composition.BackgroundAudioTracks.Add(await BackgroundAudioTrack.CreateFromFileAsync(Wav("a.wav", 12)));
+            composition.BackgroundAudioTracks.Add(await BackgroundAudioTrack.CreateFromFileAsync(Local("a.wav", path => Phone.Wav(path, 12))));
 
             Assert.Single(_service.PrepareComposition(composition, null).BackgroundAudioTracks);
 
@@ -98,7 +85,7 @@ namespace Dalnolia.Tests
             Window.Current.Content = new Frame { Content = new Page { Content = new Grid() } };
 
             var video = await _service.PrepareMediaClipForProjectAsync(project, Video("clip.mp4", 10));
-            var image = await _service.PrepareImageMediaClipForProjectAsync(project, Media("photo.png", s => s.WriteByte(0)));
+            var image = await _service.PrepareImageMediaClipForProjectAsync(project, Local("photo.png", Phone.Image));
             var title = await _service.PrepareTitleClipForProjectAsync("title1", "Hello");
 
             Assert.Equal(new[] { "Video", "clip" }, new[] { video.UserData[Keys.Type], video.UserData[Keys.Filename] });

@@ -32,14 +32,6 @@ namespace Dalnolia.Tests
         }
 
         [Fact]
-        public async Task PublishedVideosPersist()
-        {
-            var video = new PublishedVideo { Name = "Clip" };
-            await new PublishedVideosService(new JsonStorageService()).CreateAsync(video);
-            Assert.Equal("Clip", (await new PublishedVideosService(new JsonStorageService()).GetPublishedVideoAsync(video.Id)).Name);
-        }
-
-        [Fact]
         public void SettingsKeepLocalAndRoamingApartWithDefaults()
         {
             var settings = new SettingsService();

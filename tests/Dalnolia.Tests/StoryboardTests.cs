@@ -2,10 +2,8 @@ using System;
 using System.Collections;
 using System.IO;
 using System.Linq;
-using System.Threading.Tasks;
 using Dalnolia.AppService;
 using Dalnolia.Model;
-using Dalnolia.Phone.App;
 using Dalnolia.Phone.App.ViewModels;
 using Dalnolia.Phone.App.ViewModels.Editing;
 using Dalnolia.Phone.App.ViewModels.Projects;
@@ -16,12 +14,10 @@ using Dalnolia.Phone.AppService;
 using Dalnolia.Phone.Common.Storage;
 using Dalnolia.Phone.Common.UI.Controls;
 using Windows.Foundation;
-using Windows.Graphics.Imaging;
 using Windows.Media.Editing;
 using Windows.Storage.AccessCache;
 using Windows.UI.Xaml;
 using Windows.UI.Xaml.Controls;
-using Windows.UI.Xaml.Controls.Primitives;
 using Xunit;
 using Keys = Dalnolia.Phone.AppService.CompositionService.UserDataKeys;
 
@@ -30,37 +26,15 @@ namespace Dalnolia.Tests
     /// <summary>The storyboard's jobs, as its views' buttons and dialogs run them over the app's services.</summary>
     public class StoryboardTests : PhoneTest
     {
-        static Page Page => (Page)((Frame)Window.Current.Content).Content;
-
         /// <summary>Opens a new, empty project's storyboard from the hub's projects list.</summary>
         static StoryboardViewModel Open()
         {
             var project = new ProjectsService(new JsonStorageService()).CreateAsync("Trip").Result;
             project.SaveCompositionAsync(new MediaComposition()).Wait();
-            Application.Start(p => new App());
-            var projects = (ProjectsViewModel)((HubViewModel)Page.DataContext).Sections[1];
+            var projects = (ProjectsViewModel)((HubViewModel)Phone.Start().DataContext).Sections[1];
             Application.RunOnUIThread(() => projects.View(projects.Projects.Single()));
-            return (StoryboardViewModel)Page.DataContext;
+            return (StoryboardViewModel)Phone.Page<StoryboardView>().DataContext;
         }
-
-        /// <summary>The user's next step, on the dialog (or menu) of that type once it is shown.</summary>
-        static async void When<T>(Action<T> step) where T : FrameworkElement
-        {
-            for (var i = 0; i < 100; i++)
-            {
-                await Task.Delay(50);
-                var dialog = ((Panel)Page.Content).Children.OfType<Popup>().Where(p => p.IsOpen).Select(p => p.Child).OfType<T>().LastOrDefault();
-                if (dialog != null)
-                {
-                    // Lets the dialog's Loaded, queued when it was shown, run first.
-                    await Task.Yield();
-                    step(dialog);
-                    return;
-                }
-            }
-        }
-
-        static void Click(FrameworkElement view, string name) => ((ButtonBase)view.FindName(name)).PerformClick();
 
         static T Find<T>(FrameworkElement view, string name) => (T)view.FindName(name);
 
@@ -70,50 +44,18 @@ namespace Dalnolia.Tests
             list.SelectedItem = ((IEnumerable)list.ItemsSource).OfType<T>().First(item);
         }
 
-        /// <summary>Runs the step with the host's picker answering with the files.</summary>
-        static void Picking(Action step, params string[] files)
-        {
-            Environment.SetEnvironmentVariable("DALNOLIA_PHONE_PICK", string.Join(";", files));
-            Application.RunOnUIThread(step);
-            Environment.SetEnvironmentVariable("DALNOLIA_PHONE_PICK", null);
-        }
-
         static void Choose(Action openAddMenu, params string[] files)
         {
-            Picking(() => { openAddMenu(); When<AddClipContextMenuView>(m => Click(m, "Choose")); }, files);
+            Phone.Picking(() => Phone.Answer<AddClipContextMenuView>(openAddMenu, m => Phone.Click(m, "Choose")), files);
         }
 
-        static Project Saved() => new ProjectsService(new JsonStorageService()).GetAllAsync().Result.Single();
+        static Project Saved() => Phone.SavedProjects().Single();
 
         static MediaComposition SavedComposition() => Saved().LoadCompositionAsync().Result;
 
-        string Video(int seconds)
-        {
-            var path = Path.Combine(Root, "beach.mp4");
-            using (var stream = File.Create(path))
-                MediaFileHeaders.WriteMp4(stream, TimeSpan.FromSeconds(seconds));
-            return path;
-        }
+        string Video(int seconds) => Phone.Video(Path.Combine(Root, "beach.mp4"), seconds);
 
-        string Image()
-        {
-            var path = Path.Combine(Root, "sunset.png");
-            File.WriteAllBytes(path, PngWriter.Blank(8, 8));
-            return path;
-        }
-
-        /// <summary>An 8 kHz 8-bit mono WAV of silence.</summary>
-        string Wav(int seconds)
-        {
-            var path = Path.Combine(Root, "music.wav");
-            using (var w = new BinaryWriter(File.Create(path)))
-            {
-                w.Write("RIFF"u8); w.Write(36 + 8000 * seconds); w.Write("WAVEfmt "u8); w.Write(16);
-                w.Write((short)1); w.Write((short)1); w.Write(8000); w.Write(8000); w.Write((short)1); w.Write((short)8);
-                w.Write("data"u8); w.Write(8000 * seconds); w.Write(new byte[8000 * seconds]);
-            }
-            return path;
-        }
+        string Image() => Phone.Image(Path.Combine(Root, "sunset.png"));
 
         [Fact]
         public void OpeningListsClipsAndMusicAndShowsTheHelpOnlyTheFirstTime()
@@ -121,15 +63,15 @@ namespace Dalnolia.Tests
             var storyboard = Open();
             var firstTime = storyboard.HelpVisible;
             Choose(() => storyboard.VideoTimeline.Add(), Video(4));
-            Picking(() => storyboard.AudioTimeline.Add(new Point()), Wav(6));
+            Phone.Picking(() => Application.RunOnUIThread(() => storyboard.AudioTimeline.Add(new Point())), Phone.Wav(Path.Combine(Root, "music.wav"), 6));
             Application.RunOnUIThread(() =>
             {
-                Click(Page, "HideHelp");
+                Phone.Click(Phone.Page<Page>(), "HideHelp");
                 ((Frame)Window.Current.Content).GoBack();
             });
-            var projects = (ProjectsViewModel)((HubViewModel)Page.DataContext).Sections[1];
+            var projects = (ProjectsViewModel)((HubViewModel)Phone.Page<HubView>().DataContext).Sections[1];
             Application.RunOnUIThread(() => projects.View(projects.Projects.Single()));
-            var reopened = (StoryboardViewModel)Page.DataContext;
+            var reopened = (StoryboardViewModel)Phone.Page<StoryboardView>().DataContext;
             Assert.True(firstTime);
             Assert.False(reopened.HelpVisible);
             Assert.Equal(TimeSpan.FromSeconds(4), Assert.Single(reopened.VideoTimeline.Clips).Clip.TrimmedDuration);
@@ -141,24 +83,12 @@ namespace Dalnolia.Tests
         public void RenamingAndDeletingTheProject()
         {
             var storyboard = Open();
-            Application.RunOnUIThread(() =>
-            {
-                storyboard.EditProjectName();
-                When<ProjectNameDialogView>(d =>
-                {
-                    Find<TextBox>(d, "EnteredName").Text = "Road trip";
-                    Click(d, "Save");
-                });
-            });
+            Phone.Answer<ProjectNameDialogView>(storyboard.EditProjectName, d => Phone.EnterName(d, "Road trip"));
             Assert.Equal("Road trip", Saved().Name);
 
-            Application.RunOnUIThread(() =>
-            {
-                Click(Page, "Delete");
-                When<MessageDialogView>(d => Click(d, "Confirm"));
-            });
-            Assert.Empty(new ProjectsService(new JsonStorageService()).GetAllAsync().Result);
-            Assert.IsType<HubView>(Page);
+            Phone.Answer<MessageDialogView>(() => Phone.Click(Phone.Page<Page>(), "Delete"), d => Phone.Click(d, "Confirm"));
+            Assert.Empty(Phone.SavedProjects());
+            Assert.IsType<HubView>(Phone.Page<Page>());
         }
 
         [Fact]
@@ -179,20 +109,17 @@ namespace Dalnolia.Tests
         public void ANewTitleTakesTheTextFontColoursSizeAndDurationChosen()
         {
             var storyboard = Open();
-            Application.RunOnUIThread(() =>
+            Application.RunOnUIThread(async () =>
             {
-                storyboard.VideoTimeline.Add();
-                When<AddClipContextMenuView>(m => Click(m, "Title"));
-                When<TitleMediaClipEditDialogView>(d =>
-                {
-                    Find<TextBox>(d, "Text").Text = "Day one";
-                    Select<Font>(d, "Fonts", f => f.Id == 1);
-                    Find<ListBox>(d, "Backgrounds").SelectedItem = ((IList)Find<ListBox>(d, "Backgrounds").ItemsSource)[2];
-                    Find<ListBox>(d, "Foregrounds").SelectedItem = ((IList)Find<ListBox>(d, "Foregrounds").ItemsSource)[1];
-                    Find<Slider>(d, "Size").Value = 40;
-                    Find<Slider>(d, "Duration").Value = 8;
-                    Click(d, "Confirm");
-                });
+                var menu = await Phone.Next<AddClipContextMenuView>(() => storyboard.VideoTimeline.Add());
+                var d = await Phone.Next<TitleMediaClipEditDialogView>(() => Phone.Click(menu, "Title"));
+                Find<TextBox>(d, "Text").Text = "Day one";
+                Select<Font>(d, "Fonts", f => f.Id == 1);
+                Find<ListBox>(d, "Backgrounds").SelectedItem = ((IList)Find<ListBox>(d, "Backgrounds").ItemsSource)[2];
+                Find<ListBox>(d, "Foregrounds").SelectedItem = ((IList)Find<ListBox>(d, "Foregrounds").ItemsSource)[1];
+                Find<Slider>(d, "Size").Value = 40;
+                Find<Slider>(d, "Duration").Value = 8;
+                Phone.Click(d, "Confirm");
             });
 
             var title = Assert.Single(SavedComposition().Clips);
@@ -207,34 +134,23 @@ namespace Dalnolia.Tests
             var storyboard = Open();
             var timeline = storyboard.VideoTimeline;
             Choose(() => timeline.Add(), Video(4));
-            Application.RunOnUIThread(() =>
+            Application.RunOnUIThread(async () =>
             {
-                timeline.EditMediaMenu(new Point(), timeline.Clips[0]);
-                When<MediaClipContextMenuView>(m => Click(m, "Split"));
-                When<SplitMediaClipDialogView>(d =>
-                {
-                    Find<SplitSlider>(d, "SplitSlider").Value = 1000;
-                    Click(d, "Confirm");
-                });
+                var menu = await Phone.Next<MediaClipContextMenuView>(() => timeline.EditMediaMenu(new Point(), timeline.Clips[0]));
+                var d = await Phone.Next<SplitMediaClipDialogView>(() => Phone.Click(menu, "Split"));
+                Find<SplitSlider>(d, "SplitSlider").Value = 1000;
+                Phone.Click(d, "Confirm");
             });
             var halves = SavedComposition().Clips;
             var token = halves[0].UserData[Keys.PermissionToken];
             Assert.Equal(new[] { 1.0, 3.0 }, halves.Select(c => c.TrimmedDuration.TotalSeconds));
             Assert.Equal(token, halves[1].UserData[Keys.PermissionToken]);
 
-            Application.RunOnUIThread(() =>
-            {
-                timeline.EditMediaMenu(new Point(), timeline.Clips[0]);
-                When<MediaClipContextMenuView>(m => Click(m, "Delete"));
-            });
+            Phone.Answer<MediaClipContextMenuView>(() => timeline.EditMediaMenu(new Point(), timeline.Clips[0]), m => Phone.Click(m, "Delete"));
             Assert.Single(SavedComposition().Clips);
             Assert.True(StorageApplicationPermissions.FutureAccessList.ContainsItem(token));
 
-            Application.RunOnUIThread(() =>
-            {
-                timeline.EditMediaMenu(new Point(), timeline.Clips[0]);
-                When<MediaClipContextMenuView>(m => Click(m, "Delete"));
-            });
+            Phone.Answer<MediaClipContextMenuView>(() => timeline.EditMediaMenu(new Point(), timeline.Clips[0]), m => Phone.Click(m, "Delete"));
             Assert.Empty(SavedComposition().Clips);
             Assert.False(StorageApplicationPermissions.FutureAccessList.ContainsItem(token));
         }
@@ -246,12 +162,11 @@ namespace Dalnolia.Tests
             var timeline = storyboard.VideoTimeline;
             Choose(() => timeline.Add(), Video(4));
             Choose(() => timeline.Add(), Video(2));
-            Picking(() =>
+            Phone.Picking(() => Application.RunOnUIThread(async () =>
             {
-                timeline.EditMediaMenu(new Point(), timeline.Clips[0]);
-                When<MediaClipContextMenuView>(m => Click(m, "Replace"));
-                When<AddClipContextMenuView>(m => Click(m, "Choose"));
-            }, Image());
+                var menu = await Phone.Next<MediaClipContextMenuView>(() => timeline.EditMediaMenu(new Point(), timeline.Clips[0]));
+                Phone.Click(await Phone.Next<AddClipContextMenuView>(() => Phone.Click(menu, "Replace")), "Choose");
+            }), Image());
             Assert.Equal(new[] { "Image", "Video" }, SavedComposition().Clips.Select(c => c.UserData[Keys.Type]));
 
             Application.RunOnUIThread(() =>
@@ -272,18 +187,14 @@ namespace Dalnolia.Tests
         {
             var storyboard = Open();
             Choose(() => storyboard.VideoTimeline.Add(), Video(4));
-            Application.RunOnUIThread(() =>
+            Phone.Answer<MediaClipEditDialogView>(() => storyboard.VideoTimeline.EditMedia(storyboard.VideoTimeline.Clips[0]), d =>
             {
-                storyboard.VideoTimeline.EditMedia(storyboard.VideoTimeline.Clips[0]);
-                When<MediaClipEditDialogView>(d =>
-                {
-                    var trim = Find<RangeSlider>(d, "TrimSlider");
-                    trim.LowerValue = 500;
-                    trim.UpperValue = 3000;
-                    Find<Slider>(d, "Volume").Value = 0.5;
-                    Select<Effect>(d, "Effects", e => e.Id == 2);
-                    Click(d, "Confirm");
-                });
+                var trim = Find<RangeSlider>(d, "TrimSlider");
+                trim.LowerValue = 500;
+                trim.UpperValue = 3000;
+                Find<Slider>(d, "Volume").Value = 0.5;
+                Select<Effect>(d, "Effects", e => e.Id == 2);
+                Phone.Click(d, "Confirm");
             });
 
             var clip = Assert.Single(SavedComposition().Clips);
@@ -297,15 +208,11 @@ namespace Dalnolia.Tests
         {
             var storyboard = Open();
             Choose(() => storyboard.VideoTimeline.Add(), Image());
-            Application.RunOnUIThread(() =>
+            Phone.Answer<ImageMediaClipEditDialogView>(() => storyboard.VideoTimeline.EditImage((ImageMediaClipViewModel)storyboard.VideoTimeline.Clips[0]), d =>
             {
-                storyboard.VideoTimeline.EditImage((ImageMediaClipViewModel)storyboard.VideoTimeline.Clips[0]);
-                When<ImageMediaClipEditDialogView>(d =>
-                {
-                    Find<Slider>(d, "Duration").Value = 8;
-                    Select<Effect>(d, "Effects", e => e.Id == 1);
-                    Click(d, "Confirm");
-                });
+                Find<Slider>(d, "Duration").Value = 8;
+                Select<Effect>(d, "Effects", e => e.Id == 1);
+                Phone.Click(d, "Confirm");
             });
 
             var clip = Assert.Single(SavedComposition().Clips);
@@ -318,15 +225,11 @@ namespace Dalnolia.Tests
         {
             var storyboard = Open();
             Choose(() => storyboard.VideoTimeline.Add(), Video(4));
-            Application.RunOnUIThread(() =>
+            Phone.Answer<TransitionEditDialogView>(() => storyboard.VideoTimeline.EditTransition(storyboard.VideoTimeline.Clips[0]), d =>
             {
-                storyboard.VideoTimeline.EditTransition(storyboard.VideoTimeline.Clips[0]);
-                When<TransitionEditDialogView>(d =>
-                {
-                    Select<Transition>(d, "AvailableTransitions", t => t.Id == (int)TransitionType.CrossFade);
-                    Find<Slider>(d, "Duration").Value = 1.5;
-                    Click(d, "Confirm");
-                });
+                Select<Transition>(d, "AvailableTransitions", t => t.Id == (int)TransitionType.CrossFade);
+                Find<Slider>(d, "Duration").Value = 1.5;
+                Phone.Click(d, "Confirm");
             });
 
             var clip = Assert.Single(SavedComposition().Clips);
@@ -341,20 +244,17 @@ namespace Dalnolia.Tests
             var storyboard = Open();
             Choose(() => storyboard.VideoTimeline.Add(), Video(4));
             var audio = storyboard.AudioTimeline;
-            Picking(() => audio.Add(new Point()), Wav(6));
-            Application.RunOnUIThread(() =>
+            Phone.Picking(() => Application.RunOnUIThread(() => audio.Add(new Point())), Phone.Wav(Path.Combine(Root, "music.wav"), 6));
+            Application.RunOnUIThread(async () =>
             {
-                audio.Add(new Point());
-                When<BackgroundAudioTrackContextMenuView>(m => Click(m, "Edit"));
-                When<BackgroundAudioTrackEditDialogView>(d =>
-                {
-                    var trim = Find<RangeSlider>(d, "TrimSlider");
-                    trim.LowerValue = 1000;
-                    trim.UpperValue = 5000;
-                    Find<ToggleSwitch>(d, "IsLooped").IsOn = true;
-                    Find<Slider>(d, "Volume").Value = 0.3;
-                    Click(d, "Confirm");
-                });
+                var menu = await Phone.Next<BackgroundAudioTrackContextMenuView>(() => audio.Add(new Point()));
+                var d = await Phone.Next<BackgroundAudioTrackEditDialogView>(() => Phone.Click(menu, "Edit"));
+                var trim = Find<RangeSlider>(d, "TrimSlider");
+                trim.LowerValue = 1000;
+                trim.UpperValue = 5000;
+                Find<ToggleSwitch>(d, "IsLooped").IsOn = true;
+                Find<Slider>(d, "Volume").Value = 0.3;
+                Phone.Click(d, "Confirm");
             });
 
             var track = Assert.Single(SavedComposition().BackgroundAudioTracks);
@@ -362,11 +262,7 @@ namespace Dalnolia.Tests
             // The flag under the key rendering reads to repeat the music to the video's end.
             Assert.Equal("True", track.UserData[Keys.IsLooped]);
 
-            Application.RunOnUIThread(() =>
-            {
-                audio.Add(new Point());
-                When<BackgroundAudioTrackContextMenuView>(m => Click(m, "Delete"));
-            });
+            Phone.Answer<BackgroundAudioTrackContextMenuView>(() => audio.Add(new Point()), m => Phone.Click(m, "Delete"));
             Assert.Empty(SavedComposition().BackgroundAudioTracks);
             Assert.Null(audio.CurrentTrack);
         }
@@ -377,14 +273,10 @@ namespace Dalnolia.Tests
             var storyboard = Open();
             Choose(() => storyboard.VideoTimeline.Add(), Video(4));
             TimeSpan playing = TimeSpan.Zero;
-            Application.RunOnUIThread(() =>
+            Phone.Answer<PreviewDialogView>(() => Phone.Click(Phone.Page<Page>(), "Preview"), d =>
             {
-                Click(Page, "Preview");
-                When<PreviewDialogView>(d =>
-                {
-                    playing = Find<MediaElement>(Find<CustomMediaPlayerView>(d, "MediaPlayer"), "PlayerElement").NaturalDuration.TimeSpan;
-                    d.Dismiss();
-                });
+                playing = Find<MediaElement>(Find<CustomMediaPlayerView>(d, "MediaPlayer"), "PlayerElement").NaturalDuration.TimeSpan;
+                d.Dismiss();
             });
             Assert.Equal(TimeSpan.FromSeconds(4), playing);
         }

@@ -1,5 +1,6 @@
 using System;
 using Windows.UI.Xaml.Data;
+using Dalnolia.Common.Extensions;
 
 namespace Dalnolia.Phone.App.Converters
 {
@@ -13,8 +14,7 @@ namespace Dalnolia.Phone.App.Converters
         {
             if (!(value is TimeSpan))
                 return value;
-            var duration = (TimeSpan)value;
-            return duration.ToString(duration.TotalHours >= 1 ? @"h\:mm\:ss" : @"m\:ss");
+            return ((TimeSpan)value).Format();
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, string language)

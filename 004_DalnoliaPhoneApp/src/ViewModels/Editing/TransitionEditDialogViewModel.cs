@@ -164,7 +164,10 @@ namespace Dalnolia.Phone.App.ViewModels.Editing
         private static bool IsTransitionEffect(IVideoEffectDefinition effect)
         {
             if (effect.Properties == null || !effect.Properties.ContainsKey(EffectsService.PropertyKeys.Type))
+            {
                 return false;
+            }
+
             var type = effect.Properties[EffectsService.PropertyKeys.Type].ToString();
             return type == EffectsService.EffectTypes.TransitionBegin || type == EffectsService.EffectTypes.TransitionEnd;
         }

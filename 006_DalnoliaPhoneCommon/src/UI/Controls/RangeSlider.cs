@@ -1,5 +1,5 @@
 using System;
-using Windows.UI.Xaml.Controls;
+using Windows.UI.Xaml.Controls.Primitives;
 
 namespace Dalnolia.Phone.Common.UI.Controls
 {
@@ -7,15 +7,10 @@ namespace Dalnolia.Phone.Common.UI.Controls
     /// A slider with a lower and an upper thumb marking a range, and a position thumb (Value)
     /// between Minimum and Maximum.
     /// </summary>
-    public class RangeSlider : Control
+    public class RangeSlider : RangeBase
     {
-        private double _value;
         private double _lowerValue;
         private double _upperValue;
-
-        public double Minimum { get; set; }
-
-        public double Maximum { get; set; }
 
         public double LowerValue
         {
@@ -40,20 +35,6 @@ namespace Dalnolia.Phone.Common.UI.Controls
                 RangeChanged?.Invoke(this, EventArgs.Empty);
             }
         }
-
-        public double Value
-        {
-            get { return _value; }
-            set
-            {
-                if (value == _value)
-                    return;
-                _value = value;
-                ValueChanged?.Invoke(this, EventArgs.Empty);
-            }
-        }
-
-        public event EventHandler ValueChanged;
 
         /// <summary>Raised when the lower or the upper thumb moves.</summary>
         public event EventHandler RangeChanged;

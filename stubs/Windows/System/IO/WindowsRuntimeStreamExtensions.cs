@@ -16,11 +16,6 @@ namespace System.IO
             return over.Stream;
         }
 
-        public static Stream AsStreamForRead(this IInputStream stream)
-        {
-            return AsStream((IRandomAccessStream)stream);
-        }
-
         public static async Task<Stream> OpenStreamForReadAsync(this IStorageFile file)
         {
             return (await file.OpenAsync(FileAccessMode.Read)).AsStream();

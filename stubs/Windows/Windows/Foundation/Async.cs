@@ -5,29 +5,16 @@ using System.Threading.Tasks;
 
 namespace Windows.Foundation
 {
-    public enum AsyncStatus { Started, Completed, Canceled, Error }
-
-    public interface IAsyncInfo
-    {
-        AsyncStatus Status { get; }
-    }
-
-    public interface IAsyncAction : IAsyncInfo
+    public interface IAsyncAction
     {
     }
 
-    public interface IAsyncOperation<TResult> : IAsyncInfo
-    {
-        TResult GetResults();
-    }
-
-    public interface IAsyncActionWithProgress<TProgress> : IAsyncInfo
+    public interface IAsyncOperation<TResult>
     {
     }
 
-    public interface IAsyncOperationWithProgress<TResult, TProgress> : IAsyncInfo
+    public interface IAsyncOperationWithProgress<TResult, TProgress>
     {
-        TResult GetResults();
     }
 
     /// <summary>
@@ -35,7 +22,7 @@ namespace Windows.Foundation
     /// task, so that the caller's cancellation and progress reach it.
     /// </summary>
     public class AsyncOperation<TResult, TProgress> : IAsyncOperation<TResult>, IAsyncAction,
-        IAsyncOperationWithProgress<TResult, TProgress>, IAsyncActionWithProgress<TProgress>
+        IAsyncOperationWithProgress<TResult, TProgress>
     {
         readonly Func<CancellationToken, IProgress<TProgress>, Task<TResult>> _start;
         Task<TResult> _task;
@@ -58,22 +45,6 @@ namespace Windows.Foundation
                     _task = _start(cancellationToken, progress);
                 return _task;
             }
-        }
-
-        public AsyncStatus Status
-        {
-            get
-            {
-                var task = Start(CancellationToken.None, null);
-                if (task.IsCanceled) return AsyncStatus.Canceled;
-                if (task.IsFaulted) return AsyncStatus.Error;
-                return task.IsCompleted ? AsyncStatus.Completed : AsyncStatus.Started;
-            }
-        }
-
-        public TResult GetResults()
-        {
-            return Start(CancellationToken.None, null).GetAwaiter().GetResult();
         }
     }
 

@@ -1,5 +1,5 @@
 // Stand-in for Windows.Foundation.Metadata's attributes that describe a Windows Runtime type:
-// plain attributes that keep what they are given.
+// plain markers (nothing reads them).
 using System;
 
 namespace Windows.Foundation.Metadata
@@ -11,30 +11,25 @@ namespace Windows.Foundation.Metadata
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class MarshalingBehaviorAttribute : Attribute
     {
-        public MarshalingBehaviorAttribute(MarshalingType behavior) { Behavior = behavior; }
-        public MarshalingType Behavior { get; }
+        public MarshalingBehaviorAttribute(MarshalingType behavior) { }
     }
 
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class ThreadingAttribute : Attribute
     {
-        public ThreadingAttribute(ThreadingModel model) { Model = model; }
-        public ThreadingModel Model { get; }
+        public ThreadingAttribute(ThreadingModel model) { }
     }
 
     [AttributeUsage(AttributeTargets.All)]
     public sealed class VersionAttribute : Attribute
     {
-        public VersionAttribute(uint version) { Version = version; }
-        public uint Version { get; }
+        public VersionAttribute(uint version) { }
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class StaticAttribute : Attribute
     {
-        public StaticAttribute(Type type, uint version) { Type = type; Version = version; }
-        public Type Type { get; }
-        public uint Version { get; }
+        public StaticAttribute(Type type, uint version) { }
     }
 
     [AttributeUsage(AttributeTargets.Method)]
@@ -45,18 +40,13 @@ namespace Windows.Foundation.Metadata
     [AttributeUsage(AttributeTargets.Interface)]
     public sealed class ExclusiveToAttribute : Attribute
     {
-        public ExclusiveToAttribute(Type typeName) { TypeName = typeName; }
-        public Type TypeName { get; }
+        public ExclusiveToAttribute(Type typeName) { }
     }
 
     [AttributeUsage(AttributeTargets.Interface | AttributeTargets.Delegate)]
     public sealed class GuidAttribute : Attribute
     {
-        public GuidAttribute(uint a, ushort b, ushort c, byte d, byte e, byte f, byte g, byte h, byte i, byte j, byte k)
-        {
-            Value = new Guid(a, b, c, d, e, f, g, h, i, j, k);
-        }
-        public Guid Value { get; }
+        public GuidAttribute(uint a, ushort b, ushort c, byte d, byte e, byte f, byte g, byte h, byte i, byte j, byte k) { }
     }
 
     [AttributeUsage(AttributeTargets.Class | AttributeTargets.Interface)]

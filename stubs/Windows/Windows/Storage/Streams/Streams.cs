@@ -101,7 +101,7 @@ namespace Windows.Storage.Streams
         {
             return Op.Do(() =>
             {
-                var source = _stream.AsStreamForRead();
+                var source = ((IRandomAccessStream)_stream).AsStream();
                 var bytes = new byte[count];
                 int total = 0, read;
                 while (total < count && (read = source.Read(bytes, total, (int)count - total)) > 0)

@@ -12,11 +12,8 @@ namespace Windows.System.Threading
 
         ThreadPoolTimer(TimerElapsedHandler handler, TimeSpan period)
         {
-            Period = period;
             _timer = new Timer(_ => handler(this), null, period, period);
         }
-
-        public TimeSpan Period { get; }
 
         public static ThreadPoolTimer CreatePeriodicTimer(TimerElapsedHandler handler, TimeSpan period)
         {

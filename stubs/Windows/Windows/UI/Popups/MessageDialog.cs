@@ -33,7 +33,7 @@ namespace Windows.UI.Popups
         public IAsyncOperation<IUICommand> ShowAsync()
         {
             Console.WriteLine("MessageDialog: " + Title + ": " + Content);
-            return Task.FromResult<IUICommand>(new UICommand("Close")).AsAsyncOperation();
+            return AsyncOperation.From(Task.FromResult<IUICommand>(new UICommand("Close")));
         }
     }
 }

@@ -39,33 +39,25 @@ namespace Windows.UI.Xaml
     {
         public static readonly object UnsetValue = new object();
 
-        DependencyProperty(string name, Type propertyType, Type ownerType, PropertyMetadata metadata)
+        DependencyProperty(Type propertyType, PropertyMetadata metadata)
         {
-            Name = name;
-            PropertyType = propertyType;
-            OwnerType = ownerType;
             var value = metadata?.DefaultValue;
             if (value == null && propertyType.IsValueType)
                 value = Activator.CreateInstance(propertyType);
             Metadata = new PropertyMetadata(value, metadata?.PropertyChangedCallback);
         }
 
-        public string Name { get; }
-        public Type PropertyType { get; }
-        public Type OwnerType { get; }
         internal PropertyMetadata Metadata { get; }
 
         public static DependencyProperty Register(string name, Type propertyType, Type ownerType, PropertyMetadata typeMetadata)
         {
-            return new DependencyProperty(name, propertyType, ownerType, typeMetadata);
+            return new DependencyProperty(propertyType, typeMetadata);
         }
 
         public static DependencyProperty RegisterAttached(string name, Type propertyType, Type ownerType, PropertyMetadata defaultMetadata)
         {
-            return new DependencyProperty(name, propertyType, ownerType, defaultMetadata);
+            return new DependencyProperty(propertyType, defaultMetadata);
         }
-
-        public override string ToString() => OwnerType.Name + "." + Name;
     }
 
     public class DependencyObject
@@ -80,7 +72,6 @@ namespace Windows.UI.Xaml
             object value;
             return _values.TryGetValue(dp, out value) ? value : dp.Metadata.DefaultValue;
         }
-
 
         public object ReadLocalValue(DependencyProperty dp)
         {

@@ -23,14 +23,7 @@ namespace Windows.UI.Xaml
 
     public class UIElement : DependencyObject
     {
-        public static readonly DependencyProperty VisibilityProperty =
-            DependencyProperty.Register("Visibility", typeof(Visibility), typeof(UIElement), new PropertyMetadata(Visibility.Visible));
-
-        public Visibility Visibility
-        {
-            get { return (Visibility)GetValue(VisibilityProperty); }
-            set { SetValue(VisibilityProperty, value); }
-        }
+        public Visibility Visibility { get; set; }
 
         public Windows.UI.Xaml.Media.Transform RenderTransform { get; set; }
         public Windows.Foundation.Point RenderTransformOrigin { get; set; }
@@ -65,12 +58,6 @@ namespace Windows.UI.Xaml
     {
         public static readonly DependencyProperty DataContextProperty =
             DependencyProperty.Register("DataContext", typeof(object), typeof(FrameworkElement), new PropertyMetadata(null));
-        public static readonly DependencyProperty WidthProperty =
-            DependencyProperty.Register("Width", typeof(double), typeof(FrameworkElement), new PropertyMetadata(double.NaN));
-        public static readonly DependencyProperty HeightProperty =
-            DependencyProperty.Register("Height", typeof(double), typeof(FrameworkElement), new PropertyMetadata(double.NaN));
-        public static readonly DependencyProperty NameProperty =
-            DependencyProperty.Register("Name", typeof(string), typeof(FrameworkElement), new PropertyMetadata(""));
 
         public event RoutedEventHandler Loaded;
         public event RoutedEventHandler Unloaded;
@@ -89,17 +76,8 @@ namespace Windows.UI.Xaml
             set { SetValue(DataContextProperty, value); }
         }
 
-        public double Width
-        {
-            get { return (double)GetValue(WidthProperty); }
-            set { SetValue(WidthProperty, value); }
-        }
-
-        public double Height
-        {
-            get { return (double)GetValue(HeightProperty); }
-            set { SetValue(HeightProperty, value); }
-        }
+        public double Width { get; set; } = double.NaN;
+        public double Height { get; set; } = double.NaN;
 
         /// <summary>The set width, else the parent's (the window's for the root).</summary>
         public double ActualWidth => Actual(Width, e => e.ActualWidth, Window.Current.Bounds.Width);
@@ -115,11 +93,7 @@ namespace Windows.UI.Xaml
             return Window.Current.Content == this ? window : 0;
         }
 
-        public string Name
-        {
-            get { return (string)GetValue(NameProperty); }
-            set { SetValue(NameProperty, value); }
-        }
+        public string Name { get; set; } = "";
 
         public Thickness Margin { get; set; }
         public HorizontalAlignment HorizontalAlignment { get; set; } = HorizontalAlignment.Stretch;

@@ -7,14 +7,7 @@ namespace Windows.UI.Xaml.Controls
 {
     public class Control : FrameworkElement
     {
-        public static readonly DependencyProperty IsEnabledProperty =
-            DependencyProperty.Register("IsEnabled", typeof(bool), typeof(Control), new PropertyMetadata(true));
-
-        public bool IsEnabled
-        {
-            get { return (bool)GetValue(IsEnabledProperty); }
-            set { SetValue(IsEnabledProperty, value); }
-        }
+        public bool IsEnabled { get; set; } = true;
 
         public FocusState FocusState { get; private set; }
 

@@ -59,10 +59,8 @@ namespace Windows.UI.Xaml.Controls
 
     public class ListBox : Selector
     {
-        /// <summary>Remembers the item last scrolled to.</summary>
-        public void ScrollIntoView(object item) => ScrolledTo = item;
-
-        internal object ScrolledTo { get; private set; }
+        /// <summary>Nothing is shown, so nothing scrolls.</summary>
+        public void ScrollIntoView(object item) { }
     }
 
     public class ListViewBase : Selector
@@ -76,9 +74,7 @@ namespace Windows.UI.Xaml.Controls
             set { SetValue(ReorderModeProperty, value); }
         }
 
-        public void ScrollIntoView(object item) => ScrolledTo = item;
-
-        internal object ScrolledTo { get; private set; }
+        public void ScrollIntoView(object item) { }
     }
 
     public class ListView : ListViewBase
@@ -125,15 +121,11 @@ namespace Windows.UI.Xaml.Controls
 
     public class StyleSelector
     {
-        public Style SelectStyle(object item, DependencyObject container) => SelectStyleCore(item, container);
-
         protected virtual Style SelectStyleCore(object item, DependencyObject container) => null;
     }
 
     public class DataTemplateSelector
     {
-        public DataTemplate SelectTemplate(object item, DependencyObject container) => SelectTemplateCore(item, container);
-
         protected virtual DataTemplate SelectTemplateCore(object item, DependencyObject container) => null;
     }
 }

@@ -20,14 +20,12 @@ namespace Windows.UI.Xaml.Media
     {
         public double TranslateX { get; set; }
         public double TranslateY { get; set; }
-        public double ScaleX { get; set; } = 1;
-        public double ScaleY { get; set; } = 1;
         public double Rotation { get; set; }
 
-        /// <summary>Scales then translates (rotation left out).</summary>
+        /// <summary>Translates (rotation left out).</summary>
         public override Point TransformPoint(Point point)
         {
-            return new Point(point.X * ScaleX + TranslateX, point.Y * ScaleY + TranslateY);
+            return new Point(point.X + TranslateX, point.Y + TranslateY);
         }
     }
 

@@ -48,7 +48,7 @@ namespace Windows.UI.Xaml.Media.Imaging
         /// <summary>BGRA8 pixels of the rendered size, all blank.</summary>
         public IAsyncOperation<IBuffer> GetPixelsAsync()
         {
-            return Task.FromResult(new byte[PixelWidth * PixelHeight * 4].AsBuffer()).AsAsyncOperation();
+            return AsyncOperation.From(Task.FromResult(new byte[PixelWidth * PixelHeight * 4].AsBuffer()));
         }
     }
 }
