@@ -1,8 +1,9 @@
 // Stand-in for Caliburn.Micro's name conventions beyond texts: a Button named like a model's method
 // calls it (enabled by its Can<Name> property), a TextBox, Slider or ToggleSwitch named like a string,
 // double or bool property edits it both ways, a ContentControl named like a child model shows its view,
-// and an ItemsControl named like a collection shows it (a Selector also selects Selected<singular>),
-// each IViewAware item bound to its own view (Caliburn's default item template).
+// and an ItemsControl named like a collection shows it as the property changes (a Selector also selects
+// Selected<singular>), each item in the view located for it unless the list has its own template
+// (Caliburn's default item template).
 using System;
 using System.Collections;
 using System.Collections.Specialized;
@@ -48,34 +49,37 @@ namespace Caliburn.Micro
                     TwoWay(viewModel, property, () => toggle.IsOn, v => toggle.IsOn = (bool)v, h => toggle.RegisterPropertyChangedCallback(ToggleSwitch.IsOnProperty, (d, p) => h()));
                 var content = named as ContentControl;
                 if (content != null && !(content is ButtonBase) && property.GetValue(viewModel) is IViewAware)
-                    OnChange(viewModel, property.Name, () => content.Content = BindItemViews(new[] { property.GetValue(viewModel) }));
+                    OnChange(viewModel, property.Name, () => content.Content = ViewFor(property.GetValue(viewModel)));
                 var items = named as ItemsControl;
-                var source = items == null ? null : property.GetValue(viewModel) as IEnumerable;
-                if (source == null)
+                if (items == null || !typeof(IEnumerable).IsAssignableFrom(property.PropertyType))
                     continue;
-                items.ItemsSource = source;
-                BindItemViews(source);
-                var changed = source as INotifyCollectionChanged;
-                if (changed != null)
-                    changed.CollectionChanged += (s, e) => BindItemViews(e.NewItems ?? source);
+                // Caliburn's default item template: each item shows the view located for it, bound to it.
+                if (items.ItemTemplate == null && items.ItemTemplateSelector == null)
+                    items.ItemTemplate = new DataTemplate(() =>
+                    {
+                        var item = new ContentControl();
+                        item.RegisterPropertyChangedCallback(FrameworkElement.DataContextProperty, (d, p) => item.Content = ViewFor(item.DataContext));
+                        return item;
+                    });
+                OnChange(viewModel, property.Name, () => items.ItemsSource = property.GetValue(viewModel));
                 // The selection goes to the model's Selected<singular> property (Effects: SelectedEffect).
                 var selector = items as Selector;
-                var selected = selector == null ? null : type.GetProperty("Selected" + property.Name.TrimEnd('s'));
+                var singular = property.Name.EndsWith("ies") ? property.Name.Substring(0, property.Name.Length - 3) + "y" : property.Name.TrimEnd('s');
+                var selected = selector == null ? null : type.GetProperty("Selected" + singular);
                 if (selected != null)
                     TwoWay(viewModel, selected, () => selector.SelectedItem, v => selector.SelectedItem = v, h => selector.SelectionChanged += (s, e) => { if (selector.SelectedItem != null) h(); });
             }
         }
 
-        /// <summary>Binds each IViewAware item without a view to a new view; returns the last item's view.</summary>
-        static object BindItemViews(IEnumerable items)
+        /// <summary>The model's view: the one it is attached to, else a new one that ViewLocator finds, bound to it.</summary>
+        static UIElement ViewFor(object model)
         {
-            foreach (var item in items.OfType<IViewAware>().Where(i => i.GetView() == null).ToList())
-            {
-                var viewType = ViewLocator.LocateTypeForModelType(item.GetType());
-                if (viewType != null)
-                    ViewModelBinder.Bind(item, (DependencyObject)Activator.CreateInstance(viewType), null);
-            }
-            return items.OfType<IViewAware>().Select(i => i.GetView()).LastOrDefault();
+            var view = (model as IViewAware)?.GetView() as UIElement;
+            if (view != null)
+                return view;
+            view = ViewLocator.LocateForModel(model, null, null);
+            ViewModelBinder.Bind(model, view, null);
+            return view;
         }
 
         /// <summary>The control shows the property and writes the user's changes back (not its own updates).</summary>

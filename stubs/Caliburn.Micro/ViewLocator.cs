@@ -1,10 +1,11 @@
 // Stand-in for Caliburn.Micro's view/view model location by name (ViewModels.X.FooViewModel <->
 // Views.X.FooView, in the view model's assembly), binding of a view to its model, and the
-// convention hooks: named TextBlocks show the model's property of that name, through the value
+// convention hooks: named TextBlocks show the model's property of that name (or path: Project_Name), through the value
 // converter ConventionManager.ApplyValueConverter picks.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 using System.Reflection;
 using Windows.UI.Xaml;
 using Windows.UI.Xaml.Controls;
@@ -19,7 +20,8 @@ namespace Caliburn.Micro
             var name = modelType.FullName.Replace(".ViewModels.", ".Views.");
             if (name.EndsWith("ViewModel"))
                 name = name.Substring(0, name.Length - "Model".Length);
-            return modelType.Assembly.GetType(name);
+            // A model not named as a view model (Effect) has no view.
+            return name == modelType.FullName ? null : modelType.Assembly.GetType(name);
         }
 
         /// <summary>A new view for the model, or a TextBlock telling that none was found.</summary>
@@ -58,38 +60,51 @@ namespace Caliburn.Micro
             (viewModel as IViewAware)?.AttachView(view, context);
         }
 
+        /// <summary>
+        /// Each TextBlock named like a property (or a path through one, Project_Name for Project.Name) shows
+        /// it, and again when the model tells that property (or all) changed.
+        /// </summary>
         static void BindTexts(object viewModel, FrameworkElement view)
         {
-            var bindings = new Dictionary<string, Action>();
-            foreach (var property in viewModel.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance))
+            var bindings = new List<KeyValuePair<string, Action>>();
+            foreach (var property in viewModel.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance).Where(p => p.GetIndexParameters().Length == 0))
             {
-                var text = property.GetIndexParameters().Length == 0 ? view.FindName(property.Name) as TextBlock : null;
-                if (text == null)
-                    continue;
-                var binding = new Binding { Path = new PropertyPath(property.Name) };
-                ConventionManager.ApplyValueConverter(binding, TextBlock.TextProperty, property);
-                Action update = () =>
-                {
-                    var value = property.GetValue(viewModel);
-                    if (binding.Converter != null)
-                        value = binding.Converter.Convert(value, typeof(string), binding.ConverterParameter, "");
-                    text.Text = value?.ToString() ?? "";
-                };
-                update();
-                bindings[property.Name] = update;
+                var owner = property;
+                BindText(view, property.Name, property, () => owner.GetValue(viewModel), bindings);
+                if (property.PropertyType.IsClass && property.PropertyType != typeof(string))
+                    foreach (var inner in property.PropertyType.GetProperties(BindingFlags.Public | BindingFlags.Instance).Where(p => p.GetIndexParameters().Length == 0))
+                        BindText(view, property.Name + "_" + inner.Name, inner, () =>
+                        {
+                            var value = owner.GetValue(viewModel);
+                            return value == null ? null : inner.GetValue(value);
+                        }, bindings);
             }
             var notify = viewModel as INotifyPropertyChanged;
             if (notify == null || bindings.Count == 0)
                 return;
             notify.PropertyChanged += (s, e) =>
             {
-                Action update;
-                if (string.IsNullOrEmpty(e.PropertyName))
-                    foreach (var all in bindings.Values)
-                        all();
-                else if (bindings.TryGetValue(e.PropertyName, out update))
-                    update();
+                foreach (var binding in bindings.Where(b => string.IsNullOrEmpty(e.PropertyName) || b.Key == e.PropertyName))
+                    binding.Value();
             };
+        }
+
+        static void BindText(FrameworkElement view, string name, PropertyInfo property, Func<object> read, List<KeyValuePair<string, Action>> bindings)
+        {
+            var text = view.FindName(name) as TextBlock;
+            if (text == null)
+                return;
+            var binding = new Binding { Path = new PropertyPath(name) };
+            ConventionManager.ApplyValueConverter(binding, TextBlock.TextProperty, property);
+            Action update = () =>
+            {
+                var value = read();
+                if (binding.Converter != null)
+                    value = binding.Converter.Convert(value, typeof(string), binding.ConverterParameter, "");
+                text.Text = value?.ToString() ?? "";
+            };
+            update();
+            bindings.Add(new KeyValuePair<string, Action>(name.Split('_')[0], update));
         }
     }
 

@@ -1,5 +1,6 @@
 // Stand-in for the first pass of Windows' XAML compiler (the .g.i.cs it generates): for each .xaml,
-// the x:Class partial with one field per x:Name, InitializeComponent(), and Main for App.xaml.
+// the x:Class partial with one field per x:Name, InitializeComponent() (which builds the markup's tree
+// through XamlLoader.cs), and Main for App.xaml.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -76,7 +77,8 @@ public class GenerateXamlCode : Task
         foreach (var child in root.Elements()) Collect(child, usings, fields);
         var body = new StringBuilder();
         var counter = 0;
-        foreach (var child in root.Elements()) Build(child, "this", null, body, usings, ref counter);
+        Attributes(root, "this", body);
+        foreach (var child in root.Elements()) Build(child, "this", null, body, usings, ref counter, null);
 
         var dot = className.LastIndexOf('.');
         var sb = new StringBuilder();
@@ -93,7 +95,6 @@ public class GenerateXamlCode : Task
         sb.AppendLine("            _contentLoaded = true;");
         sb.Append(body);
         sb.AppendLine("        }");
-        sb.AppendLine(XamlAdd);
         if (isApp)
         {
             sb.AppendLine("        public static void Main(string[] args)");
@@ -106,12 +107,15 @@ public class GenerateXamlCode : Task
         return sb.ToString();
     }
 
-    // The element tree as the XAML nests it (attribute values and events are not applied): each element
-    // is created and added to its parent's content, to the property its property element names, or to
-    // the list an attached owner's Get<Property> returns (VisualStateManager.VisualStateGroups).
-    static void Build(XElement element, string parent, string property, StringBuilder sb, SortedSet<string> usings, ref int counter)
+    // The element tree as the XAML nests it: each element is created, its attributes applied (see Attributes)
+    // and added to its parent's content, to the property its property element names, under its x:Key to the
+    // dictionary that property holds, or to the list an attached owner's Get<Property> returns
+    // (VisualStateManager.VisualStateGroups). A DataTemplate builds its content anew on each load; the x:Names
+    // inside it go to that content's name scope (scope), not to fields. Gives the element's variable.
+    static string Build(XElement element, string parent, string property, StringBuilder sb, SortedSet<string> usings, ref int counter, string scope)
     {
-        if (element.Name.NamespaceName == Presentation && Templates.Contains(element.Name.LocalName)) return;
+        var isTemplate = element.Name.NamespaceName == Presentation && element.Name.LocalName == "DataTemplate";
+        if (element.Name.NamespaceName == Presentation && Templates.Contains(element.Name.LocalName) && !isTemplate) return null;
         var key = (string)element.Attribute(XName.Get("Key", XamlNs));
         if (key != null && element.Name.LocalName == "Color")
         {
@@ -119,7 +123,7 @@ public class GenerateXamlCode : Task
             var argb = Convert.ToUInt32(element.Value.Trim().TrimStart('#'), 16);
             sb.Append("            Resources[\"").Append(key).Append("\"] = global::Windows.UI.Color.FromArgb(")
                 .Append(argb >> 24).Append(", ").Append((argb >> 16) & 0xFF).Append(", ").Append((argb >> 8) & 0xFF).Append(", ").Append(argb & 0xFF).AppendLine(");");
-            return;
+            return null;
         }
         var parts = element.Name.LocalName.Split('.');
         if (parts.Length == 2)
@@ -127,31 +131,56 @@ public class GenerateXamlCode : Task
             foreach (var child in element.Elements())
             {
                 if (parts[0] == "VisualStateManager")
-                    Build(child, "global::" + Xaml + ".VisualStateManager.Get" + parts[1] + "(" + parent + ")", null, sb, usings, ref counter);
+                    Build(child, "global::" + Xaml + ".VisualStateManager.Get" + parts[1] + "(" + parent + ")", null, sb, usings, ref counter, scope);
                 else
-                    Build(child, parent, "\"" + parts[1] + "\"", sb, usings, ref counter);
+                    Build(child, parent, "\"" + parts[1] + "\"", sb, usings, ref counter, scope);
             }
-            return;
+            return null;
         }
         var name = (string)element.Attribute(XName.Get("Name", XamlNs)) ?? (string)element.Attribute("Name");
         var type = TypeOf(element, usings, false);
-        var variable = name ?? "e" + counter++;
-        sb.Append("            ").Append(name == null ? "var " : "").Append(variable).Append(" = new ").Append(type).AppendLine("();");
-        if (name != null) sb.Append("            RegisterName(\"").Append(name).Append("\", ").Append(name).AppendLine(");");
-        sb.Append("            XamlAdd(").Append(parent).Append(", ").Append(property ?? "null").Append(", ").Append(variable).AppendLine(");");
-        foreach (var child in element.Elements()) Build(child, variable, null, sb, usings, ref counter);
+        var variable = name != null && scope == null ? name : "e" + counter++;
+        if (scope == "") scope = variable;
+        sb.Append("            ").Append(variable == name ? "" : "var ").Append(variable).Append(" = new ").Append(type).Append("(");
+        if (isTemplate)
+        {
+            // The template's one root element, built again each time its content is loaded.
+            sb.AppendLine("() =>").AppendLine("            {");
+            string root = null;
+            foreach (var child in element.Elements()) root = root ?? Build(child, null, null, sb, usings, ref counter, "");
+            sb.Append("            return ").Append(root ?? "null").AppendLine(";").Append("            }");
+        }
+        sb.AppendLine(");");
+        if (name != null)
+            sb.Append("            ").Append(scope == null ? "" : "((global::" + Xaml + ".FrameworkElement)" + scope + ").")
+                .Append("RegisterName(\"").Append(name).Append("\", ").Append(variable).AppendLine(");");
+        Attributes(element, variable, sb);
+        if (parent != null)
+            sb.Append("            global::XamlLoader.Add(").Append(parent).Append(", ").Append(property ?? "null").Append(", ").Append(variable)
+                .Append(key == null ? "" : ", \"" + key + "\"").AppendLine(");");
+        if (!isTemplate)
+            foreach (var child in element.Elements()) Build(child, variable, null, sb, usings, ref counter, scope);
+        return variable;
     }
 
-    const string XamlAdd = @"        static void XamlAdd(object parent, string property, object child)
+    // What the element's attributes say: a literal value or an event handler (XamlLoader.Set), the x:Uid strings
+    // (XamlLoader.Uid), and an attached property of a using: owner (cal:Message.Attach: Owner.SetAttach). Markup
+    // extensions ({Binding}, {StaticResource}...) and the presentation's attached properties are left alone.
+    static void Attributes(XElement element, string variable, StringBuilder sb)
+    {
+        foreach (var attribute in element.Attributes().Where(a => !a.IsNamespaceDeclaration && !a.Value.StartsWith("{")))
         {
-            var list = parent as global::System.Collections.IList;
-            if (property == null && list == null)
-                foreach (var content in new[] { ""Children"", ""Child"", ""Content"", ""Storyboard"", ""States"", ""Items"", ""KeyFrames"", ""PrimaryCommands"" })
-                    if (global::System.Linq.Enumerable.Any(parent.GetType().GetProperties(), p => p.Name == content)) { property = content; break; }
-            var info = property == null ? null : global::System.Linq.Enumerable.FirstOrDefault(parent.GetType().GetProperties(), p => p.Name == property);
-            if (info != null && info.CanWrite && info.PropertyType.IsInstanceOfType(child)) info.SetValue(parent, child);
-            else if ((list = info?.GetValue(parent) as global::System.Collections.IList ?? list) != null) list.Add(child);
-        }";
+            var ns = attribute.Name.NamespaceName;
+            var local = attribute.Name.LocalName;
+            var value = "@\"" + attribute.Value.Replace("\"", "\"\"") + "\"";
+            if (ns == XamlNs && local == "Uid")
+                sb.Append("            global::XamlLoader.Uid(").Append(variable).Append(", ").Append(value).AppendLine(");");
+            else if (ns.StartsWith("using:") && local.Contains('.'))
+                sb.Append("            global::").Append(ns.Substring(6)).Append(".").Append(local.Replace(".", ".Set")).Append("(").Append(variable).Append(", ").Append(value).AppendLine(");");
+            else if (ns == "" && local != "Name" && !local.Contains('.'))
+                sb.Append("            global::XamlLoader.Set(this, ").Append(variable).Append(", \"").Append(local).Append("\", ").Append(value).AppendLine(");");
+        }
+    }
 
     static void Collect(XElement element, SortedSet<string> usings, List<KeyValuePair<string, string>> fields)
     {

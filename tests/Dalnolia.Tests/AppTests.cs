@@ -8,7 +8,10 @@ using Dalnolia.Phone.App.Views;
 using Dalnolia.Phone.App.Views.Projects;
 using Dalnolia.Phone.AppService;
 using Dalnolia.Phone.Common.Storage;
+using Windows.Foundation;
+using Windows.UI.Xaml;
 using Windows.UI.Xaml.Controls;
+using Windows.UI.Xaml.Controls.Primitives;
 using Xunit;
 
 namespace Dalnolia.Tests
@@ -40,14 +43,18 @@ namespace Dalnolia.Tests
         {
             var hub = Phone.Start();
             var canSave = true;
+            ProjectNameDialogView dialog = null;
             Phone.Answer<ProjectNameDialogView>(((HubViewModel)hub.DataContext).NewBlankProject, d =>
             {
                 var save = (Button)d.FindName("Save");
                 canSave = save.IsEnabled;
                 save.PerformClick();
-                d.Dismiss();
+                // Tapping outside the dialog cancels it.
+                ((UIElement)d.FindName("BackgroundRoot")).PerformTap(new Point());
+                dialog = d;
             });
             Assert.False(canSave);
+            Assert.False(((Popup)dialog.Parent).IsOpen);
             Assert.Empty(Phone.SavedProjects());
         }
 

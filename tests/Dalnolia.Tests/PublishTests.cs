@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Dalnolia.AppService;
+using Dalnolia.Phone.App.Extensions;
 using Dalnolia.Phone.App.Resources;
 using Dalnolia.Phone.App.ViewModels.Editing;
 using Dalnolia.Phone.App.Views;
@@ -107,7 +108,8 @@ namespace Dalnolia.Tests
                     tokens.Add(new SettingsService().PublishFolderToken);
                 }
                 quality = (PublishSettingsViewModel)settings.DataContext;
-                quality.SelectedOutputQuality = quality.OutputQualities.Single(q => q.Value == VideoEncodingQuality.Vga);
+                var qualities = (ListView)settings.FindName("OutputQualities");
+                qualities.SelectedItem = ((IEnumerable<EnumDescription<VideoEncodingQuality>>)qualities.ItemsSource).Single(q => q.Value == VideoEncodingQuality.Vga);
                 Phone.Click(settings, "Dismiss");
             });
 

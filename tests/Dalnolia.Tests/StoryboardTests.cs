@@ -16,8 +16,10 @@ using Dalnolia.Phone.Common.UI.Controls;
 using Windows.Foundation;
 using Windows.Media.Editing;
 using Windows.Storage.AccessCache;
+using Windows.System;
 using Windows.UI.Xaml;
 using Windows.UI.Xaml.Controls;
+using Windows.UI.Xaml.Controls.Primitives;
 using Xunit;
 using Keys = Dalnolia.Phone.AppService.CompositionService.UserDataKeys;
 
@@ -37,6 +39,8 @@ namespace Dalnolia.Tests
         }
 
         static T Find<T>(FrameworkElement view, string name) => (T)view.FindName(name);
+
+        static void PlayPause(CustomMediaPlayerView player) => ((Button)Find<ContentControl>(player, "PlayPauseIcon").Parent).PerformClick();
 
         static void Select<T>(FrameworkElement view, string name, Func<T, bool> item)
         {
@@ -82,9 +86,15 @@ namespace Dalnolia.Tests
         [Fact]
         public void RenamingAndDeletingTheProject()
         {
-            var storyboard = Open();
-            Phone.Answer<ProjectNameDialogView>(storyboard.EditProjectName, d => Phone.EnterName(d, "Road trip"));
+            Open();
+            // The storyboard's title opens the name dialog; Enter in the name saves.
+            Phone.Answer<ProjectNameDialogView>(() => Phone.Click(Phone.Page<Page>(), "EditProjectName"), d =>
+            {
+                Find<TextBox>(d, "EnteredName").Text = "Road trip";
+                Find<TextBox>(d, "EnteredName").PerformKeyUp(VirtualKey.Enter);
+            });
             Assert.Equal("Road trip", Saved().Name);
+            Assert.Equal("Road trip", Find<TextBlock>(Phone.Page<Page>(), "Project_Name").Text);
 
             Phone.Answer<MessageDialogView>(() => Phone.Click(Phone.Page<Page>(), "Delete"), d => Phone.Click(d, "Confirm"));
             Assert.Empty(Phone.SavedProjects());
@@ -134,13 +144,19 @@ namespace Dalnolia.Tests
             var storyboard = Open();
             var timeline = storyboard.VideoTimeline;
             Choose(() => timeline.Add(), Video(4));
+            var seek = TimeSpan.Zero;
             Application.RunOnUIThread(async () =>
             {
                 var menu = await Phone.Next<MediaClipContextMenuView>(() => timeline.EditMediaMenu(new Point(), timeline.Clips[0]));
                 var d = await Phone.Next<SplitMediaClipDialogView>(() => Phone.Click(menu, "Split"));
-                Find<SplitSlider>(d, "SplitSlider").Value = 1000;
+                // Paused first, so the split point does not follow the playing preview.
+                PlayPause(Find<CustomMediaPlayerView>(d, "PreviewElement"));
+                var split = Find<SplitSlider>(d, "SplitSlider");
+                split.PerformDrag(() => split.Value = 1000);
+                seek = Find<CustomMediaPlayerView>(d, "PreviewElement").PlayerPosition;
                 Phone.Click(d, "Confirm");
             });
+            Assert.Equal(1, seek.TotalSeconds, 1);
             var halves = SavedComposition().Clips;
             var token = halves[0].UserData[Keys.PermissionToken];
             Assert.Equal(new[] { 1.0, 3.0 }, halves.Select(c => c.TrimmedDuration.TotalSeconds));
@@ -187,11 +203,18 @@ namespace Dalnolia.Tests
         {
             var storyboard = Open();
             Choose(() => storyboard.VideoTimeline.Add(), Video(4));
+            var seek = TimeSpan.Zero;
             Phone.Answer<MediaClipEditDialogView>(() => storyboard.VideoTimeline.EditMedia(storyboard.VideoTimeline.Clips[0]), d =>
             {
                 var trim = Find<RangeSlider>(d, "TrimSlider");
-                trim.LowerValue = 500;
-                trim.UpperValue = 3000;
+                trim.PerformDrag(() =>
+                {
+                    trim.LowerValue = 500;
+                    trim.UpperValue = 3000;
+                });
+                // Moving the position thumb seeks the trimmed preview.
+                trim.PerformDrag(() => trim.Value = 2000);
+                seek = Find<CustomMediaPlayerView>(d, "PreviewElement").PlayerPosition;
                 Find<Slider>(d, "Volume").Value = 0.5;
                 Select<Effect>(d, "Effects", e => e.Id == 2);
                 Phone.Click(d, "Confirm");
@@ -199,6 +222,7 @@ namespace Dalnolia.Tests
 
             var clip = Assert.Single(SavedComposition().Clips);
             Assert.Equal(new[] { 0.5, 1, 0.5 }, new[] { clip.TrimTimeFromStart.TotalSeconds, clip.TrimTimeFromEnd.TotalSeconds, clip.Volume });
+            Assert.Equal(1.5, seek.TotalSeconds, 1);
             Assert.Equal("2", clip.UserData[Keys.SelectedEffect]);
             Assert.Equal("VintageFilter.VintageEffect", Assert.Single(clip.VideoEffectDefinitions).ActivatableClassId);
         }
@@ -210,13 +234,14 @@ namespace Dalnolia.Tests
             Choose(() => storyboard.VideoTimeline.Add(), Image());
             Phone.Answer<ImageMediaClipEditDialogView>(() => storyboard.VideoTimeline.EditImage((ImageMediaClipViewModel)storyboard.VideoTimeline.Clips[0]), d =>
             {
-                Find<Slider>(d, "Duration").Value = 8;
+                // The slider stops at the 20 s its markup sets.
+                Find<Slider>(d, "Duration").Value = 30;
                 Select<Effect>(d, "Effects", e => e.Id == 1);
                 Phone.Click(d, "Confirm");
             });
 
             var clip = Assert.Single(SavedComposition().Clips);
-            Assert.Equal(new[] { 20.0, 12, 8 }, new[] { clip.OriginalDuration, clip.TrimTimeFromEnd, clip.TrimmedDuration }.Select(t => t.TotalSeconds));
+            Assert.Equal(new[] { 20.0, 0, 20 }, new[] { clip.OriginalDuration, clip.TrimTimeFromEnd, clip.TrimmedDuration }.Select(t => t.TotalSeconds));
             Assert.Equal("GrayscaleTransform.GrayscaleEffect", Assert.Single(clip.VideoEffectDefinitions).ActivatableClassId);
         }
 
@@ -268,17 +293,25 @@ namespace Dalnolia.Tests
         }
 
         [Fact]
-        public void PreviewPlaysTheSavedComposition()
+        public void PreviewPlaysTheSavedCompositionPausesAndCloses()
         {
             var storyboard = Open();
             Choose(() => storyboard.VideoTimeline.Add(), Video(4));
-            TimeSpan playing = TimeSpan.Zero;
+            PreviewDialogView preview = null;
+            var states = new MediaElementState[2];
             Phone.Answer<PreviewDialogView>(() => Phone.Click(Phone.Page<Page>(), "Preview"), d =>
             {
-                playing = Find<MediaElement>(Find<CustomMediaPlayerView>(d, "MediaPlayer"), "PlayerElement").NaturalDuration.TimeSpan;
-                d.Dismiss();
+                preview = d;
+                var player = Find<CustomMediaPlayerView>(d, "MediaPlayer");
+                var element = Find<MediaElement>(player, "PlayerElement");
+                Assert.Equal(TimeSpan.FromSeconds(4), element.NaturalDuration.TimeSpan);
+                states[0] = element.CurrentState;
+                PlayPause(player);
+                states[1] = element.CurrentState;
+                Find<Grid>(d, "DialogRoot").Children.OfType<Button>().Single().PerformClick();
             });
-            Assert.Equal(TimeSpan.FromSeconds(4), playing);
+            Assert.Equal(new[] { MediaElementState.Playing, MediaElementState.Paused }, states);
+            Assert.False(((Popup)preview.Parent).IsOpen);
         }
     }
 }

@@ -29,8 +29,14 @@ namespace Windows.UI.Xaml
     {
     }
 
+    /// <summary>Builds its content anew on each load (the XAML step hands it the build of its markup).</summary>
     public class DataTemplate : DependencyObject
     {
+        readonly Func<DependencyObject> _build;
+
+        public DataTemplate(Func<DependencyObject> build) { _build = build; }
+
+        public DependencyObject LoadContent() => _build();
     }
 
     public struct Duration

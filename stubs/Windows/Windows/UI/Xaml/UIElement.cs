@@ -11,7 +11,7 @@ namespace Windows.UI.Xaml
 
     public delegate void RoutedEventHandler(object sender, RoutedEventArgs e);
 
-    public class RoutedEventArgs
+    public class RoutedEventArgs : EventArgs
     {
         public object OriginalSource { get; set; }
     }
@@ -35,13 +35,64 @@ namespace Windows.UI.Xaml
         public event Windows.UI.Xaml.Input.TappedEventHandler Tapped;
         public event Windows.UI.Xaml.Input.HoldingEventHandler Holding;
 
+        // Stand-in hooks for a finger or key: the event is raised on this element, then on each parent
+        // (bubbling, as routed events do) until a handler marks it handled.
+
+        /// <summary>Stand-in hook: the user taps this element at a point of the window.</summary>
+        public void PerformTap(Windows.Foundation.Point position)
+        {
+            var args = new Windows.UI.Xaml.Input.TappedRoutedEventArgs(position) { OriginalSource = this };
+            for (var element = this; element != null && !args.Handled; element = (element as FrameworkElement)?.Parent as UIElement)
+                element.Tapped?.Invoke(element, args);
+        }
+
+        /// <summary>Stand-in hook: the user holds this element (Started, then Completed or Canceled).</summary>
+        public void PerformHold(Windows.UI.Input.HoldingState state)
+        {
+            var args = new Windows.UI.Xaml.Input.HoldingRoutedEventArgs(state) { OriginalSource = this };
+            for (var element = this; element != null && !args.Handled; element = (element as FrameworkElement)?.Parent as UIElement)
+                element.Holding?.Invoke(element, args);
+        }
+
+        /// <summary>Stand-in hook: the user releases a key while this element has the focus.</summary>
+        public void PerformKeyUp(Windows.System.VirtualKey key)
+        {
+            var args = new Windows.UI.Xaml.Input.KeyRoutedEventArgs(key) { OriginalSource = this };
+            for (var element = this; element != null && !args.Handled; element = (element as FrameworkElement)?.Parent as UIElement)
+                element.KeyUp?.Invoke(element, args);
+        }
+
         public static RoutedEvent PointerPressedEvent { get; } = new RoutedEvent();
         public static RoutedEvent PointerReleasedEvent { get; } = new RoutedEvent();
         public static RoutedEvent PointerCaptureLostEvent { get; } = new RoutedEvent();
 
-        /// <summary>Kept for the routed event; the stand-in raises no pointer input.</summary>
+        Dictionary<RoutedEvent, List<Delegate>> _handlers;
+
+        /// <summary>Kept for the routed event, which PerformDrag raises.</summary>
         public void AddHandler(RoutedEvent routedEvent, object handler, bool handledEventsToo)
         {
+            _handlers = _handlers ?? new Dictionary<RoutedEvent, List<Delegate>>();
+            List<Delegate> list;
+            if (!_handlers.TryGetValue(routedEvent, out list))
+                _handlers[routedEvent] = list = new List<Delegate>();
+            list.Add((Delegate)handler);
+        }
+
+        /// <summary>Stand-in hook: the user's finger presses this element, makes the move, and lifts.</summary>
+        public void PerformDrag(Action move)
+        {
+            RaisePointer(PointerPressedEvent);
+            move();
+            RaisePointer(PointerReleasedEvent);
+            RaisePointer(PointerCaptureLostEvent);
+        }
+
+        void RaisePointer(RoutedEvent routedEvent)
+        {
+            List<Delegate> list;
+            if (_handlers != null && _handlers.TryGetValue(routedEvent, out list))
+                foreach (var handler in list.ToArray())
+                    handler.DynamicInvoke(this, new Windows.UI.Xaml.Input.PointerRoutedEventArgs { OriginalSource = this });
         }
 
         /// <summary>No layout: every element sits at its parent's origin.</summary>
@@ -118,6 +169,9 @@ namespace Windows.UI.Xaml
                 return named;
             if (Name == name)
                 return this;
+            // An item's content is in its template's name scope, not the list's.
+            if (this is Windows.UI.Xaml.Controls.ItemsControl)
+                return null;
             foreach (var child in LogicalChildren.OfType<FrameworkElement>())
             {
                 var found = child.FindName(name);

@@ -1,7 +1,11 @@
 // Stand-in for Windows.UI.Xaml.Controls' item lists, text box and selectors: plain objects keeping
-// their items, selection and text. No item containers are generated (nothing is rendered).
+// their items, selection and text. Each item gets the content its template builds (with the item as
+// DataContext and the list as parent); no item containers are generated (nothing is rendered).
 using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.Linq;
 
 namespace Windows.UI.Xaml.Controls
 {
@@ -21,6 +25,8 @@ namespace Windows.UI.Xaml.Controls
         public IList<object> RemovedItems { get; }
     }
 
+    public delegate void ItemClickEventHandler(object sender, ItemClickEventArgs e);
+
     public sealed class ItemClickEventArgs : RoutedEventArgs
     {
         public ItemClickEventArgs(object clickedItem) { ClickedItem = clickedItem; }
@@ -30,10 +36,62 @@ namespace Windows.UI.Xaml.Controls
 
     public class ItemsControl : Control
     {
-        public object ItemsSource { get; set; }
+        object _itemsSource;
+        readonly List<KeyValuePair<object, UIElement>> _contents = new List<KeyValuePair<object, UIElement>>();
+
+        public DataTemplate ItemTemplate { get; set; }
+        public DataTemplateSelector ItemTemplateSelector { get; set; }
+
+        /// <summary>The items; a collection that tells its changes is followed.</summary>
+        public object ItemsSource
+        {
+            get { return _itemsSource; }
+            set
+            {
+                var old = _itemsSource as INotifyCollectionChanged;
+                if (old != null)
+                    old.CollectionChanged -= OnItemsChanged;
+                _itemsSource = value;
+                var changed = value as INotifyCollectionChanged;
+                if (changed != null)
+                    changed.CollectionChanged += OnItemsChanged;
+                OnItemsChanged(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
+            }
+        }
 
         /// <summary>Items get no containers in the stand-in.</summary>
         public DependencyObject ContainerFromItem(object item) => null;
+
+        /// <summary>Stand-in hook: the content the item's template built for it, or null.</summary>
+        public UIElement ContentFromItem(object item) => _contents.FirstOrDefault(c => Equals(c.Key, item)).Value;
+
+        void OnItemsChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            foreach (var content in _contents)
+                RemoveChild(content.Value);
+            var old = _contents.ToList();
+            _contents.Clear();
+            foreach (var item in (_itemsSource as IEnumerable ?? new object[0]).Cast<object>())
+            {
+                // An item keeps the content it had; a new item gets its template's new content.
+                var kept = old.FirstOrDefault(c => ReferenceEquals(c.Key, item));
+                old.Remove(kept);
+                var content = kept.Key != null ? kept.Value : LoadContent(item);
+                _contents.Add(new KeyValuePair<object, UIElement>(item, content));
+                AddChild(content);
+            }
+        }
+
+        UIElement LoadContent(object item)
+        {
+            var template = ItemTemplate ?? ItemTemplateSelector?.SelectTemplate(item, this);
+            var content = template?.LoadContent() as FrameworkElement;
+            if (content != null)
+                content.DataContext = item;
+            return content;
+        }
+
+        internal override IEnumerable<UIElement> LogicalChildren => _contents.Select(c => c.Value).Where(c => c != null);
     }
 
     public class Selector : ItemsControl
@@ -61,6 +119,17 @@ namespace Windows.UI.Xaml.Controls
     {
         /// <summary>Nothing is shown, so nothing scrolls.</summary>
         public void ScrollIntoView(object item) { }
+
+        public bool IsItemClickEnabled { get; set; }
+
+        public event ItemClickEventHandler ItemClick;
+
+        /// <summary>Stand-in hook: the user taps the item (raises ItemClick when item clicks are enabled).</summary>
+        public void PerformItemClick(object item)
+        {
+            if (IsItemClickEnabled)
+                ItemClick?.Invoke(this, new ItemClickEventArgs(item) { OriginalSource = this });
+        }
     }
 
     public class ListViewBase : Selector
@@ -75,6 +144,17 @@ namespace Windows.UI.Xaml.Controls
         }
 
         public void ScrollIntoView(object item) { }
+
+        public bool IsItemClickEnabled { get; set; }
+
+        public event ItemClickEventHandler ItemClick;
+
+        /// <summary>Stand-in hook: the user taps the item (raises ItemClick when item clicks are enabled).</summary>
+        public void PerformItemClick(object item)
+        {
+            if (IsItemClickEnabled)
+                ItemClick?.Invoke(this, new ItemClickEventArgs(item) { OriginalSource = this });
+        }
     }
 
     public class ListView : ListViewBase
@@ -126,6 +206,8 @@ namespace Windows.UI.Xaml.Controls
 
     public class DataTemplateSelector
     {
+        public DataTemplate SelectTemplate(object item, DependencyObject container) => SelectTemplateCore(item, container);
+
         protected virtual DataTemplate SelectTemplateCore(object item, DependencyObject container) => null;
     }
 }
