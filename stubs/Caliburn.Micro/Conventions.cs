@@ -1,6 +1,7 @@
 // Stand-in for Caliburn.Micro's name conventions beyond texts: a Button named like a model's method
 // calls it (enabled by its Can<Name> property), a TextBox, Slider or ToggleSwitch named like a string,
-// double or bool property edits it both ways, a ContentControl named like a child model shows its view,
+// double or bool property edits it both ways, a Panel named like a bool property shows while it is true,
+// a ContentControl named like a child model shows its view,
 // and an ItemsControl named like a collection shows it as the property changes (a Selector also selects
 // Selected<singular>), each item in the view located for it unless the list has its own template
 // (Caliburn's default item template).
@@ -47,6 +48,10 @@ namespace Caliburn.Micro
                 var toggle = named as ToggleSwitch;
                 if (toggle != null && property.PropertyType == typeof(bool))
                     TwoWay(viewModel, property, () => toggle.IsOn, v => toggle.IsOn = (bool)v, h => toggle.RegisterPropertyChangedCallback(ToggleSwitch.IsOnProperty, (d, p) => h()));
+                // A panel named like a bool property shows while it is true (Caliburn's Visibility convention).
+                var panel = named as Panel;
+                if (panel != null && property.PropertyType == typeof(bool))
+                    OnChange(viewModel, property.Name, () => panel.Visibility = (bool)property.GetValue(viewModel) ? Visibility.Visible : Visibility.Collapsed);
                 var content = named as ContentControl;
                 if (content != null && !(content is ButtonBase) && property.GetValue(viewModel) is IViewAware)
                     OnChange(viewModel, property.Name, () => content.Content = ViewFor(property.GetValue(viewModel)));

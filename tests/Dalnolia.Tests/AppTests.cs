@@ -4,7 +4,9 @@ using System.Linq;
 using Dalnolia.AppService;
 using Dalnolia.Phone.App.ViewModels;
 using Dalnolia.Phone.App.ViewModels.Projects;
+using Dalnolia.Phone.App.ViewModels.Editing;
 using Dalnolia.Phone.App.Views;
+using Dalnolia.Phone.App.Views.Editing;
 using Dalnolia.Phone.App.Views.Projects;
 using Dalnolia.Phone.AppService;
 using Dalnolia.Phone.Common.Storage;
@@ -71,19 +73,27 @@ namespace Dalnolia.Tests
         }
 
         [Fact]
-        public void DeletingAProjectAsksFirstAndRemovesIt()
+        public void AProjectIsOpenedRenamedAndDeletedFromTheList()
         {
             new ProjectsService(new JsonStorageService()).CreateAsync("Old").Wait();
+            new ProjectsService(new JsonStorageService()).CreateAsync("Trip").Wait();
             var projects = (ProjectsViewModel)((HubViewModel)Phone.Start().DataContext).Sections[1];
+            var row = (FrameworkElement)projects.Projects.Single(p => p.Project.Name == "Old").GetView();
+            Phone.Answer<ProjectNameDialogView>(() => Phone.Click(row, "Edit"), d => Phone.EnterName(d, "New"));
+            Assert.Equal("New", ((TextBlock)row.FindName("ProjectName")).Text);
+            Assert.Equal(new[] { "New", "Trip" }, Phone.SavedProjects().Select(p => p.Name).OrderBy(n => n));
+
             var keptWhileAsking = 0;
-            Phone.Answer<MessageDialogView>(() => projects.Delete(projects.Projects.Single()), d =>
+            Phone.Answer<MessageDialogView>(() => Phone.Click(row, "Delete"), d =>
             {
                 keptWhileAsking = Phone.SavedProjects().Length;
                 Phone.Click(d, "Confirm");
             });
-            Assert.Equal(1, keptWhileAsking);
-            Assert.Empty(projects.Projects);
-            Assert.Empty(Phone.SavedProjects());
+            Assert.Equal(2, keptWhileAsking);
+            Assert.Equal("Trip", Phone.SavedProjects().Single().Name);
+
+            Application.RunOnUIThread(() => ((ListView)((FrameworkElement)projects.GetView()).FindName("Projects")).PerformItemClick(projects.Projects.Single()));
+            Assert.Equal("Trip", ((StoryboardViewModel)Phone.Page<StoryboardView>().DataContext).Project.Name);
         }
     }
 }

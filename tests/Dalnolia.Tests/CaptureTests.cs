@@ -28,19 +28,22 @@ namespace Dalnolia.Tests
             return Phone.Page<CaptureView>();
         }
 
+        static void ItemClick(CaptureView view, string list, object item) => ((ListView)view.FindName(list)).PerformItemClick(item);
+
         [Fact]
         public void ShotsRecordedAfterARetakeBecomeANewProject()
         {
-            var vm = (CaptureViewModel)OpenCamera().DataContext;
+            var view = OpenCamera();
+            var vm = (CaptureViewModel)view.DataContext;
 
             Phone.Record();
-            Application.RunOnUIThread(() => vm.Retake());
+            Application.RunOnUIThread(() => Phone.Click(view, "Retake"));
             Phone.Record();
             Phone.Record();
-            Application.RunOnUIThread(() => vm.Preview(vm.RecordedVideos[0]));
+            Application.RunOnUIThread(() => ItemClick(view, "RecordedVideos", vm.RecordedVideos[0]));
             Assert.Equal(CaptureState.Preview, vm.CurrentState);
             Assert.Equal(new[] { 1, 2 }, vm.RecordedVideos.Select(r => r.ShotNumber));
-            Phone.Answer<ProjectNameDialogView>(vm.Accept, d => Phone.EnterName(d, "Shots"));
+            Phone.Answer<ProjectNameDialogView>(() => Phone.Click(view, "Accept"), d => Phone.EnterName(d, "Shots"));
 
             var project = Assert.Single(Phone.SavedProjects());
             var clips = project.LoadCompositionAsync().Result.Clips;
@@ -57,7 +60,7 @@ namespace Dalnolia.Tests
             var vm = (CaptureViewModel)Phone.Page<CaptureView>().DataContext;
 
             Phone.Record();
-            Application.RunOnUIThread(() => vm.Accept());
+            Application.RunOnUIThread(() => Phone.Click(Phone.Page<CaptureView>(), "Accept"));
 
             var clips = storyboard.Project.LoadCompositionAsync().Result.Clips;
             Assert.Equal(new[] { 2.0, 0, 3 }, clips.Select(c => Math.Round(c.OriginalDuration.TotalSeconds)));
@@ -73,20 +76,21 @@ namespace Dalnolia.Tests
 
             // Only known sizes at frame rates in tens are offered, one per size.
             Assert.Equal(new[] { "1080p at 30 fps *", "720p at 30 fps", "VGA at 30 fps" }, offered());
-            Application.RunOnUIThread(() => vm.SelectResolution(vm.Resolutions[1]));
-            Application.RunOnUIThread(() => vm.SwitchCameras());
+            Application.RunOnUIThread(() => ItemClick(view, "Resolutions", vm.Resolutions[1]));
+            Application.RunOnUIThread(() => Phone.Click(view, "SwitchCameras"));
             Assert.Equal(new[] { "720p at 30 fps *", "VGA at 30 fps" }, offered());
-            Application.RunOnUIThread(() => vm.SelectResolution(vm.Resolutions[1]));
-            Application.RunOnUIThread(() => vm.SwitchCameras());
+            Application.RunOnUIThread(() => ItemClick(view, "Resolutions", vm.Resolutions[1]));
+            Application.RunOnUIThread(() => Phone.Click(view, "SwitchCameras"));
             Assert.Equal(new[] { "1080p at 30 fps", "720p at 30 fps *", "VGA at 30 fps" }, offered());
             Assert.Equal(-20, ((CompositeTransform)((FrameworkElement)view.FindName("ResolutionSelectionPoint")).RenderTransform).Rotation);
 
             Application.RunOnUIThread(() =>
             {
-                vm.SelectColorPreset(vm.ColorPresets.Single(c => c.Temperature == ColorTemperaturePreset.Cloudy));
-                vm.SelectedEffect = vm.Effects[1];
+                ItemClick(view, "ColorPresets", vm.ColorPresets.Single(c => c.Temperature == ColorTemperaturePreset.Cloudy));
+                ((ListView)view.FindName("Effects")).SelectedItem = vm.Effects[1];
             });
             Assert.Equal(Visibility.Visible, ((UIElement)view.FindName("EffectOverlay")).Visibility);
+            Assert.Equal(vm.Effects[1].Name, ((TextBlock)view.FindName("SelectedEffect_Name")).Text);
             Phone.Record();
             Assert.Same(vm.Effects[1], vm.RecordedVideos[0].AppliedEffect);
 

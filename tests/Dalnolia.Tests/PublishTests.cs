@@ -5,9 +5,12 @@ using System.Linq;
 using Dalnolia.AppService;
 using Dalnolia.Phone.App.Extensions;
 using Dalnolia.Phone.App.Resources;
+using Dalnolia.Phone.App.ViewModels;
+using Dalnolia.Phone.App.ViewModels.Projects;
 using Dalnolia.Phone.App.ViewModels.Editing;
 using Dalnolia.Phone.App.Views;
 using Dalnolia.Phone.App.Views.Editing;
+using Dalnolia.Phone.App.Views.Projects;
 using Dalnolia.Phone.AppService;
 using Dalnolia.Phone.Common.Storage;
 using Windows.ApplicationModel.Store;
@@ -45,8 +48,8 @@ namespace Dalnolia.Tests
             Console.SetOut(printed);
             try
             {
-                Application.RunOnUIThread(vm.Save);
-                Application.RunOnUIThread(() => { vm.Play(); vm.Share(); });
+                Application.RunOnUIThread(() => Phone.Click(Phone.Page<PublishView>(), "Save"));
+                Application.RunOnUIThread(() => { Phone.Click(Phone.Page<PublishView>(), "Play"); Phone.Click(Phone.Page<PublishView>(), "Share"); });
             }
             finally
             {
@@ -60,6 +63,42 @@ namespace Dalnolia.Tests
             Assert.True(new FileInfo(Path.Combine(ApplicationData.Current.LocalFolder.Path, "thumbnails", video.ThumbnailFilename)).Length > 0);
             Assert.Contains("Launcher: open file " + Output(), printed.ToString());
             Assert.Contains("Share: Beach - " + AppResources.PublishShareDescription + " [" + Output() + "]", printed.ToString());
+        }
+
+        [Fact]
+        public void APublishedVideoIsPlayedRenamedSharedAndDeletedFromTheList()
+        {
+            Application.RunOnUIThread(OpenPublish(Phone.NewProject(Root, "Beach", 5)).Save);
+            var videos = (VideosViewModel)((HubViewModel)Phone.Start().DataContext).Sections[2];
+            var item = videos.Videos.Single();
+            var row = (FrameworkElement)item.GetView();
+            var console = Console.Out;
+            var printed = new StringWriter();
+            Console.SetOut(printed);
+            try
+            {
+                Phone.Answer<VideoNameDialogView>(() => Phone.Click(row, "Edit"), d =>
+                {
+                    ((TextBox)d.FindName("EnteredName")).Text = "Sunny beach";
+                    Phone.Click(d, "Save");
+                });
+                Application.RunOnUIThread(() =>
+                {
+                    ((ListView)((FrameworkElement)videos.GetView()).FindName("Videos")).PerformItemClick(item);
+                    Phone.Click(row, "Share");
+                });
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            Assert.Equal("Sunny beach", ((TextBlock)row.FindName("Video_Name")).Text);
+            Assert.Contains("Launcher: open file " + Output(), printed.ToString());
+            Assert.Contains("Share: Sunny beach", printed.ToString());
+
+            Phone.Answer<MessageDialogView>(() => Phone.Click(row, "Delete"), d => Phone.Click(d, "Confirm"));
+            Assert.Empty(videos.Videos);
+            Assert.Empty(new PublishedVideosService(new JsonStorageService()).GetAllAsync().Result);
         }
 
         [Fact]

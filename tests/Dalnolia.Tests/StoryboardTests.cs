@@ -33,10 +33,28 @@ namespace Dalnolia.Tests
         {
             var project = new ProjectsService(new JsonStorageService()).CreateAsync("Trip").Result;
             project.SaveCompositionAsync(new MediaComposition()).Wait();
-            var projects = (ProjectsViewModel)((HubViewModel)Phone.Start().DataContext).Sections[1];
-            Application.RunOnUIThread(() => projects.View(projects.Projects.Single()));
+            return OpenFromList((ProjectsViewModel)((HubViewModel)Phone.Start().DataContext).Sections[1]);
+        }
+
+        static StoryboardViewModel OpenFromList(ProjectsViewModel projects)
+        {
+            Application.RunOnUIThread(() => Find<ListView>((FrameworkElement)projects.GetView(), "Projects").PerformItemClick(projects.Projects.Single()));
             return (StoryboardViewModel)Phone.Page<StoryboardView>().DataContext;
         }
+
+        /// <summary>Clicks the timeline's button (Add, AddToStart).</summary>
+        static void Click(StoryboardViewModel storyboard, string button) => Phone.Click((FrameworkElement)storyboard.VideoTimeline.GetView(), button);
+
+        /// <summary>The named control of the clip's row in the timeline.</summary>
+        static T OnClip<T>(StoryboardViewModel storyboard, int index, string name)
+        {
+            var clips = Find<ListView>((FrameworkElement)storyboard.VideoTimeline.GetView(), "Clips");
+            return Find<T>((FrameworkElement)clips.ContentFromItem(storyboard.VideoTimeline.Clips[index]), name);
+        }
+
+        static void Tap(StoryboardViewModel storyboard, int index, string name) => OnClip<UIElement>(storyboard, index, name).PerformTap(new Point());
+
+        static void TapTrack(StoryboardViewModel storyboard) => Find<UIElement>((FrameworkElement)storyboard.AudioTimeline.GetView(), "TrackRoot").PerformTap(new Point());
 
         static T Find<T>(FrameworkElement view, string name) => (T)view.FindName(name);
 
@@ -66,16 +84,14 @@ namespace Dalnolia.Tests
         {
             var storyboard = Open();
             var firstTime = storyboard.HelpVisible;
-            Choose(() => storyboard.VideoTimeline.Add(), Video(4));
-            Phone.Picking(() => Application.RunOnUIThread(() => storyboard.AudioTimeline.Add(new Point())), Phone.Wav(Path.Combine(Root, "music.wav"), 6));
+            Choose(() => Click(storyboard, "Add"), Video(4));
+            Phone.Picking(() => Application.RunOnUIThread(() => TapTrack(storyboard)), Phone.Wav(Path.Combine(Root, "music.wav"), 6));
             Application.RunOnUIThread(() =>
             {
                 Phone.Click(Phone.Page<Page>(), "HideHelp");
                 ((Frame)Window.Current.Content).GoBack();
             });
-            var projects = (ProjectsViewModel)((HubViewModel)Phone.Page<HubView>().DataContext).Sections[1];
-            Application.RunOnUIThread(() => projects.View(projects.Projects.Single()));
-            var reopened = (StoryboardViewModel)Phone.Page<StoryboardView>().DataContext;
+            var reopened = OpenFromList((ProjectsViewModel)((HubViewModel)Phone.Page<HubView>().DataContext).Sections[1]);
             Assert.True(firstTime);
             Assert.False(reopened.HelpVisible);
             Assert.Equal(TimeSpan.FromSeconds(4), Assert.Single(reopened.VideoTimeline.Clips).Clip.TrimmedDuration);
@@ -105,12 +121,14 @@ namespace Dalnolia.Tests
         public void PickedFilesGoInWhereTheAddMenuWasOpened()
         {
             var storyboard = Open();
-            Choose(() => storyboard.VideoTimeline.Add(), Video(4));
-            Choose(() => storyboard.VideoTimeline.AddToStart(), Image());
+            Choose(() => Click(storyboard, "Add"), Video(4));
+            Choose(() => Click(storyboard, "AddToStart"), Image());
+            // The "+" after a clip inserts behind it.
+            Choose(() => OnClip<Button>(storyboard, 0, "Add").PerformClick(), Phone.Video(Path.Combine(Root, "harbour.mp4"), 2));
 
             var clips = SavedComposition().Clips;
-            Assert.Equal(new[] { "Image", "Video" }, clips.Select(c => c.UserData[Keys.Type]));
-            Assert.Equal(new[] { 0, 1 }, storyboard.VideoTimeline.Clips.Select(c => c.Index));
+            Assert.Equal(new[] { 20.0, 2, 4 }, clips.Select(c => c.OriginalDuration.TotalSeconds));
+            Assert.Equal(new[] { 0, 1, 2 }, storyboard.VideoTimeline.Clips.Select(c => c.Index));
             // Written for a project edited now: the live tile shows the video's first frame.
             Assert.True(File.Exists(Path.Combine(Root, "Local", "tiles", Saved().Id.ToString(), "0.png")));
         }
@@ -121,7 +139,7 @@ namespace Dalnolia.Tests
             var storyboard = Open();
             Application.RunOnUIThread(async () =>
             {
-                var menu = await Phone.Next<AddClipContextMenuView>(() => storyboard.VideoTimeline.Add());
+                var menu = await Phone.Next<AddClipContextMenuView>(() => Click(storyboard, "Add"));
                 var d = await Phone.Next<TitleMediaClipEditDialogView>(() => Phone.Click(menu, "Title"));
                 Find<TextBox>(d, "Text").Text = "Day one";
                 Select<Font>(d, "Fonts", f => f.Id == 1);
@@ -136,6 +154,14 @@ namespace Dalnolia.Tests
             Assert.Equal(new[] { "Day one", "1", "2", "1", "40" }, new[] { Keys.Text, Keys.Font, Keys.Background, Keys.Foreground, Keys.Size }.Select(k => title.UserData[k]));
             // A title is a 20 s image trimmed down to its duration.
             Assert.Equal(TimeSpan.FromSeconds(12), title.TrimTimeFromEnd);
+
+            // Tapping the title in the timeline edits it.
+            Phone.Answer<TitleMediaClipEditDialogView>(() => Tap(storyboard, 0, "Thumbnail"), d =>
+            {
+                Find<TextBox>(d, "Text").Text = "Day two";
+                Phone.Click(d, "Confirm");
+            });
+            Assert.Equal("Day two", Assert.Single(SavedComposition().Clips).UserData[Keys.Text]);
         }
 
         [Fact]
@@ -143,11 +169,11 @@ namespace Dalnolia.Tests
         {
             var storyboard = Open();
             var timeline = storyboard.VideoTimeline;
-            Choose(() => timeline.Add(), Video(4));
+            Choose(() => Click(storyboard, "Add"), Video(4));
             var seek = TimeSpan.Zero;
             Application.RunOnUIThread(async () =>
             {
-                var menu = await Phone.Next<MediaClipContextMenuView>(() => timeline.EditMediaMenu(new Point(), timeline.Clips[0]));
+                var menu = await Phone.Next<MediaClipContextMenuView>(() => Tap(storyboard, 0, "Menu"));
                 var d = await Phone.Next<SplitMediaClipDialogView>(() => Phone.Click(menu, "Split"));
                 // Paused first, so the split point does not follow the playing preview.
                 PlayPause(Find<CustomMediaPlayerView>(d, "PreviewElement"));
@@ -162,11 +188,11 @@ namespace Dalnolia.Tests
             Assert.Equal(new[] { 1.0, 3.0 }, halves.Select(c => c.TrimmedDuration.TotalSeconds));
             Assert.Equal(token, halves[1].UserData[Keys.PermissionToken]);
 
-            Phone.Answer<MediaClipContextMenuView>(() => timeline.EditMediaMenu(new Point(), timeline.Clips[0]), m => Phone.Click(m, "Delete"));
+            Phone.Answer<MediaClipContextMenuView>(() => Tap(storyboard, 0, "Menu"), m => Phone.Click(m, "Delete"));
             Assert.Single(SavedComposition().Clips);
             Assert.True(StorageApplicationPermissions.FutureAccessList.ContainsItem(token));
 
-            Phone.Answer<MediaClipContextMenuView>(() => timeline.EditMediaMenu(new Point(), timeline.Clips[0]), m => Phone.Click(m, "Delete"));
+            Phone.Answer<MediaClipContextMenuView>(() => Tap(storyboard, 0, "Menu"), m => Phone.Click(m, "Delete"));
             Assert.Empty(SavedComposition().Clips);
             Assert.False(StorageApplicationPermissions.FutureAccessList.ContainsItem(token));
         }
@@ -176,11 +202,11 @@ namespace Dalnolia.Tests
         {
             var storyboard = Open();
             var timeline = storyboard.VideoTimeline;
-            Choose(() => timeline.Add(), Video(4));
-            Choose(() => timeline.Add(), Video(2));
+            Choose(() => Click(storyboard, "Add"), Video(4));
+            Choose(() => Click(storyboard, "Add"), Video(2));
             Phone.Picking(() => Application.RunOnUIThread(async () =>
             {
-                var menu = await Phone.Next<MediaClipContextMenuView>(() => timeline.EditMediaMenu(new Point(), timeline.Clips[0]));
+                var menu = await Phone.Next<MediaClipContextMenuView>(() => Tap(storyboard, 0, "Menu"));
                 Phone.Click(await Phone.Next<AddClipContextMenuView>(() => Phone.Click(menu, "Replace")), "Choose");
             }), Image());
             Assert.Equal(new[] { "Image", "Video" }, SavedComposition().Clips.Select(c => c.UserData[Keys.Type]));
@@ -202,9 +228,9 @@ namespace Dalnolia.Tests
         public void AVideoClipKeepsItsTrimVolumeAndEffect()
         {
             var storyboard = Open();
-            Choose(() => storyboard.VideoTimeline.Add(), Video(4));
+            Choose(() => Click(storyboard, "Add"), Video(4));
             var seek = TimeSpan.Zero;
-            Phone.Answer<MediaClipEditDialogView>(() => storyboard.VideoTimeline.EditMedia(storyboard.VideoTimeline.Clips[0]), d =>
+            Phone.Answer<MediaClipEditDialogView>(() => Tap(storyboard, 0, "Thumbnail"), d =>
             {
                 var trim = Find<RangeSlider>(d, "TrimSlider");
                 trim.PerformDrag(() =>
@@ -231,8 +257,8 @@ namespace Dalnolia.Tests
         public void AnImageClipIsTrimmedToItsDurationAndKeepsItsEffect()
         {
             var storyboard = Open();
-            Choose(() => storyboard.VideoTimeline.Add(), Image());
-            Phone.Answer<ImageMediaClipEditDialogView>(() => storyboard.VideoTimeline.EditImage((ImageMediaClipViewModel)storyboard.VideoTimeline.Clips[0]), d =>
+            Choose(() => Click(storyboard, "Add"), Image());
+            Phone.Answer<ImageMediaClipEditDialogView>(() => Tap(storyboard, 0, "Thumbnail"), d =>
             {
                 // The slider stops at the 20 s its markup sets.
                 Find<Slider>(d, "Duration").Value = 30;
@@ -249,8 +275,8 @@ namespace Dalnolia.Tests
         public void AChosenTransitionAndItsDurationAreKeptOnTheClip()
         {
             var storyboard = Open();
-            Choose(() => storyboard.VideoTimeline.Add(), Video(4));
-            Phone.Answer<TransitionEditDialogView>(() => storyboard.VideoTimeline.EditTransition(storyboard.VideoTimeline.Clips[0]), d =>
+            Choose(() => Click(storyboard, "Add"), Video(4));
+            Phone.Answer<TransitionEditDialogView>(() => OnClip<Button>(storyboard, 0, "Transition").PerformClick(), d =>
             {
                 Select<Transition>(d, "AvailableTransitions", t => t.Id == (int)TransitionType.CrossFade);
                 Find<Slider>(d, "Duration").Value = 1.5;
@@ -267,12 +293,12 @@ namespace Dalnolia.Tests
         public void BackgroundMusicIsTrimmedLoopedSetAndRemoved()
         {
             var storyboard = Open();
-            Choose(() => storyboard.VideoTimeline.Add(), Video(4));
+            Choose(() => Click(storyboard, "Add"), Video(4));
             var audio = storyboard.AudioTimeline;
-            Phone.Picking(() => Application.RunOnUIThread(() => audio.Add(new Point())), Phone.Wav(Path.Combine(Root, "music.wav"), 6));
+            Phone.Picking(() => Application.RunOnUIThread(() => TapTrack(storyboard)), Phone.Wav(Path.Combine(Root, "music.wav"), 6));
             Application.RunOnUIThread(async () =>
             {
-                var menu = await Phone.Next<BackgroundAudioTrackContextMenuView>(() => audio.Add(new Point()));
+                var menu = await Phone.Next<BackgroundAudioTrackContextMenuView>(() => TapTrack(storyboard));
                 var d = await Phone.Next<BackgroundAudioTrackEditDialogView>(() => Phone.Click(menu, "Edit"));
                 var trim = Find<RangeSlider>(d, "TrimSlider");
                 trim.LowerValue = 1000;
@@ -287,7 +313,7 @@ namespace Dalnolia.Tests
             // The flag under the key rendering reads to repeat the music to the video's end.
             Assert.Equal("True", track.UserData[Keys.IsLooped]);
 
-            Phone.Answer<BackgroundAudioTrackContextMenuView>(() => audio.Add(new Point()), m => Phone.Click(m, "Delete"));
+            Phone.Answer<BackgroundAudioTrackContextMenuView>(() => TapTrack(storyboard), m => Phone.Click(m, "Delete"));
             Assert.Empty(SavedComposition().BackgroundAudioTracks);
             Assert.Null(audio.CurrentTrack);
         }
@@ -296,7 +322,7 @@ namespace Dalnolia.Tests
         public void PreviewPlaysTheSavedCompositionPausesAndCloses()
         {
             var storyboard = Open();
-            Choose(() => storyboard.VideoTimeline.Add(), Video(4));
+            Choose(() => Click(storyboard, "Add"), Video(4));
             PreviewDialogView preview = null;
             var states = new MediaElementState[2];
             Phone.Answer<PreviewDialogView>(() => Phone.Click(Phone.Page<Page>(), "Preview"), d =>
