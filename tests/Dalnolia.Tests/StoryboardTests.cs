@@ -17,6 +17,7 @@ using Windows.Foundation;
 using Windows.Media.Editing;
 using Windows.Storage.AccessCache;
 using Windows.System;
+using Windows.UI.Input;
 using Windows.UI.Xaml;
 using Windows.UI.Xaml.Controls;
 using Windows.UI.Xaml.Controls.Primitives;
@@ -213,12 +214,13 @@ namespace Dalnolia.Tests
 
             Application.RunOnUIThread(() =>
             {
-                timeline.ToggleReorder();
+                // Holding a clip switches reordering on and off.
+                OnClip<UIElement>(storyboard, 0, "Thumbnail").PerformHold(HoldingState.Started);
                 // The list moves a dragged item by removing and inserting it.
                 var dragged = timeline.Clips[1];
                 timeline.Clips.RemoveAt(1);
                 timeline.Clips.Insert(0, dragged);
-                timeline.ToggleReorder();
+                OnClip<UIElement>(storyboard, 0, "Thumbnail").PerformHold(HoldingState.Started);
             });
             Assert.Equal(new[] { "Video", "Image" }, SavedComposition().Clips.Select(c => c.UserData[Keys.Type]));
             Assert.False(timeline.ReorderEnabled);
