@@ -1,7 +1,10 @@
 // Stand-in for Windows.ApplicationModel.Core.CoreApplication: the app's life-cycle events and its main
 // view, whose window is the phone's window while the app's UI runs (none otherwise, as in a
-// background task).
+// background task). Leave, ComeBack and Close are the stand-in's hooks for the host and tests.
 using System;
+using System.Diagnostics;
+using System.Threading;
+using Windows.UI.Xaml;
 
 namespace Windows.ApplicationModel.Core
 {
@@ -26,6 +29,46 @@ namespace Windows.ApplicationModel.Core
         public static event EventHandler<SuspendingEventArgs> Suspending;
         public static event EventHandler<object> Resuming;
         public static event EventHandler<object> Exiting;
+
+        /// <summary>
+        /// The user leaves the app: its window is hidden and deactivated, then it is suspended; the phone
+        /// runs the UI until each deferral taken is completed (at most 5 s).
+        /// </summary>
+        public static void Leave()
+        {
+            var args = new SuspendingEventArgs();
+            Application.RunOnUIThread(() =>
+            {
+                Window.Current.SetVisible(false);
+                Suspending?.Invoke(null, args);
+            });
+            for (var waited = Stopwatch.StartNew(); args.SuspendingOperation.Deferrals > 0 && waited.Elapsed < TimeSpan.FromSeconds(5);)
+                Application.RunOnUIThread(() => { });
+        }
+
+        /// <summary>The user comes back to the app: it is resumed, then its window shown and activated.</summary>
+        public static void ComeBack()
+        {
+            Application.RunOnUIThread(() =>
+            {
+                Resuming?.Invoke(null, null);
+                Window.Current.SetVisible(true);
+            });
+        }
+
+        /// <summary>The app is closed.</summary>
+        public static void Close()
+        {
+            Application.RunOnUIThread(() => Exiting?.Invoke(null, null));
+        }
+
+        /// <summary>A new start of the app: the handlers of the one before are gone.</summary>
+        internal static void Reset()
+        {
+            Suspending = null;
+            Resuming = null;
+            Exiting = null;
+        }
     }
 }
 
@@ -33,16 +76,25 @@ namespace Windows.ApplicationModel
 {
     public sealed class SuspendingDeferral
     {
-        internal SuspendingDeferral() { }
+        readonly SuspendingOperation _operation;
 
-        public void Complete() { }
+        internal SuspendingDeferral(SuspendingOperation operation) { _operation = operation; }
+
+        public void Complete() => Interlocked.Decrement(ref _operation.Deferrals);
     }
 
     public sealed class SuspendingOperation
     {
+        /// <summary>Deferrals taken and not yet completed.</summary>
+        internal int Deferrals;
+
         internal SuspendingOperation() { }
 
-        public SuspendingDeferral GetDeferral() => new SuspendingDeferral();
+        public SuspendingDeferral GetDeferral()
+        {
+            Interlocked.Increment(ref Deferrals);
+            return new SuspendingDeferral(this);
+        }
     }
 
     public sealed class SuspendingEventArgs

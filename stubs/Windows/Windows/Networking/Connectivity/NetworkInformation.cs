@@ -1,5 +1,6 @@
 // Stand-in for Windows.Networking.Connectivity.NetworkInformation: the phone's connection is this
-// machine's first working network interface, and it reports Internet access.
+// machine's first working network interface, and it reports Internet access unless the stand-in's
+// hook Connect(false) has taken the network away.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -33,7 +34,7 @@ namespace Windows.Networking.Connectivity
 
         public NetworkAdapter NetworkAdapter { get; }
 
-        public NetworkConnectivityLevel GetNetworkConnectivityLevel() => NetworkConnectivityLevel.InternetAccess;
+        public NetworkConnectivityLevel GetNetworkConnectivityLevel() => NetworkInformation.Connected ? NetworkConnectivityLevel.InternetAccess : NetworkConnectivityLevel.None;
     }
 
     public sealed class IPInformation
@@ -46,6 +47,22 @@ namespace Windows.Networking.Connectivity
     public static class NetworkInformation
     {
         public static event NetworkStatusChangedEventHandler NetworkStatusChanged;
+
+        internal static bool Connected = true;
+
+        /// <summary>The phone loses (false) or regains (true) its network; raised on the calling thread.</summary>
+        public static void Connect(bool connected)
+        {
+            Connected = connected;
+            NetworkStatusChanged?.Invoke(null);
+        }
+
+        /// <summary>A new start of the app: connected, and the handlers of the one before are gone.</summary>
+        internal static void Reset()
+        {
+            Connected = true;
+            NetworkStatusChanged = null;
+        }
 
         static IEnumerable<NetworkInterface> Interfaces()
         {

@@ -161,6 +161,8 @@ namespace Windows.UI.Core
         public CoreDispatcher Dispatcher { get; }
 
         public event TypedEventHandler<CoreWindow, WindowActivatedEventArgs> Activated;
+
+        internal void Activate(CoreWindowActivationState state) => Activated?.Invoke(this, new WindowActivatedEventArgs(state));
     }
 
     public sealed class VisibilityChangedEventArgs

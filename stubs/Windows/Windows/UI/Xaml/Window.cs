@@ -45,13 +45,14 @@ namespace Windows.UI.Xaml
             SetVisible(true);
         }
 
-        /// <summary>The phone shows or hides the app (a call, the start screen...).</summary>
+        /// <summary>The phone shows or hides the app (a call, the start screen...), and activates or deactivates its window.</summary>
         internal void SetVisible(bool visible)
         {
             if (Visible == visible)
                 return;
             Visible = visible;
             VisibilityChanged?.Invoke(this, new VisibilityChangedEventArgs(visible));
+            CoreWindow.Activate(visible ? CoreWindowActivationState.CodeActivated : CoreWindowActivationState.Deactivated);
         }
     }
 }
