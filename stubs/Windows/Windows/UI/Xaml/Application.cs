@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Reflection;
 using System.Threading.Tasks;
 using Windows.ApplicationModel.Activation;
 using Windows.UI.Xaml.Controls;
@@ -55,11 +56,16 @@ namespace Windows.UI.Xaml
         /// <summary>
         /// The phone's start: a fresh window, the app made by the callback, OnLaunched, then the UI
         /// dispatcher run until nothing is left to do. Each page a frame navigates to is printed.
+        /// Run as the process's start (the generated Main), the app then stays in front for
+        /// DALNOLIA_PHONE_SECONDS (default 0) and the user leaves it.
         /// </summary>
         public static void Start(ApplicationInitializationCallback callback)
         {
             Window.Reset();
             Windows.Phone.UI.Input.HardwareButtons.Reset();
+            Windows.ApplicationModel.Core.CoreApplication.Reset();
+            Windows.Graphics.Display.DisplayInformation.Reset();
+            Windows.Networking.Connectivity.NetworkInformation.Reset();
             Windows.Storage.Pickers.PickerHost.TakePending();
             Frame.NavigatedToPage = type => Console.WriteLine("Navigated: " + type.Name);
             RunOnUIThread(() =>
@@ -67,6 +73,13 @@ namespace Windows.UI.Xaml
                 callback(new ApplicationInitializationCallbackParams());
                 Current.OnLaunched(new LaunchActivatedEventArgs());
             });
+            if (callback.Method.Module.Assembly != Assembly.GetEntryAssembly())
+                return;
+            int seconds;
+            int.TryParse(Environment.GetEnvironmentVariable("DALNOLIA_PHONE_SECONDS"), out seconds);
+            for (var front = Stopwatch.StartNew(); front.Elapsed < TimeSpan.FromSeconds(seconds);)
+                RunOnUIThread(() => { });
+            Windows.ApplicationModel.Core.CoreApplication.Leave();
         }
 
         /// <summary>
