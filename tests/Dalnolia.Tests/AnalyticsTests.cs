@@ -18,6 +18,9 @@ using WelneVio.Internals.Queuing;
 using WelneVio.Internals.Queuing.Durability;
 using WelneVio.Internals.Storage;
 using WelneVio.Models;
+using Windows.ApplicationModel.Core;
+using Windows.Graphics.Display;
+using Windows.Networking.Connectivity;
 using Xunit;
 
 namespace Dalnolia.Tests
@@ -159,6 +162,38 @@ namespace Dalnolia.Tests
             new AnalyticsService().Initialise();
 
             Assert.True(WaitFor(() => Count("/api/v2/session/event", "Before restart") == 1));
+        }
+
+        [Fact]
+        public void LeavingSuspendsAndEndsTheSessionAndComingBackResumes()
+        {
+            Phone.Start();
+            CoreApplication.Leave();
+            CoreApplication.ComeBack();
+
+            Assert.True(WaitFor(() => Count("/api/v2/session/event", "\"AppSuspend\"") == 1 && Count("/api/v2/session/end", "") > 0 && Count("/api/v2/session/event", "\"AppResume\"") == 1));
+        }
+
+        [Fact]
+        public void SendWhileTheNetworkIsLostGoesWhenItReturns()
+        {
+            Phone.Start();
+            NetworkInformation.Connect(false);
+            new AnalyticsService().SessionEvent("Offline", null);
+            Thread.Sleep(NetworkConstants.PollingInterval);
+            Assert.Equal(0, Count("/api/v2/session/event", "\"Offline\""));
+            NetworkInformation.Connect(true);
+
+            Assert.True(WaitFor(() => Count("/api/v2/session/event", "\"Offline\"") == 1));
+        }
+
+        [Fact]
+        public void TurningThePhoneIsSent()
+        {
+            Phone.Start();
+            DisplayInformation.Turn(DisplayOrientations.Landscape);
+
+            Assert.True(WaitFor(() => Count("/api/v2/session/event", "{\"Key\":\"Orientation\",\"Value\":\"LandscapeRight\"}") == 1));
         }
     }
 }
