@@ -53,6 +53,10 @@ namespace Dalnolia.Tests
         public void ShotsGoIntoAnExistingProjectAtTheInsertionIndex()
         {
             var storyboard = Phone.NewProject(Root, "Trip", 2, 3);
+            // Accepting no shots at the end brings the storyboard back with no error.
+            Phone.Answer<AddClipContextMenuView>(() => storyboard.VideoTimeline.Add(), d => Phone.Click(d, "Take"));
+            Assert.DoesNotContain("MessageDialog", Phone.Printed(() => Application.RunOnUIThread(((CaptureViewModel)Phone.Page<CaptureView>().DataContext).Accept)));
+            storyboard = (StoryboardViewModel)Phone.Page<StoryboardView>().DataContext;
             Phone.Answer<AddClipContextMenuView>(() => storyboard.VideoTimeline.Add(1), d => Phone.Click(d, "Take"));
             var vm = (CaptureViewModel)Phone.Page<CaptureView>().DataContext;
 

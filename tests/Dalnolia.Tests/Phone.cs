@@ -101,6 +101,23 @@ namespace Dalnolia.Tests
             Environment.SetEnvironmentVariable("DALNOLIA_PHONE_PICK", null);
         }
 
+        /// <summary>Runs the steps and gives the lines the stand-ins (dialogs, launcher, share) printed meanwhile.</summary>
+        public static string Printed(Action steps)
+        {
+            var console = Console.Out;
+            var printed = new StringWriter();
+            Console.SetOut(printed);
+            try
+            {
+                steps();
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            return printed.ToString();
+        }
+
         /// <summary>Starts the app and makes a project of picked videos of the given lengths in seconds; its storyboard opens.</summary>
         public static StoryboardViewModel NewProject(string root, string name, params double[] seconds)
         {

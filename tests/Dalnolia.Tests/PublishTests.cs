@@ -39,26 +39,19 @@ namespace Dalnolia.Tests
         public void AShortProjectIsPublishedListedPlayedAndShared()
         {
             var vm = OpenPublish(Phone.NewProject(Root, "Beach", 5));
-            var console = Console.Out;
-            var printed = new StringWriter();
-            Console.SetOut(printed);
-            try
+            var printed = Phone.Printed(() =>
             {
                 Application.RunOnUIThread(vm.Save);
                 Application.RunOnUIThread(() => { vm.Play(); vm.Share(); });
-            }
-            finally
-            {
-                Console.SetOut(console);
-            }
+            });
 
             Assert.Equal("Completed", VisualStateManager.GetCurrentState(Phone.Page<PublishView>()));
             Assert.Equal(TimeSpan.FromSeconds(5), MediaFileHeaders.ReadDuration(Output()));
             var video = Assert.Single(new PublishedVideosService(new JsonStorageService()).GetAllAsync().Result);
             Assert.Equal(Output(), video.Path);
             Assert.True(new FileInfo(Path.Combine(ApplicationData.Current.LocalFolder.Path, "thumbnails", video.ThumbnailFilename)).Length > 0);
-            Assert.Contains("Launcher: open file " + Output(), printed.ToString());
-            Assert.Contains("Share: Beach - " + AppResources.PublishShareDescription + " [" + Output() + "]", printed.ToString());
+            Assert.Contains("Launcher: open file " + Output(), printed);
+            Assert.Contains("Share: Beach - " + AppResources.PublishShareDescription + " [" + Output() + "]", printed);
         }
 
         [Fact]

@@ -84,10 +84,11 @@ namespace Dalnolia.Phone.App.ViewModels.Editing
                 await x.LoadThumbnailAsync(_composition);
             }
             
-            if (CaptureInsertionIndex != null)
+            var insertionIndex = CaptureInsertionIndex;
+            CaptureInsertionIndex = null;
+            if (insertionIndex < Clips.Count)
             {
-                VideoTimelineView.ScrollIntoView(Clips[CaptureInsertionIndex.Value]);
-                CaptureInsertionIndex = null;
+                VideoTimelineView.ScrollIntoView(Clips[insertionIndex.Value]);
             }
         }
 
