@@ -49,7 +49,7 @@ namespace Dalnolia.Phone.App.ViewModels.Projects
 
         public string ProjectName
         {
-            get { return _projectName; }
+            get { return _project.Name; }
             set
             {
                 if (string.Equals(_projectName, value))
