@@ -8,7 +8,7 @@ namespace Dalnolia.Phone.AppService
     public class PickerService
     {
         /// <summary>
-        /// Extensions are matched case-sensitively against StorageFile.FileType in IsVideoFile.
+        /// Extensions are matched without case against StorageFile.FileType in IsVideoFile.
         /// </summary>
         private readonly string[] _videoExtensons = new[] { ".mp4", ".wmv" };
         private readonly string[] _imageExtensons = new[] { ".png", ".jpg" };
@@ -21,7 +21,7 @@ namespace Dalnolia.Phone.AppService
         /// </summary>
         public bool IsVideoFile(StorageFile file)
         {
-            return _videoExtensons.Contains(file.FileType);
+            return _videoExtensons.Contains(file.FileType.ToLowerInvariant());
         }
 
         /// <summary>

@@ -56,7 +56,7 @@ namespace Dalnolia.Tests
         {
             var hub = Phone.Start();
             Phone.Picking(() => Phone.Answer<ProjectNameDialogView>(((NewProjectViewModel)((HubViewModel)hub.DataContext).Sections[0]).NewFromVideo, d => Phone.EnterName(d, "Picked")),
-                Phone.Video(Path.Combine(Root, "beach.mp4"), 3), Phone.Image(Path.Combine(Root, "sunset.png")));
+                Phone.Video(Path.Combine(Root, "BEACH.MP4"), 3), Phone.Image(Path.Combine(Root, "sunset.png")));
 
             var clips = Assert.Single(Phone.SavedProjects()).LoadCompositionAsync().Result.Clips;
             Assert.Equal(new[] { "Video", "Image" }, clips.Select(c => c.UserData[CompositionService.UserDataKeys.Type]));
