@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using Dalnolia.Phone.App.ViewModels;
 using Dalnolia.Phone.App.ViewModels.Capture;
 using Dalnolia.Phone.App.ViewModels.Editing;
@@ -10,6 +11,7 @@ using Dalnolia.Phone.App.Views.Editing;
 using Dalnolia.Phone.App.Views.Projects;
 using Dalnolia.Phone.AppService;
 using Windows.Media.Devices;
+using Windows.Phone.UI.Input;
 using Windows.UI.Xaml;
 using Windows.UI.Xaml.Controls;
 using Windows.UI.Xaml.Media;
@@ -47,6 +49,18 @@ namespace Dalnolia.Tests
             Assert.Equal(vm.RecordedVideos.Select(r => Path.GetFileNameWithoutExtension(r.File.Path)), clips.Select(c => c.UserData[CompositionService.UserDataKeys.Filename]));
             Assert.All(clips, c => Assert.InRange(c.OriginalDuration, TimeSpan.FromMilliseconds(150), TimeSpan.FromSeconds(5)));
             Assert.Equal(project.Id, Assert.IsType<StoryboardViewModel>(Phone.Page<Page>().DataContext).Id);
+        }
+
+        [Fact]
+        public void AShortShotShowsItsOwnLength()
+        {
+            var vm = (CaptureViewModel)OpenCamera().DataContext;
+            Application.RunOnUIThread(HardwareButtons.PressCamera);
+            // Held past the timer's 500 ms tick, so the first shot's length is shown.
+            Application.RunOnUIThread(() => Task.Delay(700));
+            Application.RunOnUIThread(HardwareButtons.PressCamera);
+            Phone.Record();
+            Assert.True(vm.RecordedVideos[1].Length < vm.RecordedVideos[0].Length);
         }
 
         [Fact]

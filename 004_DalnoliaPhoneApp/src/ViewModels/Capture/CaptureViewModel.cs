@@ -375,6 +375,7 @@ namespace Dalnolia.Phone.App.ViewModels.Capture
             // The clock starts only after recording has actually begun, so the start latency is
             // not counted in the shot length.
             _recordStart = DateTimeOffset.Now;
+            CurrentDuration = TimeSpan.Zero;
             _recordTimer.Start();
 
             CurrentState = CaptureState.Capturing;
