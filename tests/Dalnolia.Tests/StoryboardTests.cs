@@ -191,6 +191,8 @@ namespace Dalnolia.Tests
             {
                 var trim = Find<RangeSlider>(d, "TrimSlider");
                 trim.LowerValue = 500;
+                // The upper thumb moved below the lower one takes it along.
+                trim.UpperValue = 300;
                 trim.UpperValue = 3000;
                 Find<Slider>(d, "Volume").Value = 0.5;
                 Select<Effect>(d, "Effects", e => e.Id == 2);
@@ -198,7 +200,7 @@ namespace Dalnolia.Tests
             });
 
             var clip = Assert.Single(SavedComposition().Clips);
-            Assert.Equal(new[] { 0.5, 1, 0.5 }, new[] { clip.TrimTimeFromStart.TotalSeconds, clip.TrimTimeFromEnd.TotalSeconds, clip.Volume });
+            Assert.Equal(new[] { 0.3, 1, 0.5 }, new[] { clip.TrimTimeFromStart.TotalSeconds, clip.TrimTimeFromEnd.TotalSeconds, clip.Volume });
             Assert.Equal("2", clip.UserData[Keys.SelectedEffect]);
             Assert.Equal("VintageFilter.VintageEffect", Assert.Single(clip.VideoEffectDefinitions).ActivatableClassId);
         }

@@ -5,7 +5,8 @@ namespace Dalnolia.Phone.Common.UI.Controls
 {
     /// <summary>
     /// A slider with a lower and an upper thumb marking a range, and a position thumb (Value)
-    /// between Minimum and Maximum.
+    /// between Minimum and Maximum. The thumbs stay within Minimum and Maximum, and a thumb moved
+    /// past the other takes it along.
     /// </summary>
     public class RangeSlider : RangeBase
     {
@@ -17,10 +18,12 @@ namespace Dalnolia.Phone.Common.UI.Controls
             get { return _lowerValue; }
             set
             {
+                value = Math.Max(Minimum, Math.Min(Maximum, value));
                 if (value == _lowerValue)
                     return;
                 _lowerValue = value;
-                RangeChanged?.Invoke(this, EventArgs.Empty);
+                _upperValue = Math.Max(_upperValue, value);
+                OnRangeChanged();
             }
         }
 
@@ -29,14 +32,22 @@ namespace Dalnolia.Phone.Common.UI.Controls
             get { return _upperValue; }
             set
             {
+                value = Math.Max(Minimum, Math.Min(Maximum, value));
                 if (value == _upperValue)
                     return;
                 _upperValue = value;
-                RangeChanged?.Invoke(this, EventArgs.Empty);
+                _lowerValue = Math.Min(_lowerValue, value);
+                OnRangeChanged();
             }
         }
 
         /// <summary>Raised when the lower or the upper thumb moves.</summary>
         public event EventHandler RangeChanged;
+
+        private void OnRangeChanged()
+        {
+            var handler = RangeChanged;
+            if (handler != null) handler(this, EventArgs.Empty);
+        }
     }
 }
