@@ -39,28 +39,25 @@ namespace Dalnolia.Tests
         /// Runs the start (UI work) and gives the new dialog it brings up. The dialog is looked for off the UI
         /// thread, so the UI work (a picker's return, an awaited dialog) runs on meanwhile.
         /// </summary>
-        public static Task<T> Next<T>(Action start) where T : FrameworkElement
+        public static async Task<T> Next<T>(Action start) where T : FrameworkElement
         {
             var old = Dialogs<T>();
             start();
-            return Task.Run(async () =>
+            var shown = await Task.Run(async () =>
             {
                 T dialog;
                 while ((dialog = Dialogs<T>().Except(old).LastOrDefault()) == null)
                     await Task.Delay(10);
                 return dialog;
             });
+            // Lets the dialog's Loaded, queued when it was shown, run first.
+            await Task.Yield();
+            return shown;
         }
 
         public static void Answer<T>(Action start, Action<T> answer) where T : FrameworkElement
         {
-            Application.RunOnUIThread(async () =>
-            {
-                var dialog = await Next<T>(start);
-                // Lets the dialog's Loaded, queued when it was shown, run first.
-                await Task.Yield();
-                answer(dialog);
-            });
+            Application.RunOnUIThread(async () => answer(await Next<T>(start)));
         }
 
         static T[] Dialogs<T>()
