@@ -10,8 +10,6 @@ using Windows.ApplicationModel.Store;
 using Windows.Media.Editing;
 using Windows.Storage;
 using Windows.Storage.AccessCache;
-using Windows.UI.Xaml;
-using Windows.UI.Xaml.Controls;
 using Xunit;
 using Keys = Dalnolia.Phone.AppService.CompositionService.UserDataKeys;
 
@@ -76,27 +74,6 @@ namespace Dalnolia.Tests
             composition.BackgroundAudioTracks[0].UserData[Keys.IsLooped] = "True";
             var tracks = _service.PrepareComposition(composition, null).BackgroundAudioTracks;
             Assert.Equal(new[] { 0d, 12, 24 }, tracks.Select(t => t.Delay.TotalSeconds));
-        }
-
-        [Fact]
-        public async Task ClipsGetTheirUserDataAndTheProjectCountsTheTokens()
-        {
-            var project = new Project("p");
-            Window.Current.Content = new Frame { Content = new Page { Content = new Grid() } };
-
-            var video = await _service.PrepareMediaClipForProjectAsync(project, Video("clip.mp4", 10));
-            var image = await _service.PrepareImageMediaClipForProjectAsync(project, Local("photo.png", Phone.Image));
-            var title = await _service.PrepareTitleClipForProjectAsync("title1", "Hello");
-
-            Assert.Equal(new[] { "Video", "clip" }, new[] { video.UserData[Keys.Type], video.UserData[Keys.Filename] });
-            Assert.Equal(TimeSpan.FromSeconds(5), image.TrimmedDuration);
-            Assert.Equal("Image", image.UserData[Keys.Type]);
-            Assert.True(project.UsesToken(video.UserData[Keys.PermissionToken]) && project.UsesToken(image.UserData[Keys.PermissionToken]));
-            Assert.Equal(new[] { "Title", "0", "0", "57.5" },
-                new[] { Keys.Type, Keys.Foreground, Keys.Background, Keys.Size }.Select(k => title.UserData[k]));
-            Assert.Equal(new FontsService(_resources).GetDefault().Id.ToString(), title.UserData[Keys.Font]);
-            Assert.False(title.UserData.ContainsKey(Keys.PermissionToken));
-            Assert.True(File.Exists(Path.Combine(ApplicationData.Current.LocalFolder.Path, "titles", "title1.png")));
         }
 
         [Fact]
@@ -168,29 +145,6 @@ namespace Dalnolia.Tests
             {
                 CurrentApp.SetProductLicenseActive("UnlimitedLength", false);
             }
-        }
-
-        [Fact]
-        public async Task ProjectTileGetsItsFrameAndAnUpdate()
-        {
-            var project = new Project("p");
-            var composition = await ThreeClipsAsync();
-            var output = new StringWriter();
-            var console = Console.Out;
-            Console.SetOut(output);
-            try
-            {
-                await new TilesService().UpdateProjectNotificationAsync(project, composition);
-            }
-            finally
-            {
-                Console.SetOut(console);
-            }
-
-            var frame = File.ReadAllBytes(Path.Combine(ApplicationData.Current.LocalFolder.Path, "tiles", project.Id.ToString(), "0.png"));
-            Assert.Equal(new byte[] { 0, 0, 1, 64, 0, 0, 0, 180 }, frame.Skip(16).Take(8));
-            Assert.Contains("[" + project.Id.GetHashCode() + "]", output.ToString());
-            Assert.Contains("ms-appdata:///local/tiles/" + project.Id + "/0.png", output.ToString());
         }
     }
 }

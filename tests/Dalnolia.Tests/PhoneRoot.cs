@@ -6,6 +6,7 @@ namespace Dalnolia.Tests
     /// <summary>
     /// A fresh, empty phone: a new temporary DALNOLIA_PHONE_ROOT (the storage stand-in reads it
     /// on each use), no host picks and no waiting picker continuation. Dispose removes it.
+    /// WelneVio sends to port 9 of this machine, where nothing listens, so a send fails at once.
     /// </summary>
     public sealed class PhoneRoot : IDisposable
     {
@@ -15,6 +16,7 @@ namespace Dalnolia.Tests
             Directory.CreateDirectory(Path);
             Environment.SetEnvironmentVariable("DALNOLIA_PHONE_ROOT", Path);
             Environment.SetEnvironmentVariable("DALNOLIA_PHONE_PICK", null);
+            Environment.SetEnvironmentVariable("WELNEVIO_API_DOMAIN", "http://127.0.0.1:9");
             Windows.Storage.Pickers.PickerHost.TakePending();
         }
 

@@ -6,18 +6,14 @@ namespace Dalnolia.Tests
 {
     public class ProjectTests
     {
+        /// <summary>No job removes a token its project does not hold; the split test counts the others.</summary>
         [Fact]
-        public void TokensAreCountedPerUseAndFreedAtZero()
+        public void RemovingAnUnknownTokenIsIgnored()
         {
             var project = new Project("p");
             project.AddToken("a");
-            project.AddToken("a");
-            project.RemoveToken("a");
-            Assert.True(project.UsesToken("a"));
-            project.RemoveToken("a");
-            Assert.False(project.UsesToken("a"));
-            Assert.Empty(project.Tokens);
             project.RemoveToken("unknown");
+            Assert.True(project.UsesToken("a"));
         }
 
         [Fact]
