@@ -1,13 +1,19 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using Dalnolia.AppService;
+using Dalnolia.Phone.App.Resources;
 using Dalnolia.Phone.App.ViewModels;
 using Dalnolia.Phone.App.ViewModels.Projects;
 using Dalnolia.Phone.App.Views;
 using Dalnolia.Phone.App.Views.Projects;
+using Dalnolia.Phone.App.Views.Settings;
 using Dalnolia.Phone.AppService;
 using Dalnolia.Phone.Common.Storage;
+using Windows.ApplicationModel.Store;
+using Windows.Phone.UI.Input;
+using Windows.UI.Xaml;
 using Windows.UI.Xaml.Controls;
 using Xunit;
 
@@ -77,6 +83,58 @@ namespace Dalnolia.Tests
             Assert.Equal(1, keptWhileAsking);
             Assert.Empty(projects.Projects);
             Assert.Empty(Phone.SavedProjects());
+        }
+
+        [Fact]
+        public void AboutOpensItsLinksAndTheStoreReview()
+        {
+            var hub = Phone.Start();
+            Application.RunOnUIThread(() => Phone.Click(hub, "ViewAbout"));
+            var about = Phone.Page<AboutView>();
+            var printed = Phone.Printed(() => Application.RunOnUIThread(() =>
+            {
+                foreach (var link in new[] { "ViewWebsite", "ViewFacebook", "ViewTwitter", "ViewPrivacyPolicy", "SendFeedback", "Review" })
+                    Phone.Click(about, link);
+            }));
+            Assert.All(new[] { AppResources.AboutWebsiteUri, AppResources.AboutFacebookUri, AppResources.AboutTwitterUri, AppResources.AboutPrivacyUri,
+                AppResources.AboutFeedbackUri, "ms-windows-store:REVIEWAPP?appid=" + CurrentApp.AppId }, u => Assert.Contains("Launcher: open " + new Uri(u).AbsoluteUri, printed));
+        }
+
+        [Fact]
+        public void DisplayInfoShowsTheWindowSizeAndTheScreensDensity()
+        {
+            var hub = Phone.Start();
+            Application.RunOnUIThread(() => Phone.Click(hub, "ViewDisplayInfo"));
+            var view = Phone.Page<DisplayInfoView>();
+            Assert.Equal(new[] { "480", "800", "96", "96", "1" },
+                new[] { "WindowWidth", "WindowHeight", "RawDpiX", "RawDpiY", "RawPixelsPerViewPixel" }.Select(n => ((TextBlock)view.FindName(n)).Text));
+        }
+
+        [Fact]
+        public void AnErrorInUIWorkShowsTheErrorDialogAndTheAppGoesOn()
+        {
+            var hub = Phone.Start();
+            var printed = "";
+            // On a thread of its own, as the phone's UI thread is: on a test's pool thread WelneVio's last-chance save
+            // would run the pool task it waits for inline, and wait on itself.
+            var ui = new Thread(() => printed = Phone.Printed(() => Application.RunOnUIThread((Action)(() => { throw new InvalidOperationException(); }))));
+            ui.Start();
+            ui.Join();
+            Application.RunOnUIThread(() => Phone.Click(hub, "ViewAbout"));
+            Assert.Contains("MessageDialog: " + AppResources.ApplicationErrorTitle + ": " + AppResources.AppUnknownError, printed);
+            Assert.IsType<AboutView>(Phone.Page<Page>());
+        }
+
+        [Fact]
+        public void HardwareBackLeavesAPageAndOnTheHubIsLeftToThePhone()
+        {
+            var hub = Phone.Start();
+            Application.RunOnUIThread(() => Phone.Click(hub, "ViewDisplayInfo"));
+            var handled = new bool[2];
+            Application.RunOnUIThread(() => handled[0] = HardwareButtons.PressBack());
+            Assert.IsType<HubView>(Phone.Page<Page>());
+            Application.RunOnUIThread(() => handled[1] = HardwareButtons.PressBack());
+            Assert.Equal(new[] { true, false }, handled);
         }
     }
 }
