@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using Dalnolia.Phone.App.ViewModels;
 using Dalnolia.Phone.App.ViewModels.Capture;
 using Dalnolia.Phone.App.ViewModels.Editing;
@@ -10,6 +11,7 @@ using Dalnolia.Phone.App.Views.Editing;
 using Dalnolia.Phone.App.Views.Projects;
 using Dalnolia.Phone.AppService;
 using Windows.Media.Devices;
+using Windows.Phone.UI.Input;
 using Windows.UI.Xaml;
 using Windows.UI.Xaml.Controls;
 using Windows.UI.Xaml.Media;
@@ -53,9 +55,25 @@ namespace Dalnolia.Tests
         }
 
         [Fact]
+        public void AShortShotShowsItsOwnLength()
+        {
+            var vm = (CaptureViewModel)OpenCamera().DataContext;
+            Application.RunOnUIThread(HardwareButtons.PressCamera);
+            // Held past the timer's 500 ms tick, so the first shot's length is shown.
+            Application.RunOnUIThread(() => Task.Delay(700));
+            Application.RunOnUIThread(HardwareButtons.PressCamera);
+            Phone.Record();
+            Assert.True(vm.RecordedVideos[1].Length < vm.RecordedVideos[0].Length);
+        }
+
+        [Fact]
         public void ShotsGoIntoAnExistingProjectAtTheInsertionIndex()
         {
             var storyboard = Phone.NewProject(Root, "Trip", 2, 3);
+            // Accepting no shots at the end brings the storyboard back with no error.
+            Phone.Answer<AddClipContextMenuView>(() => storyboard.VideoTimeline.Add(), d => Phone.Click(d, "Take"));
+            Assert.DoesNotContain("MessageDialog", Phone.Printed(() => Application.RunOnUIThread(((CaptureViewModel)Phone.Page<CaptureView>().DataContext).Accept)));
+            storyboard = (StoryboardViewModel)Phone.Page<StoryboardView>().DataContext;
             Phone.Answer<AddClipContextMenuView>(() => storyboard.VideoTimeline.Add(1), d => Phone.Click(d, "Take"));
             var vm = (CaptureViewModel)Phone.Page<CaptureView>().DataContext;
 

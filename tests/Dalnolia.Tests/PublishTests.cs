@@ -42,27 +42,20 @@ namespace Dalnolia.Tests
         [Fact]
         public void AShortProjectIsPublishedListedPlayedAndShared()
         {
-            var vm = OpenPublish(Phone.NewProject(Root, "Beach", 5));
-            var console = Console.Out;
-            var printed = new StringWriter();
-            Console.SetOut(printed);
-            try
+            OpenPublish(Phone.NewProject(Root, "Beach", 5));
+            var printed = Phone.Printed(() =>
             {
                 Application.RunOnUIThread(() => Phone.Click(Phone.Page<PublishView>(), "Save"));
                 Application.RunOnUIThread(() => { Phone.Click(Phone.Page<PublishView>(), "Play"); Phone.Click(Phone.Page<PublishView>(), "Share"); });
-            }
-            finally
-            {
-                Console.SetOut(console);
-            }
+            });
 
             Assert.Equal("Completed", VisualStateManager.GetCurrentState(Phone.Page<PublishView>()));
             Assert.Equal(TimeSpan.FromSeconds(5), MediaFileHeaders.ReadDuration(Output()));
             var video = Assert.Single(new PublishedVideosService(new JsonStorageService()).GetAllAsync().Result);
             Assert.Equal(Output(), video.Path);
             Assert.True(new FileInfo(Path.Combine(ApplicationData.Current.LocalFolder.Path, "thumbnails", video.ThumbnailFilename)).Length > 0);
-            Assert.Contains("Launcher: open file " + Output(), printed.ToString());
-            Assert.Contains("Share: Beach - " + AppResources.PublishShareDescription + " [" + Output() + "]", printed.ToString());
+            Assert.Contains("Launcher: open file " + Output(), printed);
+            Assert.Contains("Share: Beach - " + AppResources.PublishShareDescription + " [" + Output() + "]", printed);
         }
 
         [Fact]
@@ -72,10 +65,7 @@ namespace Dalnolia.Tests
             var videos = (VideosViewModel)((HubViewModel)Phone.Start().DataContext).Sections[2];
             var item = videos.Videos.Single();
             var row = (FrameworkElement)item.GetView();
-            var console = Console.Out;
-            var printed = new StringWriter();
-            Console.SetOut(printed);
-            try
+            var printed = Phone.Printed(() =>
             {
                 Phone.Answer<VideoNameDialogView>(() => Phone.Click(row, "Edit"), d =>
                 {
@@ -87,14 +77,10 @@ namespace Dalnolia.Tests
                     ((ListView)((FrameworkElement)videos.GetView()).FindName("Videos")).PerformItemClick(item);
                     Phone.Click(row, "Share");
                 });
-            }
-            finally
-            {
-                Console.SetOut(console);
-            }
+            });
             Assert.Equal("Sunny beach", ((TextBlock)row.FindName("Video_Name")).Text);
-            Assert.Contains("Launcher: open file " + Output(), printed.ToString());
-            Assert.Contains("Share: Sunny beach", printed.ToString());
+            Assert.Contains("Launcher: open file " + Output(), printed);
+            Assert.Contains("Share: Sunny beach", printed);
 
             Phone.Answer<MessageDialogView>(() => Phone.Click(row, "Delete"), d => Phone.Click(d, "Confirm"));
             Assert.Empty(videos.Videos);

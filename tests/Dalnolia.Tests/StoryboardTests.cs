@@ -238,6 +238,8 @@ namespace Dalnolia.Tests
                 trim.PerformDrag(() =>
                 {
                     trim.LowerValue = 500;
+                    // The upper thumb moved below the lower one takes it along.
+                    trim.UpperValue = 300;
                     trim.UpperValue = 3000;
                 });
                 // Moving the position thumb seeks the trimmed preview.
@@ -249,8 +251,8 @@ namespace Dalnolia.Tests
             });
 
             var clip = Assert.Single(SavedComposition().Clips);
-            Assert.Equal(new[] { 0.5, 1, 0.5 }, new[] { clip.TrimTimeFromStart.TotalSeconds, clip.TrimTimeFromEnd.TotalSeconds, clip.Volume });
-            Assert.Equal(1.5, seek.TotalSeconds, 1);
+            Assert.Equal(new[] { 0.3, 1, 0.5 }, new[] { clip.TrimTimeFromStart.TotalSeconds, clip.TrimTimeFromEnd.TotalSeconds, clip.Volume });
+            Assert.Equal(1.7, seek.TotalSeconds, 1);
             Assert.Equal("2", clip.UserData[Keys.SelectedEffect]);
             Assert.Equal("VintageFilter.VintageEffect", Assert.Single(clip.VideoEffectDefinitions).ActivatableClassId);
         }
