@@ -164,8 +164,9 @@ public class GenerateXamlCode : Task
     }
 
     // What the element's attributes say: a literal value or an event handler (XamlLoader.Set), the x:Uid strings
-    // (XamlLoader.Uid), and an attached property of a using: owner (cal:Message.Attach: Owner.SetAttach). Markup
-    // extensions ({Binding}, {StaticResource}...) and the presentation's attached properties are left alone.
+    // (XamlLoader.Uid), an attached property of a using: owner (cal:Message.Attach: Owner.SetAttach) and an
+    // animation's Storyboard.TargetName/TargetProperty. Markup extensions ({Binding}, {StaticResource}...) and the
+    // presentation's other attached properties are left alone.
     static void Attributes(XElement element, string variable, StringBuilder sb)
     {
         foreach (var attribute in element.Attributes().Where(a => !a.IsNamespaceDeclaration && !a.Value.StartsWith("{")))
@@ -177,6 +178,8 @@ public class GenerateXamlCode : Task
                 sb.Append("            global::XamlLoader.Uid(").Append(variable).Append(", ").Append(value).AppendLine(");");
             else if (ns.StartsWith("using:") && local.Contains('.'))
                 sb.Append("            global::").Append(ns.Substring(6)).Append(".").Append(local.Replace(".", ".Set")).Append("(").Append(variable).Append(", ").Append(value).AppendLine(");");
+            else if (ns == "" && local.StartsWith("Storyboard."))
+                sb.Append("            global::" + Xaml + ".Media.Animation.Storyboard.Set").Append(local.Substring(11)).Append("(").Append(variable).Append(", ").Append(value).AppendLine(");");
             else if (ns == "" && local != "Name" && !local.Contains('.'))
                 sb.Append("            global::XamlLoader.Set(this, ").Append(variable).Append(", \"").Append(local).Append("\", ").Append(value).AppendLine(");");
         }

@@ -51,7 +51,7 @@ static class XamlLoader
         var property = Property(element, name);
         if (property == null || !property.CanWrite)
             return;
-        var type = property.PropertyType;
+        var type = Nullable.GetUnderlyingType(property.PropertyType) ?? property.PropertyType;
         object converted = null;
         double number;
         bool flag;

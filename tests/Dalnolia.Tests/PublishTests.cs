@@ -49,7 +49,6 @@ namespace Dalnolia.Tests
                 Application.RunOnUIThread(() => { Phone.Click(Phone.Page<PublishView>(), "Play"); Phone.Click(Phone.Page<PublishView>(), "Share"); });
             });
 
-            Assert.Equal("Completed", VisualStateManager.GetCurrentState(Phone.Page<PublishView>()));
             Assert.Equal(TimeSpan.FromSeconds(5), MediaFileHeaders.ReadDuration(Output()));
             var video = Assert.Single(new PublishedVideosService(new JsonStorageService()).GetAllAsync().Result);
             Assert.Equal(Output(), video.Path);

@@ -36,13 +36,26 @@ namespace Windows.UI.Xaml
         public event Windows.UI.Xaml.Input.HoldingEventHandler Holding;
 
         // Stand-in hooks for a finger or key: the event is raised on this element, then on each parent
-        // (bubbling, as routed events do) until a handler marks it handled.
+        // (bubbling, as routed events do) until a handler marks it handled. Like a finger, they reach only
+        // an element that is shown and enabled.
+
+        /// <summary>Whether a finger reaches this element: it and its parents are shown, and the controls among them enabled.</summary>
+        internal bool IsReachable
+        {
+            get
+            {
+                for (var element = this; element != null; element = (element as FrameworkElement)?.Parent as UIElement)
+                    if (element.Visibility == Visibility.Collapsed || (element as Windows.UI.Xaml.Controls.Control)?.IsEnabled == false)
+                        return false;
+                return true;
+            }
+        }
 
         /// <summary>Stand-in hook: the user taps this element at a point of the window.</summary>
         public void PerformTap(Windows.Foundation.Point position)
         {
             var args = new Windows.UI.Xaml.Input.TappedRoutedEventArgs(position) { OriginalSource = this };
-            for (var element = this; element != null && !args.Handled; element = (element as FrameworkElement)?.Parent as UIElement)
+            for (var element = IsReachable ? this : null; element != null && !args.Handled; element = (element as FrameworkElement)?.Parent as UIElement)
                 element.Tapped?.Invoke(element, args);
         }
 
@@ -50,7 +63,7 @@ namespace Windows.UI.Xaml
         public void PerformHold(Windows.UI.Input.HoldingState state)
         {
             var args = new Windows.UI.Xaml.Input.HoldingRoutedEventArgs(state) { OriginalSource = this };
-            for (var element = this; element != null && !args.Handled; element = (element as FrameworkElement)?.Parent as UIElement)
+            for (var element = IsReachable ? this : null; element != null && !args.Handled; element = (element as FrameworkElement)?.Parent as UIElement)
                 element.Holding?.Invoke(element, args);
         }
 
@@ -58,7 +71,7 @@ namespace Windows.UI.Xaml
         public void PerformKeyUp(Windows.System.VirtualKey key)
         {
             var args = new Windows.UI.Xaml.Input.KeyRoutedEventArgs(key) { OriginalSource = this };
-            for (var element = this; element != null && !args.Handled; element = (element as FrameworkElement)?.Parent as UIElement)
+            for (var element = IsReachable ? this : null; element != null && !args.Handled; element = (element as FrameworkElement)?.Parent as UIElement)
                 element.KeyUp?.Invoke(element, args);
         }
 
@@ -81,6 +94,8 @@ namespace Windows.UI.Xaml
         /// <summary>Stand-in hook: the user's finger presses this element, makes the move, and lifts.</summary>
         public void PerformDrag(Action move)
         {
+            if (!IsReachable)
+                return;
             RaisePointer(PointerPressedEvent);
             move();
             RaisePointer(PointerReleasedEvent);

@@ -83,7 +83,7 @@ namespace Windows.UI.Xaml.Controls.Primitives
         /// <summary>Stand-in hook: the user taps the button.</summary>
         public void PerformClick()
         {
-            if (IsEnabled)
+            if (IsReachable)
                 Click?.Invoke(this, new RoutedEventArgs { OriginalSource = this });
         }
     }

@@ -124,10 +124,10 @@ namespace Windows.UI.Xaml.Controls
 
         public event ItemClickEventHandler ItemClick;
 
-        /// <summary>Stand-in hook: the user taps the item (raises ItemClick when item clicks are enabled).</summary>
+        /// <summary>Stand-in hook: the user taps the item (raises ItemClick when item clicks are enabled and the list is reachable).</summary>
         public void PerformItemClick(object item)
         {
-            if (IsItemClickEnabled)
+            if (IsItemClickEnabled && IsReachable)
                 ItemClick?.Invoke(this, new ItemClickEventArgs(item) { OriginalSource = this });
         }
     }
@@ -149,10 +149,10 @@ namespace Windows.UI.Xaml.Controls
 
         public event ItemClickEventHandler ItemClick;
 
-        /// <summary>Stand-in hook: the user taps the item (raises ItemClick when item clicks are enabled).</summary>
+        /// <summary>Stand-in hook: the user taps the item (raises ItemClick when item clicks are enabled and the list is reachable).</summary>
         public void PerformItemClick(object item)
         {
-            if (IsItemClickEnabled)
+            if (IsItemClickEnabled && IsReachable)
                 ItemClick?.Invoke(this, new ItemClickEventArgs(item) { OriginalSource = this });
         }
     }
