@@ -1,10 +1,10 @@
 // Stand-in for Caliburn.Micro's name conventions beyond texts: a Button named like a model's method
 // calls it (enabled by its Can<Name> property), a TextBox, Slider or ToggleSwitch named like a string,
 // double or bool property edits it both ways, a Panel named like a bool property shows while it is true,
-// a ContentControl named like a child model shows its view,
+// an Image named like an image property shows it, a ContentControl named like a child model shows its view,
 // and an ItemsControl named like a collection shows it as the property changes (a Selector also selects
 // Selected<singular>), each item in the view located for it unless the list has its own template
-// (Caliburn's default item template).
+// (Caliburn's default item template) or a DisplayMemberPath.
 using System;
 using System.Collections;
 using System.Collections.Specialized;
@@ -14,6 +14,7 @@ using System.Reflection;
 using Windows.UI.Xaml;
 using Windows.UI.Xaml.Controls;
 using Windows.UI.Xaml.Controls.Primitives;
+using Windows.UI.Xaml.Media;
 
 namespace Caliburn.Micro
 {
@@ -52,6 +53,10 @@ namespace Caliburn.Micro
                 var panel = named as Panel;
                 if (panel != null && property.PropertyType == typeof(bool))
                     OnChange(viewModel, property.Name, () => panel.Visibility = (bool)property.GetValue(viewModel) ? Visibility.Visible : Visibility.Collapsed);
+                // An Image named like a property shows it as its Source (Caliburn's Image convention).
+                var image = named as Image;
+                if (image != null && typeof(ImageSource).IsAssignableFrom(property.PropertyType))
+                    OnChange(viewModel, property.Name, () => image.Source = (ImageSource)property.GetValue(viewModel));
                 var content = named as ContentControl;
                 if (content != null && !(content is ButtonBase) && property.GetValue(viewModel) is IViewAware)
                     OnChange(viewModel, property.Name, () => content.Content = ViewFor(property.GetValue(viewModel)));
@@ -59,7 +64,7 @@ namespace Caliburn.Micro
                 if (items == null || !typeof(IEnumerable).IsAssignableFrom(property.PropertyType))
                     continue;
                 // Caliburn's default item template: each item shows the view located for it, bound to it.
-                if (items.ItemTemplate == null && items.ItemTemplateSelector == null)
+                if (items.ItemTemplate == null && items.ItemTemplateSelector == null && string.IsNullOrEmpty(items.DisplayMemberPath))
                     items.ItemTemplate = new DataTemplate(() =>
                     {
                         var item = new ContentControl();

@@ -1,6 +1,7 @@
 // Stand-in for Windows.UI.Xaml.Controls' item lists, text box and selectors: plain objects keeping
-// their items, selection and text. Each item gets the content its template builds (with the item as
-// DataContext and the list as parent); no item containers are generated (nothing is rendered).
+// their items, selection and text. Each item gets the content its template builds, or a text of its
+// DisplayMemberPath property (with the item as DataContext and the list as parent); no item containers
+// are generated (nothing is rendered).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -41,6 +42,9 @@ namespace Windows.UI.Xaml.Controls
 
         public DataTemplate ItemTemplate { get; set; }
         public DataTemplateSelector ItemTemplateSelector { get; set; }
+
+        /// <summary>With no template, each item shows this property of it as a text.</summary>
+        public string DisplayMemberPath { get; set; }
 
         /// <summary>The items; a collection that tells its changes is followed.</summary>
         public object ItemsSource
@@ -86,6 +90,8 @@ namespace Windows.UI.Xaml.Controls
         {
             var template = ItemTemplate ?? ItemTemplateSelector?.SelectTemplate(item, this);
             var content = template?.LoadContent() as FrameworkElement;
+            if (template == null && !string.IsNullOrEmpty(DisplayMemberPath))
+                content = new TextBlock { Text = item.GetType().GetProperty(DisplayMemberPath)?.GetValue(item)?.ToString() ?? "" };
             if (content != null)
                 content.DataContext = item;
             return content;
