@@ -16,6 +16,7 @@ using Dalnolia.Phone.Common.Storage;
 using Windows.ApplicationModel.Store;
 using Windows.Phone.UI.Input;
 using Windows.Foundation;
+using Windows.UI.Input;
 using Windows.UI.Xaml;
 using Windows.UI.Xaml.Controls;
 using Windows.UI.Xaml.Controls.Primitives;
@@ -84,12 +85,13 @@ namespace Dalnolia.Tests
             new ProjectsService(new JsonStorageService()).CreateAsync("Trip").Wait();
             var projects = (ProjectsViewModel)((HubViewModel)Phone.Start().DataContext).Sections[1];
             var row = (FrameworkElement)projects.Projects.Single(p => p.Project.Name == "Old").GetView();
-            Phone.Answer<ProjectNameDialogView>(() => Phone.Click(row, "Edit"), d => Phone.EnterName(d, "New"));
+            Phone.Answer<ProjectNameDialogView>(() => { row.PerformHold(HoldingState.Started); Phone.Click(row, "Edit"); }, d => Phone.EnterName(d, "New"));
             Assert.Equal("New", ((TextBlock)row.FindName("ProjectName")).Text);
+            Assert.Equal(Visibility.Collapsed, ((UIElement)row.FindName("Menu")).Visibility);
             Assert.Equal(new[] { "New", "Trip" }, Phone.SavedProjects().Select(p => p.Name).OrderBy(n => n));
 
             var keptWhileAsking = 0;
-            Phone.Answer<MessageDialogView>(() => Phone.Click(row, "Delete"), d =>
+            Phone.Answer<MessageDialogView>(() => { row.PerformHold(HoldingState.Started); Phone.Click(row, "Delete"); }, d =>
             {
                 keptWhileAsking = Phone.SavedProjects().Length;
                 Phone.Click(d, "Confirm");

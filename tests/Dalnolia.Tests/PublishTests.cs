@@ -19,6 +19,7 @@ using Windows.Media.MediaProperties;
 using Windows.Phone.UI.Input;
 using Windows.Storage;
 using Windows.Storage.AccessCache;
+using Windows.UI.Input;
 using Windows.UI.Xaml;
 using Windows.UI.Xaml.Controls;
 using Xunit;
@@ -67,7 +68,7 @@ namespace Dalnolia.Tests
             var row = (FrameworkElement)item.GetView();
             var printed = Phone.Printed(() =>
             {
-                Phone.Answer<VideoNameDialogView>(() => Phone.Click(row, "Edit"), d =>
+                Phone.Answer<VideoNameDialogView>(() => { row.PerformHold(HoldingState.Started); Phone.Click(row, "Edit"); }, d =>
                 {
                     ((TextBox)d.FindName("EnteredName")).Text = "Sunny beach";
                     Phone.Click(d, "Save");
@@ -75,6 +76,7 @@ namespace Dalnolia.Tests
                 Application.RunOnUIThread(() =>
                 {
                     ((ListView)((FrameworkElement)videos.GetView()).FindName("Videos")).PerformItemClick(item);
+                    row.PerformHold(HoldingState.Started);
                     Phone.Click(row, "Share");
                 });
             });
@@ -82,7 +84,7 @@ namespace Dalnolia.Tests
             Assert.Contains("Launcher: open file " + Output(), printed);
             Assert.Contains("Share: Sunny beach", printed);
 
-            Phone.Answer<MessageDialogView>(() => Phone.Click(row, "Delete"), d => Phone.Click(d, "Confirm"));
+            Phone.Answer<MessageDialogView>(() => { row.PerformHold(HoldingState.Started); Phone.Click(row, "Delete"); }, d => Phone.Click(d, "Confirm"));
             Assert.Empty(videos.Videos);
             Assert.Empty(new PublishedVideosService(new JsonStorageService()).GetAllAsync().Result);
         }

@@ -1,4 +1,6 @@
+using Windows.UI.Input;
 using Windows.UI.Xaml;
+using Windows.UI.Xaml.Input;
 
 namespace Dalnolia.Phone.App.Views.Projects
 {
@@ -16,6 +18,13 @@ namespace Dalnolia.Phone.App.Views.Projects
         public void Dismiss()
         {
             Menu.Visibility = Visibility.Collapsed;
+        }
+
+        /// <summary>Opens the context menu when the row is held.</summary>
+        private void OnHolding(object sender, HoldingRoutedEventArgs e)
+        {
+            if (e.HoldingState == HoldingState.Started)
+                Menu.Visibility = Visibility.Visible;
         }
     }
 }
