@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using Dalnolia.AppService;
 using Dalnolia.Phone.App.Resources;
 using Dalnolia.Phone.App.ViewModels;
@@ -40,7 +39,7 @@ namespace Dalnolia.Tests
         public void BlankProjectGetsTheEnteredNameAndATitleClip()
         {
             var hub = Phone.Start();
-            Phone.Answer<ProjectNameDialogView>(((HubViewModel)hub.DataContext).NewBlankProject, d => Phone.EnterName(d, "Holiday"));
+            Phone.Answer<ProjectNameDialogView>(() => Phone.Click(hub, "NewBlankProject"), d => Phone.EnterName(d, "Holiday"));
             var project = Assert.Single(Phone.SavedProjects());
             Assert.Equal("Holiday", project.Name);
             Assert.Single(project.LoadCompositionAsync().Result.Clips);
@@ -52,7 +51,7 @@ namespace Dalnolia.Tests
             var hub = Phone.Start();
             var canSave = true;
             ProjectNameDialogView dialog = null;
-            Phone.Answer<ProjectNameDialogView>(((HubViewModel)hub.DataContext).NewBlankProject, d =>
+            Phone.Answer<ProjectNameDialogView>(() => Phone.Click(hub, "NewBlankProject"), d =>
             {
                 var save = (Button)d.FindName("Save");
                 canSave = save.IsEnabled;
@@ -70,7 +69,7 @@ namespace Dalnolia.Tests
         public void PickedImageAndVideoBecomeTheProjectsClips()
         {
             var hub = Phone.Start();
-            Phone.Picking(() => Phone.Answer<ProjectNameDialogView>(((NewProjectViewModel)((HubViewModel)hub.DataContext).Sections[0]).NewFromVideo, d => Phone.EnterName(d, "Picked")),
+            Phone.Picking(() => Phone.Answer<ProjectNameDialogView>(() => Phone.Click(Phone.Section(hub, 0), "NewFromVideo"), d => Phone.EnterName(d, "Picked")),
                 Phone.Video(Path.Combine(Root, "BEACH.MP4"), 3), Phone.Image(Path.Combine(Root, "sunset.png")));
 
             var clips = Assert.Single(Phone.SavedProjects()).LoadCompositionAsync().Result.Clips;
@@ -132,12 +131,7 @@ namespace Dalnolia.Tests
         public void AnErrorInUIWorkShowsTheErrorDialogAndTheAppGoesOn()
         {
             var hub = Phone.Start();
-            var printed = "";
-            // On a thread of its own, as the phone's UI thread is: on a test's pool thread WelneVio's last-chance save
-            // would run the pool task it waits for inline, and wait on itself.
-            var ui = new Thread(() => printed = Phone.Printed(() => Application.RunOnUIThread((Action)(() => { throw new InvalidOperationException(); }))));
-            ui.Start();
-            ui.Join();
+            var printed = Phone.Printed(() => Application.RunOnUIThread((Action)(() => { throw new InvalidOperationException(); })));
             Application.RunOnUIThread(() => Phone.Click(hub, "ViewAbout"));
             Assert.Contains("MessageDialog: " + AppResources.ApplicationErrorTitle + ": " + AppResources.AppUnknownError, printed);
             Assert.IsType<AboutView>(Phone.Page<Page>());

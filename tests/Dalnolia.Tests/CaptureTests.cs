@@ -2,10 +2,8 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
-using Dalnolia.Phone.App.ViewModels;
 using Dalnolia.Phone.App.ViewModels.Capture;
 using Dalnolia.Phone.App.ViewModels.Editing;
-using Dalnolia.Phone.App.ViewModels.Projects;
 using Dalnolia.Phone.App.Views.Capture;
 using Dalnolia.Phone.App.Views.Editing;
 using Dalnolia.Phone.App.Views.Projects;
@@ -26,7 +24,7 @@ namespace Dalnolia.Tests
         static CaptureView OpenCamera()
         {
             var hub = Phone.Start();
-            Application.RunOnUIThread(() => ((NewProjectViewModel)((HubViewModel)hub.DataContext).Sections[0]).NewFromCapture());
+            Application.RunOnUIThread(() => Phone.Click(Phone.Section(hub, 0), "NewFromCapture"));
             return Phone.Page<CaptureView>();
         }
 
@@ -67,14 +65,26 @@ namespace Dalnolia.Tests
         }
 
         [Fact]
+        public void TheCameraCannotBeSwitchedWhileAShotRecords()
+        {
+            var view = OpenCamera();
+            Application.RunOnUIThread(HardwareButtons.PressCamera);
+            Application.RunOnUIThread(() => Phone.Click(view, "SwitchCameras"));
+            Application.RunOnUIThread(HardwareButtons.PressCamera);
+            Assert.Single(((CaptureViewModel)view.DataContext).RecordedVideos);
+            Assert.False(new SettingsService().UseFrontCamera);
+        }
+
+        [Fact]
         public void ShotsGoIntoAnExistingProjectAtTheInsertionIndex()
         {
             var storyboard = Phone.NewProject(Root, "Trip", 2, 3);
             // Accepting no shots at the end brings the storyboard back with no error.
-            Phone.Answer<AddClipContextMenuView>(() => storyboard.VideoTimeline.Add(), d => Phone.Click(d, "Take"));
-            Assert.DoesNotContain("MessageDialog", Phone.Printed(() => Application.RunOnUIThread(((CaptureViewModel)Phone.Page<CaptureView>().DataContext).Accept)));
+            Phone.Answer<AddClipContextMenuView>(() => StoryboardTests.Click(storyboard, "Add"), d => Phone.Click(d, "Take"));
+            Assert.DoesNotContain("MessageDialog", Phone.Printed(() => Application.RunOnUIThread(() => Phone.Click(Phone.Page<CaptureView>(), "Accept"))));
             storyboard = (StoryboardViewModel)Phone.Page<StoryboardView>().DataContext;
-            Phone.Answer<AddClipContextMenuView>(() => storyboard.VideoTimeline.Add(1), d => Phone.Click(d, "Take"));
+            // The "+" after the first clip.
+            Phone.Answer<AddClipContextMenuView>(() => StoryboardTests.OnClip<Button>(storyboard, 0, "Add").PerformClick(), d => Phone.Click(d, "Take"));
             var vm = (CaptureViewModel)Phone.Page<CaptureView>().DataContext;
 
             Phone.Record();
@@ -94,6 +104,7 @@ namespace Dalnolia.Tests
 
             // Only known sizes at frame rates in tens are offered, one per size.
             Assert.Equal(new[] { "1080p at 30 fps *", "720p at 30 fps", "VGA at 30 fps" }, offered());
+            Application.RunOnUIThread(() => Phone.Click(view, "ViewSettings"));
             Application.RunOnUIThread(() => ItemClick(view, "Resolutions", vm.Resolutions[1]));
             Application.RunOnUIThread(() => Phone.Click(view, "SwitchCameras"));
             Assert.Equal(new[] { "720p at 30 fps *", "VGA at 30 fps" }, offered());
@@ -105,6 +116,8 @@ namespace Dalnolia.Tests
             Application.RunOnUIThread(() =>
             {
                 ItemClick(view, "ColorPresets", vm.ColorPresets.Single(c => c.Temperature == ColorTemperaturePreset.Cloudy));
+                // The settings close; a swipe to another effect shows the effects.
+                Phone.Click(view, "ViewSettings");
                 ((ListView)view.FindName("Effects")).SelectedItem = vm.Effects[1];
             });
             Assert.Equal(Visibility.Visible, ((UIElement)view.FindName("EffectOverlay")).Visibility);

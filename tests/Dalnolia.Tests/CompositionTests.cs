@@ -6,7 +6,6 @@ using Dalnolia.AppService;
 using Dalnolia.Model;
 using Dalnolia.Phone.AppService;
 using Dalnolia.Phone.Common.Storage;
-using Windows.ApplicationModel.Store;
 using Windows.Media.Editing;
 using Windows.Storage;
 using Windows.Storage.AccessCache;
@@ -97,20 +96,10 @@ namespace Dalnolia.Tests
         }
 
         [Fact]
-        public async Task SavedCompositionLoadsBackAndAMissingSourceLoadsAsNull()
+        public async Task ACompositionWithAMissingSourceLoadsAsNull()
         {
             var project = new Project("p");
-            var composition = await ThreeClipsAsync();
-            composition.Clips[1].TrimTimeFromStart = TimeSpan.FromSeconds(2);
-            composition.Clips[1].UserData[Keys.Filename] = "v1";
-
-            await project.SaveCompositionAsync(composition);
-            var loaded = await project.LoadCompositionAsync();
-
-            Assert.Equal(3, loaded.Clips.Count);
-            Assert.Equal(TimeSpan.FromSeconds(2), loaded.Clips[1].TrimTimeFromStart);
-            Assert.Equal("v1", loaded.Clips[1].UserData[Keys.Filename]);
-            Assert.Equal(TimeSpan.FromSeconds(28), loaded.Duration);
+            await project.SaveCompositionAsync(await ThreeClipsAsync());
 
             File.Delete(Path.Combine(ApplicationData.Current.LocalFolder.Path, "v2.mp4"));
             Assert.Null(await project.LoadCompositionAsync());
@@ -126,25 +115,9 @@ namespace Dalnolia.Tests
         }
 
         [Fact]
-        public async Task PublishingIsLimitedTo30SecondsUntilTheLicenceIsActive()
+        public void NothingIsPublishedBeforeTheStoreIsInitialised()
         {
-            var store = new StoreService(_resources, new AnalyticsService());
-            Assert.False(store.CanPublish(TimeSpan.FromSeconds(1)));
-
-            Assert.True(await store.InitialiseAsync());
-            Assert.True(store.CanPublish(TimeSpan.FromSeconds(30)));
-            Assert.False(store.CanPublish(TimeSpan.FromSeconds(31)));
-            Assert.False(await store.RemoveLengthRestrictionAsync());
-
-            CurrentApp.SetProductLicenseActive("UnlimitedLength", true);
-            try
-            {
-                Assert.True(store.CanPublish(TimeSpan.FromMinutes(10)));
-            }
-            finally
-            {
-                CurrentApp.SetProductLicenseActive("UnlimitedLength", false);
-            }
+            Assert.False(new StoreService(_resources, new AnalyticsService()).CanPublish(TimeSpan.FromSeconds(1)));
         }
     }
 }

@@ -30,6 +30,9 @@ namespace Dalnolia.Tests
             return Page<HubView>();
         }
 
+        /// <summary>The view of the hub's section (0: new project, 1: projects, 2: videos).</summary>
+        public static FrameworkElement Section(HubView hub, int index) => (FrameworkElement)((HubViewModel)hub.DataContext).Sections[index].GetView();
+
         public static T Page<T>()
         {
             return (T)((Frame)Window.Current.Content).Content;
@@ -120,7 +123,7 @@ namespace Dalnolia.Tests
         {
             var paths = seconds.Select((s, i) => Video(Path.Combine(root, name + i + ".mp4"), s)).ToArray();
             var hub = Start();
-            Picking(() => Answer<ProjectNameDialogView>(((NewProjectViewModel)((HubViewModel)hub.DataContext).Sections[0]).NewFromVideo, d => EnterName(d, name)), paths);
+            Picking(() => Answer<ProjectNameDialogView>(() => Click(Section(hub, 0), "NewFromVideo"), d => EnterName(d, name)), paths);
             return (StoryboardViewModel)Page<StoryboardView>().DataContext;
         }
 

@@ -29,11 +29,15 @@ namespace Dalnolia.Tests
     /// <summary>Publishing a project from its storyboard.</summary>
     public class PublishTests : PhoneTest
     {
-        static PublishViewModel OpenPublish(StoryboardViewModel storyboard)
+        /// <summary>Makes a project of videos of the given lengths in seconds and opens its publish page.</summary>
+        PublishView OpenPublish(params double[] seconds)
         {
-            Application.RunOnUIThread(storyboard.Publish);
-            return (PublishViewModel)Phone.Page<PublishView>().DataContext;
+            Phone.NewProject(Root, "Beach", seconds);
+            Application.RunOnUIThread(() => Phone.Click(Phone.Page<StoryboardView>(), "Publish"));
+            return Phone.Page<PublishView>();
         }
+
+        static void Publish() => Application.RunOnUIThread(() => Phone.Click(Phone.Page<PublishView>(), "Save"));
 
         static string Output()
         {
@@ -43,12 +47,16 @@ namespace Dalnolia.Tests
         [Fact]
         public void AShortProjectIsPublishedListedPlayedAndShared()
         {
-            OpenPublish(Phone.NewProject(Root, "Beach", 5));
+            var view = OpenPublish(5);
             var printed = Phone.Printed(() =>
             {
-                Application.RunOnUIThread(() => Phone.Click(Phone.Page<PublishView>(), "Save"));
-                Application.RunOnUIThread(() => { Phone.Click(Phone.Page<PublishView>(), "Play"); Phone.Click(Phone.Page<PublishView>(), "Share"); });
+                // Play is not offered before the video is published.
+                Application.RunOnUIThread(() => Phone.Click(view, "Play"));
+                Publish();
+                Application.RunOnUIThread(() => { Phone.Click(view, "Play"); Phone.Click(view, "Share"); });
             });
+
+            Assert.DoesNotContain("MessageDialog", printed);
 
             Assert.Equal(TimeSpan.FromSeconds(5), MediaFileHeaders.ReadDuration(Output()));
             var video = Assert.Single(new PublishedVideosService(new JsonStorageService()).GetAllAsync().Result);
@@ -61,7 +69,8 @@ namespace Dalnolia.Tests
         [Fact]
         public void APublishedVideoIsPlayedRenamedSharedAndDeletedFromTheList()
         {
-            Application.RunOnUIThread(OpenPublish(Phone.NewProject(Root, "Beach", 5)).Save);
+            OpenPublish(5);
+            Publish();
             var videos = (VideosViewModel)((HubViewModel)Phone.Start().DataContext).Sections[2];
             var item = videos.Videos.Single();
             var row = (FrameworkElement)item.GetView();
@@ -91,10 +100,10 @@ namespace Dalnolia.Tests
         [Fact]
         public void AnUnpaidPublishOver30SecondsOffersThePurchaseAndIsTrimmed()
         {
-            var storyboard = Phone.NewProject(Root, "Beach", 20, 20);
-            Phone.Answer<MessageDialogView>(storyboard.Publish, d => Phone.Click(d, "Confirm"));
+            Phone.NewProject(Root, "Beach", 20, 20);
+            Phone.Answer<MessageDialogView>(() => Phone.Click(Phone.Page<StoryboardView>(), "Publish"), d => Phone.Click(d, "Confirm"));
 
-            Application.RunOnUIThread(((PublishViewModel)Phone.Page<PublishView>().DataContext).Save);
+            Publish();
 
             Assert.Equal(StoreService.LengthRestriction, MediaFileHeaders.ReadDuration(Output()));
         }
@@ -105,8 +114,8 @@ namespace Dalnolia.Tests
             CurrentApp.SetProductLicenseActive("UnlimitedLength", true);
             try
             {
-                var vm = OpenPublish(Phone.NewProject(Root, "Beach", 20, 20));
-                Application.RunOnUIThread(vm.Save);
+                OpenPublish(20, 20);
+                Publish();
             }
             finally
             {
@@ -119,13 +128,13 @@ namespace Dalnolia.Tests
         [Fact]
         public void SettingsKeepTheQualityAndANewPickReplacesTheFolder()
         {
-            var vm = OpenPublish(Phone.NewProject(Root, "Beach", 5));
+            var view = OpenPublish(5);
             var folders = new[] { "First", "Second" }.Select(n => Directory.CreateDirectory(Path.Combine(Root, n)).FullName).ToArray();
             var tokens = new List<string>();
             PublishSettingsViewModel quality = null;
             Application.RunOnUIThread(async () =>
             {
-                var settings = await Phone.Next<PublishSettingsView>(vm.Settings);
+                var settings = await Phone.Next<PublishSettingsView>(() => Phone.Click(view, "Settings"));
                 foreach (var folder in folders)
                 {
                     Environment.SetEnvironmentVariable("DALNOLIA_PHONE_PICK", folder);
@@ -139,7 +148,7 @@ namespace Dalnolia.Tests
                 Phone.Click(settings, "Dismiss");
             });
 
-            Application.RunOnUIThread(vm.Save);
+            Publish();
 
             Assert.False(StorageApplicationPermissions.FutureAccessList.ContainsItem(tokens[0]));
             Assert.Equal(Path.GetFileName(folders[1]), quality.SaveLocationDescription);
@@ -148,9 +157,32 @@ namespace Dalnolia.Tests
         }
 
         [Fact]
+        public void PublishCannotBeTappedAgainWhileEncoding()
+        {
+            var view = OpenPublish(5);
+            var tapped = false;
+            Application.RunOnUIThread(() =>
+            {
+                ((PublishViewModel)view.DataContext).PropertyChanged += (s, e) =>
+                {
+                    if (e.PropertyName == "Progress" && !tapped)
+                    {
+                        tapped = true;
+                        Phone.Click(view, "Save");
+                    }
+                };
+                Phone.Click(view, "Save");
+            });
+
+            Assert.True(tapped);
+            Assert.Single(new PublishedVideosService(new JsonStorageService()).GetAllAsync().Result);
+        }
+
+        [Fact]
         public void GoingBackWhileEncodingCancelsThePublish()
         {
-            var vm = OpenPublish(Phone.NewProject(Root, "Beach", 5));
+            var view = OpenPublish(5);
+            var vm = (PublishViewModel)view.DataContext;
             Application.RunOnUIThread(() =>
             {
                 vm.PropertyChanged += (s, e) =>
@@ -158,7 +190,7 @@ namespace Dalnolia.Tests
                     if (e.PropertyName == "Progress" && vm.IsActive)
                         HardwareButtons.PressBack();
                 };
-                vm.Save();
+                Phone.Click(view, "Save");
             });
 
             Assert.IsType<StoryboardView>(Phone.Page<Page>());

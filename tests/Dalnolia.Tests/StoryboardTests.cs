@@ -44,10 +44,10 @@ namespace Dalnolia.Tests
         }
 
         /// <summary>Clicks the timeline's button (Add, AddToStart).</summary>
-        static void Click(StoryboardViewModel storyboard, string button) => Phone.Click((FrameworkElement)storyboard.VideoTimeline.GetView(), button);
+        internal static void Click(StoryboardViewModel storyboard, string button) => Phone.Click((FrameworkElement)storyboard.VideoTimeline.GetView(), button);
 
         /// <summary>The named control of the clip's row in the timeline.</summary>
-        static T OnClip<T>(StoryboardViewModel storyboard, int index, string name)
+        internal static T OnClip<T>(StoryboardViewModel storyboard, int index, string name)
         {
             var clips = Find<ListView>((FrameworkElement)storyboard.VideoTimeline.GetView(), "Clips");
             return Find<T>((FrameworkElement)clips.ContentFromItem(storyboard.VideoTimeline.Clips[index]), name);
@@ -234,6 +234,7 @@ namespace Dalnolia.Tests
             var seek = TimeSpan.Zero;
             Phone.Answer<MediaClipEditDialogView>(() => Tap(storyboard, 0, "Thumbnail"), d =>
             {
+                Phone.Click(d, "TrimTitle");
                 var trim = Find<RangeSlider>(d, "TrimSlider");
                 trim.PerformDrag(() =>
                 {
@@ -245,7 +246,11 @@ namespace Dalnolia.Tests
                 // Moving the position thumb seeks the trimmed preview.
                 trim.PerformDrag(() => trim.Value = 2000);
                 seek = Find<CustomMediaPlayerView>(d, "PreviewElement").PlayerPosition;
+                Phone.Click(d, "VolumeTitle");
+                // Each tab shows its own panel only.
+                Assert.Equal(new[] { Visibility.Visible, Visibility.Collapsed, Visibility.Collapsed }, new[] { "VolumeRoot", "TrimRoot", "EffectsRoot" }.Select(n => Find<UIElement>(d, n).Visibility));
                 Find<Slider>(d, "Volume").Value = 0.5;
+                Phone.Click(d, "EffectsTitle");
                 Select<Effect>(d, "Effects", e => e.Id == 2);
                 Phone.Click(d, "Confirm");
             });
@@ -304,10 +309,13 @@ namespace Dalnolia.Tests
             {
                 var menu = await Phone.Next<BackgroundAudioTrackContextMenuView>(() => TapTrack(storyboard));
                 var d = await Phone.Next<BackgroundAudioTrackEditDialogView>(() => Phone.Click(menu, "Edit"));
+                Phone.Click(d, "TrimTitle");
                 var trim = Find<RangeSlider>(d, "TrimSlider");
                 trim.LowerValue = 1000;
                 trim.UpperValue = 5000;
+                Phone.Click(d, "LoopTitle");
                 Find<ToggleSwitch>(d, "IsLooped").IsOn = true;
+                Phone.Click(d, "VolumeTitle");
                 Find<Slider>(d, "Volume").Value = 0.3;
                 Phone.Click(d, "Confirm");
             });

@@ -4,6 +4,8 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Reflection;
+using System.Runtime.ExceptionServices;
+using System.Threading;
 using System.Threading.Tasks;
 using Windows.ApplicationModel.Activation;
 using Windows.UI.Xaml.Controls;
@@ -85,10 +87,24 @@ namespace Windows.UI.Xaml
         /// <summary>
         /// Stand-in hook for the start and for tests: runs the action as UI work on the calling thread,
         /// then the dispatcher until nothing is left to do (awaits resume on it). A picker shown
-        /// meanwhile hands its result back to the app through OnActivated, as the phone does.
+        /// meanwhile hands its result back to the app through OnActivated, as the phone does. The phone's
+        /// UI thread is a thread of its own, so a pool thread (a test's) has the work run on a new thread.
         /// </summary>
         public static void RunOnUIThread(Action action)
         {
+            if (Thread.CurrentThread.IsThreadPoolThread)
+            {
+                ExceptionDispatchInfo error = null;
+                var ui = new Thread(() =>
+                {
+                    try { RunOnUIThread(action); }
+                    catch (Exception e) { error = ExceptionDispatchInfo.Capture(e); }
+                });
+                ui.Start();
+                ui.Join();
+                error?.Throw();
+                return;
+            }
             var dispatcher = Window.Current.Dispatcher;
             dispatcher.HandleException = e => Current != null && Current.RaiseUnhandledException(e);
             dispatcher.Post(action);
