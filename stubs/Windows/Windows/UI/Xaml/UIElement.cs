@@ -24,6 +24,7 @@ namespace Windows.UI.Xaml
     public class UIElement : DependencyObject
     {
         public Visibility Visibility { get; set; }
+        public double Opacity { get; set; } = 1;
 
         public Windows.UI.Xaml.Media.Transform RenderTransform { get; set; }
         public Windows.Foundation.Point RenderTransformOrigin { get; set; }
