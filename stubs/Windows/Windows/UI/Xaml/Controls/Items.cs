@@ -125,17 +125,6 @@ namespace Windows.UI.Xaml.Controls
     {
         /// <summary>Nothing is shown, so nothing scrolls.</summary>
         public void ScrollIntoView(object item) { }
-
-        public bool IsItemClickEnabled { get; set; }
-
-        public event ItemClickEventHandler ItemClick;
-
-        /// <summary>Stand-in hook: the user taps the item (raises ItemClick when item clicks are enabled and the list is reachable).</summary>
-        public void PerformItemClick(object item)
-        {
-            if (IsItemClickEnabled && IsReachable)
-                ItemClick?.Invoke(this, new ItemClickEventArgs(item) { OriginalSource = this });
-        }
     }
 
     public class ListViewBase : Selector
