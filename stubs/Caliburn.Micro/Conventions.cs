@@ -4,7 +4,7 @@
 // an Image named like an image property shows it, a ContentControl named like a child model shows its view,
 // and an ItemsControl named like a collection shows it as the property changes (a Selector also selects
 // Selected<singular>), each item in the view located for it unless the list has its own template
-// (Caliburn's default item template) or a DisplayMemberPath.
+// or a DisplayMemberPath or its items are values or strings (Caliburn's default item template).
 using System;
 using System.Collections;
 using System.Collections.Specialized;
@@ -63,8 +63,11 @@ namespace Caliburn.Micro
                 var items = named as ItemsControl;
                 if (items == null || !typeof(IEnumerable).IsAssignableFrom(property.PropertyType))
                     continue;
-                // Caliburn's default item template: each item shows the view located for it, bound to it.
-                if (items.ItemTemplate == null && items.ItemTemplateSelector == null && string.IsNullOrEmpty(items.DisplayMemberPath))
+                // Caliburn's default item template: each item shows the view located for it, bound to it; not for
+                // items of a value type or strings.
+                var itemType = property.PropertyType.GenericTypeArguments.FirstOrDefault();
+                if (items.ItemTemplate == null && items.ItemTemplateSelector == null && string.IsNullOrEmpty(items.DisplayMemberPath)
+                    && !(itemType != null && (itemType.IsValueType || itemType == typeof(string))))
                     items.ItemTemplate = new DataTemplate(() =>
                     {
                         var item = new ContentControl();

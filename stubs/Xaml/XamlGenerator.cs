@@ -1,6 +1,6 @@
 // Stand-in for the first pass of Windows' XAML compiler (the .g.i.cs it generates): for each .xaml,
 // the x:Class partial with one field per x:Name, InitializeComponent() (which builds the markup's tree
-// through XamlLoader.cs), and Main for App.xaml.
+// and its one-way {Binding}s through XamlLoader.cs), and Main for App.xaml.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -165,16 +165,20 @@ public class GenerateXamlCode : Task
 
     // What the element's attributes say: a literal value or an event handler (XamlLoader.Set), the x:Uid strings
     // (XamlLoader.Uid), an attached property of a using: owner (cal:Message.Attach: Owner.SetAttach) and an
-    // animation's Storyboard.TargetName/TargetProperty. Markup extensions ({Binding}, {StaticResource}...) and the
-    // presentation's other attached properties are left alone.
+    // animation's Storyboard.TargetName/TargetProperty, and a one-way {Binding Path, Converter={StaticResource Key}}
+    // (XamlLoader.Bind). Other markup extensions and the presentation's other attached properties are left alone.
     static void Attributes(XElement element, string variable, StringBuilder sb)
     {
-        foreach (var attribute in element.Attributes().Where(a => !a.IsNamespaceDeclaration && !a.Value.StartsWith("{")))
+        foreach (var attribute in element.Attributes().Where(a => !a.IsNamespaceDeclaration && (!a.Value.StartsWith("{") || a.Value.StartsWith("{Binding"))))
         {
             var ns = attribute.Name.NamespaceName;
             var local = attribute.Name.LocalName;
             var value = "@\"" + attribute.Value.Replace("\"", "\"\"") + "\"";
-            if (ns == XamlNs && local == "Uid")
+            var binding = System.Text.RegularExpressions.Regex.Match(attribute.Value, @"^\{Binding\s*([\w.]*)\s*(?:,\s*Converter=\{StaticResource (\w+)\})?\s*\}$");
+            if (attribute.Value.StartsWith("{"))
+                sb.Append("            global::XamlLoader.Bind(").Append(variable).Append(", \"").Append(local).Append("\", \"").Append(binding.Groups[1].Value)
+                    .Append("\", ").Append(binding.Groups[2].Success ? "\"" + binding.Groups[2].Value + "\"" : "null").AppendLine(");");
+            else if (ns == XamlNs && local == "Uid")
                 sb.Append("            global::XamlLoader.Uid(").Append(variable).Append(", ").Append(value).AppendLine(");");
             else if (ns.StartsWith("using:") && local.Contains('.'))
                 sb.Append("            global::").Append(ns.Substring(6)).Append(".").Append(local.Replace(".", ".Set")).Append("(").Append(variable).Append(", ").Append(value).AppendLine(");");

@@ -1,12 +1,16 @@
 // Stand-in for the runtime half of Windows' XAML loading, compiled into each project that holds .xaml
 // (Xaml.targets): what the InitializeComponent() that XamlGenerator.cs writes calls to join the elements,
-// apply literal attribute values, hook the code-behind's event handlers and set the x:Uid strings.
+// apply literal attribute values, one-way {Binding}s, hook the code-behind's event handlers and set the x:Uid strings.
 using System;
 using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using Windows.ApplicationModel.Resources;
+using Windows.UI.Xaml;
+using Windows.UI.Xaml.Data;
 
 static class XamlLoader
 {
@@ -51,7 +55,15 @@ static class XamlLoader
         var property = Property(element, name);
         if (property == null || !property.CanWrite)
             return;
-        var type = Nullable.GetUnderlyingType(property.PropertyType) ?? property.PropertyType;
+        var converted = Literal(property.PropertyType, value);
+        if (converted != null)
+            property.SetValue(element, converted);
+    }
+
+    /// <summary>The literal converted to the type (text, number, bool, enum), or null.</summary>
+    static object Literal(Type type, string value)
+    {
+        type = Nullable.GetUnderlyingType(type) ?? type;
         object converted = null;
         double number;
         bool flag;
@@ -63,8 +75,50 @@ static class XamlLoader
             converted = flag;
         else if ((type == typeof(double) || type == typeof(int)) && double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out number))
             converted = Convert.ChangeType(number, type, CultureInfo.InvariantCulture);
-        if (converted != null)
-            property.SetValue(element, converted);
+        return converted;
+    }
+
+    /// <summary>
+    /// {Binding Path, Converter={StaticResource Key}}, one way: the property follows the value at the path (steps
+    /// split by '.') from the element's DataContext, through the app's keyed converter, converted to the property's
+    /// type as a literal is. It is read again when that DataContext changes and when an object along the path tells
+    /// its next step changed; a path that runs into null leaves the property as it is.
+    /// </summary>
+    public static void Bind(FrameworkElement element, string name, string path, string converterKey)
+    {
+        var property = Property(element, name);
+        var converter = converterKey == null ? null : (IValueConverter)Application.Current.Resources[converterKey];
+        var steps = path.Length == 0 ? new string[0] : path.Split('.');
+        var listened = new List<KeyValuePair<INotifyPropertyChanged, PropertyChangedEventHandler>>();
+        Action update = null;
+        update = () =>
+        {
+            foreach (var source in listened)
+                source.Key.PropertyChanged -= source.Value;
+            listened.Clear();
+            var value = element.DataContext;
+            foreach (var step in steps)
+            {
+                if (value == null)
+                    return;
+                var notify = value as INotifyPropertyChanged;
+                if (notify != null)
+                {
+                    PropertyChangedEventHandler changed = (s, e) => { if (string.IsNullOrEmpty(e.PropertyName) || e.PropertyName == step) update(); };
+                    notify.PropertyChanged += changed;
+                    listened.Add(new KeyValuePair<INotifyPropertyChanged, PropertyChangedEventHandler>(notify, changed));
+                }
+                value = Property(value, step)?.GetValue(value);
+            }
+            if (converter != null)
+                value = converter.Convert(value, property.PropertyType, null, "");
+            if (value != null && !property.PropertyType.IsInstanceOfType(value))
+                value = Literal(property.PropertyType, value.ToString());
+            if (value != null || !property.PropertyType.IsValueType)
+                property.SetValue(element, value);
+        };
+        element.DataContextChanged += (s, e) => update();
+        update();
     }
 
     /// <summary>x:Uid="U": each "U.Property" string of the app's resources is set on that property.</summary>

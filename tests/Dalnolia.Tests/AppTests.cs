@@ -39,10 +39,17 @@ namespace Dalnolia.Tests
         public void BlankProjectGetsTheEnteredNameAndATitleClip()
         {
             var hub = Phone.Start();
+            var emptyText = ((Grid)((UserControl)Phone.Section(hub, 1)).Content).Children.OfType<TextBlock>().Single();
+            Assert.Equal(Visibility.Visible, emptyText.Visibility);
             Phone.Answer<ProjectNameDialogView>(() => Phone.Click(hub, "NewBlankProject"), d => Phone.EnterName(d, "Holiday"));
             var project = Assert.Single(Phone.SavedProjects());
             Assert.Equal("Holiday", project.Name);
             Assert.Single(project.LoadCompositionAsync().Result.Clips);
+            // Back on the hub, the projects page lists it and no longer says there are none.
+            Application.RunOnUIThread(() => HardwareButtons.PressBack());
+            var projects = (UserControl)Phone.Section(Phone.Page<HubView>(), 1);
+            Assert.Equal(Visibility.Collapsed, ((Grid)projects.Content).Children.OfType<TextBlock>().Single().Visibility);
+            Assert.Equal(Visibility.Collapsed, ((UIElement)projects.FindName("GetStarted")).Visibility);
         }
 
         [Fact]

@@ -21,6 +21,7 @@ using Windows.UI.Input;
 using Windows.UI.Xaml;
 using Windows.UI.Xaml.Controls;
 using Windows.UI.Xaml.Controls.Primitives;
+using Windows.UI.Xaml.Media.Imaging;
 using Xunit;
 using Keys = Dalnolia.Phone.AppService.CompositionService.UserDataKeys;
 
@@ -212,18 +213,23 @@ namespace Dalnolia.Tests
             }), Image());
             Assert.Equal(new[] { "Image", "Video" }, SavedComposition().Clips.Select(c => c.UserData[Keys.Type]));
 
+            Assert.Same(timeline.Clips[0].ThumbnailImage, Assert.IsType<BitmapImage>(OnClip<Image>(storyboard, 0, "Thumbnail").Source));
+
             Application.RunOnUIThread(() =>
             {
-                // Holding a clip switches reordering on and off.
+                // Holding a clip switches reordering on and off; meanwhile a tap on a clip opens nothing.
                 OnClip<UIElement>(storyboard, 0, "Thumbnail").PerformHold(HoldingState.Started);
+                Tap(storyboard, 0, "Thumbnail");
                 // The list moves a dragged item by removing and inserting it.
                 var dragged = timeline.Clips[1];
                 timeline.Clips.RemoveAt(1);
                 timeline.Clips.Insert(0, dragged);
-                OnClip<UIElement>(storyboard, 0, "Thumbnail").PerformHold(HoldingState.Started);
+                Find<UIElement>((FrameworkElement)timeline.GetView(), "Clips").PerformHold(HoldingState.Started);
             });
+            Assert.DoesNotContain(((Panel)Phone.Page<Page>().Content).Children.OfType<Popup>(), p => p.IsOpen);
             Assert.Equal(new[] { "Video", "Image" }, SavedComposition().Clips.Select(c => c.UserData[Keys.Type]));
             Assert.False(timeline.ReorderEnabled);
+            Phone.Answer<MediaClipEditDialogView>(() => Tap(storyboard, 0, "Thumbnail"), d => Phone.Click(d, "Cancel"));
         }
 
         [Fact]

@@ -1,6 +1,6 @@
 // Stand-in for Windows.UI.Xaml's UIElement and FrameworkElement: plain objects with a parent link,
-// sizes, data context, names and Loaded/Unloaded raised (through the dispatcher) as elements join or
-// leave the window's tree. No layout or drawing.
+// sizes, data context (DataContextChanged raised as it changes), names and Loaded/Unloaded raised
+// (through the dispatcher) as elements join or leave the window's tree. No layout or drawing.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,6 +10,13 @@ namespace Windows.UI.Xaml
     public enum Visibility { Visible, Collapsed }
 
     public delegate void RoutedEventHandler(object sender, RoutedEventArgs e);
+
+    public sealed class DataContextChangedEventArgs
+    {
+        internal DataContextChangedEventArgs(object newValue) { NewValue = newValue; }
+
+        public object NewValue { get; }
+    }
 
     public class RoutedEventArgs : EventArgs
     {
@@ -25,6 +32,7 @@ namespace Windows.UI.Xaml
     {
         public Visibility Visibility { get; set; }
         public double Opacity { get; set; } = 1;
+        public bool IsHitTestVisible { get; set; } = true;
 
         public Windows.UI.Xaml.Media.Transform RenderTransform { get; set; }
         public Windows.Foundation.Point RenderTransformOrigin { get; set; }
@@ -38,15 +46,15 @@ namespace Windows.UI.Xaml
 
         // Stand-in hooks for a finger or key: the event is raised on this element, then on each parent
         // (bubbling, as routed events do) until a handler marks it handled. Like a finger, they reach only
-        // an element that is shown and enabled.
+        // an element that is shown, enabled and hit-testable.
 
-        /// <summary>Whether a finger reaches this element: it and its parents are shown, and the controls among them enabled.</summary>
+        /// <summary>Whether a finger reaches this element: it and its parents are shown and hit-testable, and the controls among them enabled.</summary>
         internal bool IsReachable
         {
             get
             {
                 for (var element = this; element != null; element = (element as FrameworkElement)?.Parent as UIElement)
-                    if (element.Visibility == Visibility.Collapsed || (element as Windows.UI.Xaml.Controls.Control)?.IsEnabled == false)
+                    if (element.Visibility == Visibility.Collapsed || !element.IsHitTestVisible || (element as Windows.UI.Xaml.Controls.Control)?.IsEnabled == false)
                         return false;
                 return true;
             }
@@ -126,6 +134,9 @@ namespace Windows.UI.Xaml
         public static readonly DependencyProperty DataContextProperty =
             DependencyProperty.Register("DataContext", typeof(object), typeof(FrameworkElement), new PropertyMetadata(null));
 
+        /// <summary>Raised when the DataContext this element sees changes, set on it or on a parent.</summary>
+        public event Windows.Foundation.TypedEventHandler<FrameworkElement, DataContextChangedEventArgs> DataContextChanged;
+
         public event RoutedEventHandler Loaded;
         public event RoutedEventHandler Unloaded;
 
@@ -140,7 +151,19 @@ namespace Windows.UI.Xaml
                     return value;
                 return (Parent as FrameworkElement)?.DataContext;
             }
-            set { SetValue(DataContextProperty, value); }
+            set
+            {
+                SetValue(DataContextProperty, value);
+                RaiseDataContextChanged();
+            }
+        }
+
+        void RaiseDataContextChanged()
+        {
+            DataContextChanged?.Invoke(this, new DataContextChangedEventArgs(DataContext));
+            foreach (var child in LogicalChildren.OfType<FrameworkElement>())
+                if (child.ReadLocalValue(DataContextProperty) == DependencyProperty.UnsetValue)
+                    child.RaiseDataContextChanged();
         }
 
         public double Width { get; set; } = double.NaN;
@@ -206,6 +229,8 @@ namespace Windows.UI.Xaml
             if (element == null)
                 return;
             element.Parent = this;
+            if (element.ReadLocalValue(DataContextProperty) == DependencyProperty.UnsetValue)
+                element.RaiseDataContextChanged();
             if (IsLoaded && LogicalChildren.Contains(child))
                 element.SetLoaded(true);
         }

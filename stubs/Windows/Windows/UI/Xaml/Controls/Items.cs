@@ -1,6 +1,6 @@
 // Stand-in for Windows.UI.Xaml.Controls' item lists, text box and selectors: plain objects keeping
 // their items, selection and text. Each item gets the content its template builds, or a text of its
-// DisplayMemberPath property (with the item as DataContext and the list as parent); no item containers
+// DisplayMemberPath property or else of the item (with the item as DataContext and the list as parent); no item containers
 // are generated (nothing is rendered).
 using System;
 using System.Collections;
@@ -43,7 +43,7 @@ namespace Windows.UI.Xaml.Controls
         public DataTemplate ItemTemplate { get; set; }
         public DataTemplateSelector ItemTemplateSelector { get; set; }
 
-        /// <summary>With no template, each item shows this property of it as a text.</summary>
+        /// <summary>With no template, each item shows this property of it as a text (else the item's own text).</summary>
         public string DisplayMemberPath { get; set; }
 
         /// <summary>The items; a collection that tells its changes is followed.</summary>
@@ -90,8 +90,8 @@ namespace Windows.UI.Xaml.Controls
         {
             var template = ItemTemplate ?? ItemTemplateSelector?.SelectTemplate(item, this);
             var content = template?.LoadContent() as FrameworkElement;
-            if (template == null && !string.IsNullOrEmpty(DisplayMemberPath))
-                content = new TextBlock { Text = item.GetType().GetProperty(DisplayMemberPath)?.GetValue(item)?.ToString() ?? "" };
+            if (template == null)
+                content = new TextBlock { Text = (string.IsNullOrEmpty(DisplayMemberPath) ? item : item.GetType().GetProperty(DisplayMemberPath)?.GetValue(item))?.ToString() ?? "" };
             if (content != null)
                 content.DataContext = item;
             return content;
