@@ -74,10 +74,12 @@ namespace Dalnolia.Tests
             var videos = (VideosViewModel)((HubViewModel)Phone.Start().DataContext).Sections[2];
             var item = videos.Videos.Single();
             var row = (FrameworkElement)item.GetView();
+            object saveLabel = null;
             var printed = Phone.Printed(() =>
             {
                 Phone.Answer<VideoNameDialogView>(() => { row.PerformHold(HoldingState.Started); Phone.Click(row, "Edit"); }, d =>
                 {
+                    saveLabel = ((Button)d.FindName("Save")).Content;
                     ((TextBox)d.FindName("EnteredName")).Text = "Sunny beach";
                     Phone.Click(d, "Save");
                 });
@@ -88,6 +90,7 @@ namespace Dalnolia.Tests
                     Phone.Click(row, "Share");
                 });
             });
+            Assert.Equal("ok", saveLabel);
             Assert.Equal("Sunny beach", ((TextBlock)row.FindName("Video_Name")).Text);
             Assert.Contains("Launcher: open file " + Output(), printed);
             Assert.Contains("Share: Sunny beach", printed);
