@@ -45,10 +45,13 @@ namespace Windows.UI.Xaml.Controls
     public class Slider : RangeBase
     {
         public double StepFrequency { get; set; } = 1;
+        public object Header { get; set; }
     }
 
     public class ToggleSwitch : Control
     {
+        public object Header { get; set; }
+
         public static readonly DependencyProperty IsOnProperty =
             DependencyProperty.Register("IsOn", typeof(bool), typeof(ToggleSwitch), new PropertyMetadata(false));
 

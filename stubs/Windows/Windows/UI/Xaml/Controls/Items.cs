@@ -184,6 +184,8 @@ namespace Windows.UI.Xaml.Controls
             set { SetValue(TextProperty, value); }
         }
 
+        public object Header { get; set; }
+
         public int SelectionStart { get; private set; }
         public int SelectionLength { get; private set; }
 
