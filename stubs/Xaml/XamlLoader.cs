@@ -18,7 +18,7 @@ static class XamlLoader
     {
         var list = parent as IList;
         if (property == null && list == null)
-            foreach (var content in new[] { "Children", "Child", "Content", "Storyboard", "States", "Items", "KeyFrames", "PrimaryCommands" })
+            foreach (var content in new[] { "Children", "Child", "PrimaryCommands", "Content", "Storyboard", "States", "Items", "KeyFrames" })
                 if (Property(parent, content) != null) { property = content; break; }
         var info = property == null ? null : Property(parent, property);
         if (key != null)

@@ -50,17 +50,23 @@ namespace Dalnolia.Tests
         {
             var hub = Phone.Start();
             var canSave = true;
+            var openUnderBar = false;
             ProjectNameDialogView dialog = null;
             Phone.Answer<ProjectNameDialogView>(() => Phone.Click(hub, "NewBlankProject"), d =>
             {
                 var save = (Button)d.FindName("Save");
                 canSave = save.IsEnabled;
                 save.PerformClick();
+                // The app bar is hidden while the dialog is open: its buttons can't be tapped.
+                Phone.Click(hub, "ViewDisplayInfo");
+                openUnderBar = ((Popup)d.Parent).IsOpen;
                 // Tapping outside the dialog cancels it.
                 ((UIElement)d.FindName("BackgroundRoot")).PerformTap(new Point());
                 dialog = d;
             });
             Assert.False(canSave);
+            Assert.True(openUnderBar);
+            Assert.IsType<HubView>(Phone.Page<Page>());
             Assert.False(((Popup)dialog.Parent).IsOpen);
             Assert.Empty(Phone.SavedProjects());
         }

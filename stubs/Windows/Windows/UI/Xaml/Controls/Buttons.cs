@@ -1,7 +1,10 @@
 // Stand-in for Windows.UI.Xaml.Controls' buttons, app bars, icons, sliders and switches: plain objects
-// holding their values; Click/ValueChanged are raised by code that sets them (no input).
+// holding their values; Click/ValueChanged are raised by code that sets them (no input). A command bar
+// is the parent of its buttons.
 using System;
 using System.Collections.ObjectModel;
+using System.Collections.Specialized;
+using System.Linq;
 using Windows.UI.Xaml.Controls.Primitives;
 
 namespace Windows.UI.Xaml.Controls
@@ -39,7 +42,21 @@ namespace Windows.UI.Xaml.Controls
 
     public class CommandBar : AppBar
     {
+        public CommandBar()
+        {
+            PrimaryCommands.CollectionChanged += OnCommandsChanged;
+            SecondaryCommands.CollectionChanged += OnCommandsChanged;
+        }
+
         public ObservableCollection<ICommandBarElement> PrimaryCommands { get; } = new ObservableCollection<ICommandBarElement>();
+        public ObservableCollection<ICommandBarElement> SecondaryCommands { get; } = new ObservableCollection<ICommandBarElement>();
+
+        /// <summary>The bar is its buttons' parent, so a collapsed bar hides them.</summary>
+        void OnCommandsChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            foreach (var command in (e.NewItems ?? new object[0]).OfType<UIElement>())
+                AddChild(command);
+        }
     }
 
     public class Slider : RangeBase

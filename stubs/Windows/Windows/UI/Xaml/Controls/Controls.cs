@@ -70,7 +70,19 @@ namespace Windows.UI.Xaml.Controls
 
     public class Page : UserControl
     {
-        public AppBar BottomAppBar { get; set; }
+        /// <summary>The page is its app bar's parent, so a collapsed bar stops its buttons.</summary>
+        public AppBar BottomAppBar
+        {
+            get { return _bottomAppBar; }
+            set
+            {
+                RemoveChild(_bottomAppBar);
+                _bottomAppBar = value;
+                AddChild(_bottomAppBar);
+            }
+        }
+
+        AppBar _bottomAppBar;
     }
 
     public sealed class UIElementCollection : Collection<UIElement>
