@@ -189,6 +189,11 @@ namespace Dalnolia.Tests
             Assert.Equal(new[] { 1.0, 3.0 }, halves.Select(c => c.TrimmedDuration.TotalSeconds));
             Assert.Equal(token, halves[1].UserData[Keys.PermissionToken]);
 
+            // A tap beside the menu closes it.
+            MediaClipContextMenuView beside = null;
+            Phone.Answer<MediaClipContextMenuView>(() => Tap(storyboard, 0, "Menu"), m => { beside = m; Phone.Page<Page>().PerformTap(new Point()); });
+            Assert.False(((Popup)beside.Parent).IsOpen);
+
             Phone.Answer<MediaClipContextMenuView>(() => Tap(storyboard, 0, "Menu"), m => Phone.Click(m, "Delete"));
             Assert.Single(SavedComposition().Clips);
             Assert.True(StorageApplicationPermissions.FutureAccessList.ContainsItem(token));

@@ -48,7 +48,7 @@ namespace Windows.UI.Xaml
                 for (var element = this; element != null; element = (element as FrameworkElement)?.Parent as UIElement)
                     if (element.Visibility == Visibility.Collapsed || (element as Windows.UI.Xaml.Controls.Control)?.IsEnabled == false)
                         return false;
-                return true;
+                return !Windows.UI.Xaml.Controls.Primitives.Popup.LightDismiss(this); // a tap beside an open light-dismiss popup closes it instead
             }
         }
 
