@@ -1,4 +1,5 @@
 using Windows.Media.Core;
+using Windows.UI.Xaml.Input;
 
 namespace Dalnolia.Phone.App.Views.Editing
 {
@@ -20,6 +21,14 @@ namespace Dalnolia.Phone.App.Views.Editing
         public void Clear()
         {
             PreviewElement.Clear();
+        }
+
+        private void OnBackgroundTapped(object sender, TappedRoutedEventArgs e)
+        {
+            // Marked handled so the tap does not reach elements under the backdrop.
+            e.Handled = true;
+
+            Dismiss();
         }
     }
 }
