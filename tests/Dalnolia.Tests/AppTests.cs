@@ -75,8 +75,13 @@ namespace Dalnolia.Tests
         public void PickedImageAndVideoBecomeTheProjectsClips()
         {
             var hub = Phone.Start();
-            Phone.Picking(() => Phone.Answer<ProjectNameDialogView>(() => Phone.Click(Phone.Section(hub, 0), "NewFromVideo"), d => Phone.EnterName(d, "Picked")),
-                Phone.Video(Path.Combine(Root, "BEACH.MP4"), 3), Phone.Image(Path.Combine(Root, "sunset.png")));
+            File.WriteAllText(Path.Combine(Root, "notes.png"), "not an image");
+            // The text named .png is refused with the invalid file dialog.
+            Phone.Picking(() => Application.RunOnUIThread(async () =>
+            {
+                var d = await Phone.Next<ProjectNameDialogView>(() => Phone.Click(Phone.Section(hub, 0), "NewFromVideo"));
+                Phone.Click(await Phone.Next<MessageDialogView>(() => Phone.EnterName(d, "Picked")), "Confirm");
+            }), Phone.Video(Path.Combine(Root, "BEACH.MP4"), 3), Phone.Image(Path.Combine(Root, "sunset.png")), Path.Combine(Root, "notes.png"));
 
             var clips = Assert.Single(Phone.SavedProjects()).LoadCompositionAsync().Result.Clips;
             Assert.Equal(new[] { "Video", "Image" }, clips.Select(c => c.UserData[CompositionService.UserDataKeys.Type]));

@@ -52,6 +52,7 @@ namespace Windows.Media.Editing
             return AsyncOperation.Run(() =>
             {
                 if (!File.Exists(file.Path)) throw new FileNotFoundException("Image not found", file.Path);
+                MediaFileHeaders.CheckImage(file.Path);
                 return Task.FromResult(new MediaClip(Kinds.Image, file.Path, default(Color), originalDuration));
             });
         }

@@ -1,6 +1,7 @@
 // Stand-in for the phone's media decoders: reads a media file's duration from its own header
-// (MP4 mvhd, WAV fmt/data, MP3 frame header) and writes the minimal MP4 container (ftyp + moov/mvhd)
-// that the stand-in renderer and camera produce.
+// (MP4 mvhd, WAV fmt/data, MP3 frame header), refuses an image file without a PNG, JPEG, GIF or BMP
+// signature, and writes the minimal MP4 container (ftyp + moov/mvhd) that the stand-in renderer and
+// camera produce.
 using System;
 using System.IO;
 using System.Text;
@@ -20,6 +21,16 @@ namespace Windows.Media.Editing
             if (data.Length >= 3 && (Ascii(data, 0, 3) == "ID3" || (data[0] == 0xFF && (data[1] & 0xE0) == 0xE0)))
                 return ReadMp3(data);
             throw new InvalidDataException("Unsupported media file: " + path);
+        }
+
+        /// <summary>Throws unless the file starts with a PNG, JPEG, GIF or BMP signature.</summary>
+        internal static void CheckImage(string path)
+        {
+            var data = File.ReadAllBytes(path);
+            var head = data.Length >= 4 ? Be(data, 0, 4) : 0;
+            // "\x89PNG", JPEG's FF D8 FF, "GIF8", "BM"
+            if (head != 0x89504E47 && head >> 8 != 0xFFD8FF && head != 0x47494638 && head >> 16 != 0x424D)
+                throw new InvalidDataException("Unsupported image file: " + path);
         }
 
         /// <summary>Writes an MP4 container whose movie header carries the given duration.</summary>
