@@ -1,10 +1,11 @@
 // Stand-in for Windows.UI.Xaml.Controls.MediaElement: a player without output. It opens a source
 // (its length from the file's header or the composition), and its position runs with the clock
-// while playing.
+// while playing; at the end it pauses and raises MediaEnded (on the dispatcher).
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Threading;
 using Windows.Foundation.Collections;
 using Windows.Media.Core;
 using Windows.Storage.Streams;
@@ -19,9 +20,11 @@ namespace Windows.UI.Xaml.Controls
         readonly Stopwatch _clock = new Stopwatch();
         TimeSpan _position;
         MediaElementState _state;
+        Timer _end;
 
         public event RoutedEventHandler MediaOpened;
         public event RoutedEventHandler CurrentStateChanged;
+        public event RoutedEventHandler MediaEnded;
 
         public bool AutoPlay { get; set; } = true;
         public Stretch Stretch { get; set; }
@@ -54,6 +57,7 @@ namespace Windows.UI.Xaml.Controls
                     _clock.Restart();
                 else
                     _clock.Reset();
+                ScheduleEnd();
             }
         }
 
@@ -112,7 +116,28 @@ namespace Windows.UI.Xaml.Controls
             _clock.Reset();
             if (state == MediaElementState.Playing)
                 _clock.Start();
+            ScheduleEnd();
             CurrentStateChanged?.Invoke(this, new RoutedEventArgs { OriginalSource = this });
+        }
+
+        /// <summary>While playing, the end of the media (as the position now stands) pauses it and raises MediaEnded.</summary>
+        void ScheduleEnd()
+        {
+            _end?.Dispose();
+            _end = null;
+            if (_state != MediaElementState.Playing)
+                return;
+            var dispatcher = Window.Current.Dispatcher;
+            var left = NaturalDuration.TimeSpan - Position;
+            Timer timer = null;
+            timer = new Timer(_ => dispatcher.Post(() =>
+            {
+                if (_end != timer)
+                    return;
+                SetState(MediaElementState.Paused);
+                MediaEnded?.Invoke(this, new RoutedEventArgs { OriginalSource = this });
+            }), null, left > TimeSpan.Zero ? left : TimeSpan.Zero, Timeout.InfiniteTimeSpan);
+            _end = timer;
         }
     }
 }
