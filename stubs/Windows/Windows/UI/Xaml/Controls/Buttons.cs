@@ -1,6 +1,6 @@
-// Stand-in for Windows.UI.Xaml.Controls' buttons, app bars, icons, sliders and switches: plain objects
-// holding their values; Click/ValueChanged are raised by code that sets them (no input). A command bar
-// is the parent of its buttons.
+// Stand-in for Windows.UI.Xaml.Controls' buttons, app bars, icons, sliders, switches and progress bars:
+// plain objects holding their values; Click/ValueChanged are raised by code that sets them (no input). A
+// command bar is the parent of its buttons.
 using System;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
@@ -63,6 +63,11 @@ namespace Windows.UI.Xaml.Controls
     {
         public double StepFrequency { get; set; } = 1;
         public object Header { get; set; }
+    }
+
+    /// <summary>Shows a value; no finger sets it.</summary>
+    public class ProgressBar : RangeBase
+    {
     }
 
     public class ToggleSwitch : Control
