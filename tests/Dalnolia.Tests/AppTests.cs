@@ -57,17 +57,23 @@ namespace Dalnolia.Tests
         {
             var hub = Phone.Start();
             var canSave = true;
+            var openUnderBar = false;
             ProjectNameDialogView dialog = null;
             Phone.Answer<ProjectNameDialogView>(() => Phone.Click(hub, "NewBlankProject"), d =>
             {
                 var save = (Button)d.FindName("Save");
                 canSave = save.IsEnabled;
                 save.PerformClick();
+                // The app bar is hidden while the dialog is open: its buttons can't be tapped.
+                Phone.Click(hub, "ViewDisplayInfo");
+                openUnderBar = ((Popup)d.Parent).IsOpen;
                 // Tapping outside the dialog cancels it.
                 ((UIElement)d.FindName("BackgroundRoot")).PerformTap(new Point());
                 dialog = d;
             });
             Assert.False(canSave);
+            Assert.True(openUnderBar);
+            Assert.IsType<HubView>(Phone.Page<Page>());
             Assert.False(((Popup)dialog.Parent).IsOpen);
             Assert.Empty(Phone.SavedProjects());
         }
@@ -76,8 +82,13 @@ namespace Dalnolia.Tests
         public void PickedImageAndVideoBecomeTheProjectsClips()
         {
             var hub = Phone.Start();
-            Phone.Picking(() => Phone.Answer<ProjectNameDialogView>(() => Phone.Click(Phone.Section(hub, 0), "NewFromVideo"), d => Phone.EnterName(d, "Picked")),
-                Phone.Video(Path.Combine(Root, "BEACH.MP4"), 3), Phone.Image(Path.Combine(Root, "sunset.png")));
+            File.WriteAllText(Path.Combine(Root, "notes.png"), "not an image");
+            // The text named .png is refused with the invalid file dialog.
+            Phone.Picking(() => Application.RunOnUIThread(async () =>
+            {
+                var d = await Phone.Next<ProjectNameDialogView>(() => Phone.Click(Phone.Section(hub, 0), "NewFromVideo"));
+                Phone.Click(await Phone.Next<MessageDialogView>(() => Phone.EnterName(d, "Picked")), "Confirm");
+            }), Phone.Video(Path.Combine(Root, "BEACH.MP4"), 3), Phone.Image(Path.Combine(Root, "sunset.png")), Path.Combine(Root, "notes.png"));
 
             var clips = Assert.Single(Phone.SavedProjects()).LoadCompositionAsync().Result.Clips;
             Assert.Equal(new[] { "Video", "Image" }, clips.Select(c => c.UserData[CompositionService.UserDataKeys.Type]));
