@@ -5,6 +5,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using System.Threading;
 using Dalnolia.Phone.AppService;
 using WelneVio;
@@ -78,6 +79,8 @@ namespace Dalnolia.Tests
             var client = typeof(AnalyticClient);
             client.GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, Activator.CreateInstance(client, true));
             client.GetField("_isInitialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+            var providers = typeof(DataProviders);
+            providers.GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, providers.GetMethod("SetFactories", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null));
             PersistenceManager.Instance.Stop();
             WaitFor(() => !PersistenceManager.Instance.IsPersisting);
             PersistenceManager.Instance.Reset();
@@ -172,6 +175,20 @@ namespace Dalnolia.Tests
             CoreApplication.ComeBack();
 
             Assert.True(WaitFor(() => Count("/api/v2/session/event", "\"AppSuspend\"") == 1 && Count("/api/v2/session/end", "") > 0 && Count("/api/v2/session/event", "\"AppResume\"") == 1));
+        }
+
+        [Fact]
+        public void EveryEventOfAStartCarriesItsSession()
+        {
+            Phone.Start();
+
+            Assert.True(WaitFor(() => Count("/api/v2/session", "") == 1 && Count("/api/v2/session/event", "\"AppStart\"") == 1 && Count("/api/v2/session/event", "\"PageEnter\"") == 2));
+            lock (_requests)
+            {
+                // each event carries the session's id, and a time (ticks, as many digits) not before the session's
+                var session = Regex.Match(_requests.Single(r => r.StartsWith("/api/v2/session ")), "(\"SessionId\":\"\\w+\",\"Timestamp\":)\\d+");
+                Assert.All(_requests.Where(r => r.StartsWith("/api/v2/session/event ")), e => Assert.True(string.CompareOrdinal(Regex.Match(e, session.Groups[1].Value + "\\d+").Value, session.Value) >= 0));
+            }
         }
 
         [Fact]

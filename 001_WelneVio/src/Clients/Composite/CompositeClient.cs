@@ -560,13 +560,7 @@ namespace WelneVio.Clients.Composite
         /// </summary>
         public async Task LogAsync(Log log)
         {
-            await Task.Run(() =>
-            {
-                foreach (var stream in ReportingStreams)
-                {
-                    stream.LogAsync(log).Wait();
-                }
-            });
+            foreach (var stream in ReportingStreams) await stream.LogAsync(log);
         }
 
         #endregion
@@ -600,46 +594,22 @@ namespace WelneVio.Clients.Composite
 
         public async Task AppStartAsync()
         {
-            await Task.Run(() =>
-            {
-                foreach (var stream in ReportingStreams)
-                {
-                    stream.AppStartAsync().Wait();
-                }
-            });
+            foreach (var stream in ReportingStreams) await stream.AppStartAsync();
         }
 
         public async Task AppSuspendAsync()
         {
-            await Task.Run(() =>
-            {
-                foreach (var stream in ReportingStreams)
-                {
-                    stream.AppSuspendAsync().Wait();
-                }
-            });
+            foreach (var stream in ReportingStreams) await stream.AppSuspendAsync();
         }
 
         public async Task AppExitAsync()
         {
-            await Task.Run(() =>
-            {
-                foreach (var stream in ReportingStreams)
-                {
-                    stream.AppExitAsync().Wait();
-                }
-            });
+            foreach (var stream in ReportingStreams) await stream.AppExitAsync();
         }
 
         public async Task AppResumeAsync()
         {
-            await Task.Run(() =>
-            {
-                foreach (var stream in ReportingStreams)
-                {
-                    stream.AppResumeAsync().Wait();
-                }
-            });
+            foreach (var stream in ReportingStreams) await stream.AppResumeAsync();
         }
 
         public async void EnterPage(string page)
@@ -661,35 +631,17 @@ namespace WelneVio.Clients.Composite
         {
             // The page entered is the current page that the frame's next navigation exits.
             BackingStore.CurrentPageName = page;
-            await Task.Run(() =>
-            {
-                foreach (var stream in ReportingStreams)
-                {
-                    stream.EnterPageAsync(page).Wait();
-                }
-            });
+            foreach (var stream in ReportingStreams) await stream.EnterPageAsync(page);
         }
 
         public async Task ExitPageAsync(string page)
         {
-            await Task.Run(() =>
-            {
-                foreach (var stream in ReportingStreams)
-                {
-                    stream.ExitPageAsync(page).Wait();
-                }
-            });
+            foreach (var stream in ReportingStreams) await stream.ExitPageAsync(page);
         }
 
         public async Task OrientationChangedAsync(string page, DeviceOrientation orientation)
         {
-            await Task.Run(() =>
-            {
-                foreach (var stream in ReportingStreams)
-                {
-                    stream.OrientationChangedAsync(page, orientation).Wait();
-                }
-            });
+            foreach (var stream in ReportingStreams) await stream.OrientationChangedAsync(page, orientation);
         }
 
         public async void SessionEvent(string eventName)
@@ -704,24 +656,12 @@ namespace WelneVio.Clients.Composite
 
         public async Task SessionEventAsync(string eventName)
         {
-            await Task.Run(() =>
-            {
-                foreach (var stream in ReportingStreams)
-                {
-                    stream.SessionEventAsync(eventName).Wait();
-                }
-            });
+            foreach (var stream in ReportingStreams) await stream.SessionEventAsync(eventName);
         }
 
         public async Task SessionEventAsync(string eventName, IDictionary<string, string> parameters)
         {
-            await Task.Run(() =>
-            {
-                foreach (var stream in ReportingStreams)
-                {
-                    stream.SessionEventAsync(eventName, parameters).Wait();
-                }
-            });
+            foreach (var stream in ReportingStreams) await stream.SessionEventAsync(eventName, parameters);
         }
 
         public async void StartSession()
@@ -736,24 +676,12 @@ namespace WelneVio.Clients.Composite
 
         public async Task StartSessionAsync()
         {
-            await Task.Run(() =>
-            {
-                foreach (var stream in ReportingStreams)
-                {
-                    stream.StartSessionAsync().Wait();
-                }
-            });
+            foreach (var stream in ReportingStreams) await stream.StartSessionAsync();
         }
 
         public async Task EndSessionAsync()
         {
-            await Task.Run(() =>
-            {
-                foreach (var stream in ReportingStreams)
-                {
-                    stream.EndSessionAsync().Wait();
-                }
-            });
+            foreach (var stream in ReportingStreams) await stream.EndSessionAsync();
         }
 
         #endregion
@@ -821,13 +749,7 @@ namespace WelneVio.Clients.Composite
 
         public async Task SessionEventAsync(string eventName, PropertySet parameters)
         {
-            await Task.Run(() =>
-            {
-                foreach (var stream in ReportingStreams)
-                {
-                    stream.SessionEventAsync(eventName, parameters).Wait();
-                }
-            });
+            foreach (var stream in ReportingStreams) await stream.SessionEventAsync(eventName, parameters);
         }
 
         /// <summary>

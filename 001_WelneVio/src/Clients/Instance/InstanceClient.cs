@@ -29,6 +29,8 @@ namespace WelneVio.Clients.Instance
         private readonly string _apiKey;
         private readonly IFileStore<LastChanceExceptionRecord> _lastChanceExceptions = FileStoreFactory.GetFileStore<LastChanceExceptionRecord>();
         private string _sessionId;
+        private readonly object _sendLock = new object();
+        private Task _building = Task.FromResult(true);
 
         public InstanceClient(DataProviders dataProviders, ICircularBuffer<OutboundMessage> outboundMessageQueue, string apiKey)
         {
@@ -45,14 +47,31 @@ namespace WelneVio.Clients.Instance
             get { return String.Format("{0}-{1}", Constants.LastChanceExceptionFile, _apiKey); }
         }
 
-        private Task Send(Func<SessionModel> build, string destinationUri, string httpMethod)
+        /// <summary>
+        /// Queues the message in call order, with the session current at the call. A session's message is
+        /// built off the caller's thread, as its device properties are read through the UI thread, which may
+        /// be the caller's; a message called for meanwhile is queued after it.
+        /// </summary>
+        private Task Send(Func<SessionModel> build, string destinationUri, string httpMethod, bool offCallersThread = false)
+        {
+            var sessionId = _sessionId;
+            lock (_sendLock)
+            {
+                if (offCallersThread || !_building.IsCompleted)
+                    return _building = _building.ContinueWith(_ => Queue(build, sessionId, destinationUri, httpMethod), TaskScheduler.Default);
+                Queue(build, sessionId, destinationUri, httpMethod);
+                return _building;
+            }
+        }
+
+        private void Queue(Func<SessionModel> build, string sessionId, string destinationUri, string httpMethod)
         {
             try
             {
                 var payload = build();
                 var time = _dataProviders.DateTimeFactory.GetDateTimeAndUtcOffset();
                 payload.ApiKey = _apiKey;
-                payload.SessionId = _sessionId;
+                payload.SessionId = sessionId;
                 payload.UserId = _dataProviders.UserPropertiesFactory.GetUserId();
                 payload.Timestamp = time.Item1;
                 payload.UtcOffset = time.Item2;
@@ -62,7 +81,6 @@ namespace WelneVio.Clients.Instance
             {
                 LoggingManager.Instance.LogError(String.Format("Unable to queue a message for {0}", destinationUri), ex);
             }
-            return Task.FromResult(true);
         }
 
         private Task Event(string eventName, SessionEventType eventType, IDictionary<string, string> parameters, string page = null)
@@ -104,7 +122,7 @@ namespace WelneVio.Clients.Instance
                 DeviceProperties = _dataProviders.DevicePropertiesFactory.GetDeviceProperties(),
                 UserProperties = _dataProviders.UserPropertiesFactory.GetUserProperties(),
                 WelneVioProperties = _dataProviders.WelneVioPropertiesFactory.GetWelneVioProperties()
-            }, NetworkConstants.CreateNewSessionUri, NetworkConstants.CreateNewSessionHttpMethod);
+            }, NetworkConstants.CreateNewSessionUri, NetworkConstants.CreateNewSessionHttpMethod, true);
         }
 
         public Task EndSessionAsync()
