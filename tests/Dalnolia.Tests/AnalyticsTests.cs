@@ -192,6 +192,19 @@ namespace Dalnolia.Tests
         }
 
         [Fact]
+        public void LeavingAndStartingAgainSendsEachMessageOnce()
+        {
+            Phone.Start();
+            CoreApplication.Leave();
+            Restart();
+            Phone.Start();
+
+            Assert.True(WaitFor(() => Count("/api/v2/session/event", "\"AppSuspend\"") == 1 && Count("/api/v2/session", "") == 2));
+            Thread.Sleep(NetworkConstants.PollingInterval * 2);
+            lock (_requests) Assert.Equal(_requests.Count, _requests.Distinct().Count());
+        }
+
+        [Fact]
         public void SendWhileTheNetworkIsLostGoesWhenItReturns()
         {
             Phone.Start();

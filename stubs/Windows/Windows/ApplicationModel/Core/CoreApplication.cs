@@ -3,6 +3,7 @@
 // background task). Leave, ComeBack and Close are the stand-in's hooks for the host and tests.
 using System;
 using System.Diagnostics;
+using System.Runtime.CompilerServices;
 using System.Threading;
 using Windows.UI.Xaml;
 
@@ -30,9 +31,12 @@ namespace Windows.ApplicationModel.Core
         public static event EventHandler<object> Resuming;
         public static event EventHandler<object> Exiting;
 
+        /// <summary>True from the end of Leave until ComeBack: the start's timers do not fire meanwhile. Each start has its own.</summary>
+        internal static StrongBox<bool> Suspended = new StrongBox<bool>();
+
         /// <summary>
         /// The user leaves the app: its window is hidden and deactivated, then it is suspended; the phone
-        /// runs the UI until each deferral taken is completed (at most 5 s).
+        /// runs the UI until each deferral taken is completed (at most 5 s). Then the app does not run.
         /// </summary>
         public static void Leave()
         {
@@ -44,11 +48,13 @@ namespace Windows.ApplicationModel.Core
             });
             for (var waited = Stopwatch.StartNew(); args.SuspendingOperation.Deferrals > 0 && waited.Elapsed < TimeSpan.FromSeconds(5);)
                 Application.RunOnUIThread(() => { });
+            Suspended.Value = true;
         }
 
         /// <summary>The user comes back to the app: it is resumed, then its window shown and activated.</summary>
         public static void ComeBack()
         {
+            Suspended.Value = false;
             Application.RunOnUIThread(() =>
             {
                 Resuming?.Invoke(null, null);
@@ -68,6 +74,7 @@ namespace Windows.ApplicationModel.Core
             Suspending = null;
             Resuming = null;
             Exiting = null;
+            Suspended = new StrongBox<bool>();
         }
     }
 }

@@ -1,4 +1,5 @@
-// Stand-in for Windows.System.Threading.ThreadPoolTimer: a periodic timer on the .NET thread pool.
+// Stand-in for Windows.System.Threading.ThreadPoolTimer: a periodic timer on the .NET thread pool, which
+// does not fire while the app is suspended.
 using System;
 using System.Threading;
 
@@ -12,7 +13,8 @@ namespace Windows.System.Threading
 
         ThreadPoolTimer(TimerElapsedHandler handler, TimeSpan period)
         {
-            _timer = new Timer(_ => handler(this), null, period, period);
+            var suspended = Windows.ApplicationModel.Core.CoreApplication.Suspended;
+            _timer = new Timer(_ => { if (!suspended.Value) handler(this); }, null, period, period);
         }
 
         public static ThreadPoolTimer CreatePeriodicTimer(TimerElapsedHandler handler, TimeSpan period)

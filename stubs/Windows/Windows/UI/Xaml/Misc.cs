@@ -46,7 +46,7 @@ namespace Windows.UI.Xaml
         public TimeSpan TimeSpan { get; }
     }
 
-    /// <summary>Ticks on the UI dispatcher every Interval while started.</summary>
+    /// <summary>Ticks on the UI dispatcher every Interval while started and the app is not suspended.</summary>
     public class DispatcherTimer
     {
         Timer _timer;
@@ -60,11 +60,12 @@ namespace Windows.UI.Xaml
         {
             Stop();
             var dispatcher = Window.Current.Dispatcher;
+            var suspended = Windows.ApplicationModel.Core.CoreApplication.Suspended;
             var period = Interval > TimeSpan.Zero ? Interval : TimeSpan.FromMilliseconds(1);
             Timer timer = null;
             timer = new Timer(_ => dispatcher.PostTick(() =>
             {
-                if (_timer == timer)
+                if (_timer == timer && !suspended.Value)
                     Tick?.Invoke(this, null);
             }), null, period, period);
             _timer = timer;
