@@ -13,9 +13,6 @@ namespace Windows.UI.Xaml
 
     public sealed class DataContextChangedEventArgs
     {
-        internal DataContextChangedEventArgs(object newValue) { NewValue = newValue; }
-
-        public object NewValue { get; }
     }
 
     public class RoutedEventArgs : EventArgs
@@ -160,7 +157,7 @@ namespace Windows.UI.Xaml
 
         void RaiseDataContextChanged()
         {
-            DataContextChanged?.Invoke(this, new DataContextChangedEventArgs(DataContext));
+            DataContextChanged?.Invoke(this, new DataContextChangedEventArgs());
             foreach (var child in LogicalChildren.OfType<FrameworkElement>())
                 if (child.ReadLocalValue(DataContextProperty) == DependencyProperty.UnsetValue)
                     child.RaiseDataContextChanged();

@@ -1,6 +1,6 @@
 // Stand-in for Windows.UI.Xaml.Controls.MediaElement: a player without output. It opens a source
 // (its length from the file's header or the composition), and its position runs with the clock
-// while playing; at the end it pauses and raises MediaEnded (on the dispatcher).
+// while playing; at the end it pauses (on the dispatcher).
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -24,7 +24,6 @@ namespace Windows.UI.Xaml.Controls
 
         public event RoutedEventHandler MediaOpened;
         public event RoutedEventHandler CurrentStateChanged;
-        public event RoutedEventHandler MediaEnded;
 
         public bool AutoPlay { get; set; } = true;
         public Stretch Stretch { get; set; }
@@ -120,7 +119,7 @@ namespace Windows.UI.Xaml.Controls
             CurrentStateChanged?.Invoke(this, new RoutedEventArgs { OriginalSource = this });
         }
 
-        /// <summary>While playing, the end of the media (as the position now stands) pauses it and raises MediaEnded.</summary>
+        /// <summary>While playing, the end of the media (as the position now stands) pauses it.</summary>
         void ScheduleEnd()
         {
             _end?.Dispose();
@@ -135,7 +134,6 @@ namespace Windows.UI.Xaml.Controls
                 if (_end != timer)
                     return;
                 SetState(MediaElementState.Paused);
-                MediaEnded?.Invoke(this, new RoutedEventArgs { OriginalSource = this });
             }), null, left > TimeSpan.Zero ? left : TimeSpan.Zero, Timeout.InfiniteTimeSpan);
             _end = timer;
         }
