@@ -73,6 +73,8 @@ namespace Dalnolia.Tests
             Phone.Picking(() => Phone.Answer<AddClipContextMenuView>(openAddMenu, m => Phone.Click(m, "Choose")), files);
         }
 
+        static void ClosePreview(PreviewDialogView preview) => Find<Grid>(preview, "DialogRoot").Children.OfType<Button>().Single().PerformClick();
+
         static Project Saved() => Phone.SavedProjects().Single();
 
         static MediaComposition SavedComposition() => Saved().LoadCompositionAsync().Result;
@@ -189,6 +191,14 @@ namespace Dalnolia.Tests
             var token = halves[0].UserData[Keys.PermissionToken];
             Assert.Equal(new[] { 1.0, 3.0 }, halves.Select(c => c.TrimmedDuration.TotalSeconds));
             Assert.Equal(token, halves[1].UserData[Keys.PermissionToken]);
+
+            // Once a split from the menu is cancelled, the app bar's 'preview' can be tapped again.
+            Application.RunOnUIThread(async () =>
+            {
+                var menu = await Phone.Next<MediaClipContextMenuView>(() => Tap(storyboard, 0, "Menu"));
+                Phone.Click(await Phone.Next<SplitMediaClipDialogView>(() => Phone.Click(menu, "Split")), "Cancel");
+            });
+            Phone.Answer<PreviewDialogView>(() => Phone.Click(Phone.Page<Page>(), "Preview"), ClosePreview);
 
             // A tap beside the menu closes it.
             MediaClipContextMenuView beside = null;
@@ -357,7 +367,7 @@ namespace Dalnolia.Tests
                 states[0] = element.CurrentState;
                 PlayPause(player);
                 states[1] = element.CurrentState;
-                Find<Grid>(d, "DialogRoot").Children.OfType<Button>().Single().PerformClick();
+                ClosePreview(d);
             });
             Assert.Equal(new[] { MediaElementState.Playing, MediaElementState.Paused }, states);
             Assert.False(((Popup)preview.Parent).IsOpen);

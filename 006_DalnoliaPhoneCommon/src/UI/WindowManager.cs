@@ -18,6 +18,8 @@ namespace Dalnolia.Phone.Common.UI
     public class WindowManager : IWindowManager
     {
         private readonly IResourceService _resourceService;
+        // Popups and dialogs open on the page; its app bar stays hidden until the last one closes.
+        private int _openPopups;
 
         public WindowManager(IResourceService resourceService)
         {
@@ -44,16 +46,12 @@ namespace Dalnolia.Phone.Common.UI
 
             var page = GetCurrentPage();
             AppBar appBar = null;
-            // Defaults to Visible when the page has no app bar, so the close handler still has a
-            // value to restore.
-            Visibility appBarVisilbility = Visibility.Visible;
 
             if (page != null)
             {
+                _openPopups++;
+                // The original app bar is captured before either branch below changes it.
                 appBar = page.BottomAppBar;
-                // The original app bar and its visibility are captured before either branch below
-                // changes them.
-                appBarVisilbility = page.BottomAppBar?.Visibility ?? Visibility.Visible;
 
                 // The page's app bar is replaced by a cancel/accept bar; the buttons only notify
                 // the model, and the result is read from Confirmed on close.
@@ -102,6 +100,7 @@ namespace Dalnolia.Phone.Common.UI
             {
                 if (page != null)
                 {
+                    _openPopups--;
                     // The original app bar (possibly null) is put back first, discarding any
                     // temporary confirmation bar.
                     page.BottomAppBar = appBar;
@@ -111,12 +110,12 @@ namespace Dalnolia.Phone.Common.UI
                         if (appBar != null)
                         {
                             page.BottomAppBar = appBar;
-                            page.BottomAppBar.Visibility = Visibility.Visible;
+                            page.BottomAppBar.Visibility = AppBarVisibility();
                         }
                     }
                     else if (appBar != null && page.BottomAppBar != null)
                     {
-                        page.BottomAppBar.Visibility = appBarVisilbility;
+                        page.BottomAppBar.Visibility = AppBarVisibility();
                     }
 
                     var panel = (page.Content as Panel);
@@ -142,6 +141,11 @@ namespace Dalnolia.Phone.Common.UI
             ActivateViewModel(rootModel);
 
             return taskSource.Task;
+        }
+
+        private Visibility AppBarVisibility()
+        {
+            return _openPopups == 0 ? Visibility.Visible : Visibility.Collapsed;
         }
 
         private static void DeactivateViewModel(object viewModel)
@@ -212,6 +216,7 @@ namespace Dalnolia.Phone.Common.UI
             var page = GetCurrentPage();
             if (page != null)
             {
+                _openPopups++;
                 if (page.BottomAppBar != null)
                 {
                     page.BottomAppBar.Visibility = Visibility.Collapsed;
@@ -227,11 +232,12 @@ namespace Dalnolia.Phone.Common.UI
             {
                 if (page != null)
                 {
-                    // The app bar is always made Visible on close, even if it was hidden before
-                    // the popup opened.
+                    _openPopups--;
+                    // The app bar is made Visible once the last popup or dialog has closed, even
+                    // if it was hidden before the first one opened.
                     if (page.BottomAppBar != null)
                     {
-                        page.BottomAppBar.Visibility = Visibility.Visible;
+                        page.BottomAppBar.Visibility = AppBarVisibility();
                     }
 
                     var panel = page.Content as Panel;
