@@ -70,8 +70,13 @@ namespace Dalnolia.Tests
             var view = OpenCamera();
             Application.RunOnUIThread(HardwareButtons.PressCamera);
             Application.RunOnUIThread(() => Phone.Click(view, "SwitchCameras"));
+            // Nor can the effect strip be swiped.
+            var vm = (CaptureViewModel)view.DataContext;
+            var effects = (ListView)view.FindName("Effects");
+            Application.RunOnUIThread(() => effects.PerformDrag(() => effects.SelectedItem = vm.Effects[1]));
             Application.RunOnUIThread(HardwareButtons.PressCamera);
-            Assert.Single(((CaptureViewModel)view.DataContext).RecordedVideos);
+            Assert.Same(vm.Effects[0], vm.SelectedEffect);
+            Assert.Single(vm.RecordedVideos);
             Assert.False(new SettingsService().UseFrontCamera);
         }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Dalnolia.AppService;
@@ -229,12 +230,18 @@ namespace Dalnolia.Tests
             Assert.Equal(new[] { "Image", "Video" }, SavedComposition().Clips.Select(c => c.UserData[Keys.Type]));
 
             Assert.Same(timeline.Clips[0].ThumbnailImage, Assert.IsType<BitmapImage>(OnClip<Image>(storyboard, 0, "Thumbnail").Source));
+            var addOpened = new List<bool>();
 
             Application.RunOnUIThread(() =>
             {
-                // Holding a clip switches reordering on and off; meanwhile a tap on a clip opens nothing.
+                // Holding a clip switches reordering on and off; meanwhile a tap on a clip or an add button opens nothing.
                 OnClip<UIElement>(storyboard, 0, "Thumbnail").PerformHold(HoldingState.Started);
                 Tap(storyboard, 0, "Thumbnail");
+                foreach (var add in new[] { "AddToStart", "Add" })
+                {
+                    Click(storyboard, add);
+                    addOpened.Add(((Panel)Phone.Page<Page>().Content).Children.OfType<Popup>().Any(p => p.IsOpen));
+                }
                 // The list moves a dragged item by removing and inserting it.
                 var dragged = timeline.Clips[1];
                 timeline.Clips.RemoveAt(1);
@@ -244,7 +251,10 @@ namespace Dalnolia.Tests
             Assert.DoesNotContain(((Panel)Phone.Page<Page>().Content).Children.OfType<Popup>(), p => p.IsOpen);
             Assert.Equal(new[] { "Video", "Image" }, SavedComposition().Clips.Select(c => c.UserData[Keys.Type]));
             Assert.False(timeline.ReorderEnabled);
+            Assert.Equal(new[] { false, false }, addOpened);
             Phone.Answer<MediaClipEditDialogView>(() => Tap(storyboard, 0, "Thumbnail"), d => Phone.Click(d, "Cancel"));
+            Choose(() => Click(storyboard, "Add"), Video(1));
+            Assert.Equal(3, SavedComposition().Clips.Count);
         }
 
         [Fact]
