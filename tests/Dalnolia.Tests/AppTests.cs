@@ -104,7 +104,11 @@ namespace Dalnolia.Tests
             var row = (FrameworkElement)projects.Projects.Single(p => p.Project.Name == "Old").GetView();
             Phone.Answer<ProjectNameDialogView>(() => { row.PerformHold(HoldingState.Started); Phone.Click(row, "Edit"); }, d => Phone.EnterName(d, "New"));
             Assert.Equal("New", ((TextBlock)row.FindName("ProjectName")).Text);
-            Assert.Equal(Visibility.Collapsed, ((UIElement)row.FindName("Menu")).Visibility);
+            var menu = (Popup)row.FindName("Menu");
+            Assert.False(menu.IsOpen);
+            // A tap beside the open menu closes it.
+            Application.RunOnUIThread(() => { row.PerformHold(HoldingState.Started); ((UIElement)row.FindName("ProjectName")).PerformTap(new Point()); });
+            Assert.False(menu.IsOpen);
             Assert.Equal(new[] { "New", "Trip" }, Phone.SavedProjects().Select(p => p.Name).OrderBy(n => n));
 
             var keptWhileAsking = 0;

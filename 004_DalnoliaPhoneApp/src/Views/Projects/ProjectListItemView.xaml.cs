@@ -1,5 +1,4 @@
 using Windows.UI.Input;
-using Windows.UI.Xaml;
 using Windows.UI.Xaml.Input;
 
 namespace Dalnolia.Phone.App.Views.Projects
@@ -17,14 +16,14 @@ namespace Dalnolia.Phone.App.Views.Projects
         /// <summary>Closes the context menu.</summary>
         public void Dismiss()
         {
-            Menu.Visibility = Visibility.Collapsed;
+            Menu.IsOpen = false;
         }
 
         /// <summary>Opens the context menu when the row is held.</summary>
         private void OnHolding(object sender, HoldingRoutedEventArgs e)
         {
             if (e.HoldingState == HoldingState.Started)
-                Menu.Visibility = Visibility.Visible;
+                Menu.IsOpen = true;
         }
     }
 }
