@@ -31,7 +31,7 @@ namespace Windows.ApplicationModel.Core
         public static event EventHandler<object> Resuming;
         public static event EventHandler<object> Exiting;
 
-        /// <summary>True from the end of Leave until ComeBack: the start's timers do not fire meanwhile. Each start has its own.</summary>
+        /// <summary>True from the end of Suspending and its deferrals until ComeBack: the start's timers do not fire meanwhile. Each start has its own.</summary>
         internal static StrongBox<bool> Suspended = new StrongBox<bool>();
 
         /// <summary>
@@ -41,10 +41,12 @@ namespace Windows.ApplicationModel.Core
         public static void Leave()
         {
             var args = new SuspendingEventArgs();
+            args.SuspendingOperation.Suspended = Suspended;
             Application.RunOnUIThread(() =>
             {
                 Window.Current.SetVisible(false);
                 Suspending?.Invoke(null, args);
+                args.SuspendingOperation.Release();
             });
             for (var waited = Stopwatch.StartNew(); args.SuspendingOperation.Deferrals > 0 && waited.Elapsed < TimeSpan.FromSeconds(5);)
                 Application.RunOnUIThread(() => { });
@@ -87,15 +89,23 @@ namespace Windows.ApplicationModel
 
         internal SuspendingDeferral(SuspendingOperation operation) { _operation = operation; }
 
-        public void Complete() => Interlocked.Decrement(ref _operation.Deferrals);
+        public void Complete() => _operation.Release();
     }
 
     public sealed class SuspendingOperation
     {
-        /// <summary>Deferrals taken and not yet completed.</summary>
-        internal int Deferrals;
+        /// <summary>Deferrals taken and not yet completed, and the Suspending handlers until they have returned.</summary>
+        internal int Deferrals = 1;
+        internal StrongBox<bool> Suspended;
 
         internal SuspendingOperation() { }
+
+        /// <summary>The handlers have returned or a deferral is completed; with none left the app is suspended at once.</summary>
+        internal void Release()
+        {
+            if (Interlocked.Decrement(ref Deferrals) == 0)
+                Suspended.Value = true;
+        }
 
         public SuspendingDeferral GetDeferral()
         {
