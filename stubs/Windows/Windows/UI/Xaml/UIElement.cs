@@ -1,6 +1,7 @@
 // Stand-in for Windows.UI.Xaml's UIElement and FrameworkElement: plain objects with a parent link,
 // sizes, data context (DataContextChanged raised as it changes), names and Loaded/Unloaded raised
 // (through the dispatcher) as elements join or leave the window's tree. No layout or drawing.
+// A FrameworkElement keeps the Style it is given (a ListBox's item container style).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -181,6 +182,8 @@ namespace Windows.UI.Xaml
         }
 
         public string Name { get; set; } = "";
+
+        public Style Style { get; set; }
 
         public Thickness Margin { get; set; }
         public HorizontalAlignment HorizontalAlignment { get; set; } = HorizontalAlignment.Stretch;

@@ -1,7 +1,8 @@
 // Stand-in for Windows.UI.Xaml.Controls' item lists, text box and selectors: plain objects keeping
 // their items, selection and text. Each item gets the content its template builds, or a text of its
 // DisplayMemberPath property or else of the item (with the item as DataContext and the list as parent); no item containers
-// are generated (nothing is rendered).
+// are generated (nothing is rendered) but a ListBox's: each item's content in a ListBoxItem (the list its parent), which gets
+// the style its ItemContainerStyleSelector selects. The ItemsPanel is only kept.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -42,6 +43,10 @@ namespace Windows.UI.Xaml.Controls
 
         public DataTemplate ItemTemplate { get; set; }
         public DataTemplateSelector ItemTemplateSelector { get; set; }
+        public StyleSelector ItemContainerStyleSelector { get; set; }
+
+        /// <summary>Kept: nothing is laid out.</summary>
+        public ItemsPanelTemplate ItemsPanel { get; set; }
 
         /// <summary>With no template, each item shows this property of it as a text (else the item's own text).</summary>
         public string DisplayMemberPath { get; set; }
@@ -63,11 +68,18 @@ namespace Windows.UI.Xaml.Controls
             }
         }
 
-        /// <summary>Items get no containers in the stand-in.</summary>
-        public DependencyObject ContainerFromItem(object item) => null;
+        /// <summary>Only a ListBox's items get containers in the stand-in.</summary>
+        public DependencyObject ContainerFromItem(object item) => _contents.FirstOrDefault(c => Equals(c.Key, item)).Value as ListBoxItem;
 
         /// <summary>Stand-in hook: the content the item's template built for it, or null.</summary>
-        public UIElement ContentFromItem(object item) => _contents.FirstOrDefault(c => Equals(c.Key, item)).Value;
+        public UIElement ContentFromItem(object item)
+        {
+            var content = _contents.FirstOrDefault(c => Equals(c.Key, item)).Value;
+            return (content as ListBoxItem)?.Content as UIElement ?? content;
+        }
+
+        /// <summary>The element that holds an item's content (a ListBox's ListBoxItem), or null.</summary>
+        protected virtual DependencyObject GetContainerForItemOverride() => null;
 
         void OnItemsChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
@@ -88,13 +100,19 @@ namespace Windows.UI.Xaml.Controls
 
         UIElement LoadContent(object item)
         {
-            var template = ItemTemplate ?? ItemTemplateSelector?.SelectTemplate(item, this);
+            var container = GetContainerForItemOverride() as ContentControl;
+            var template = ItemTemplate ?? ItemTemplateSelector?.SelectTemplate(item, (DependencyObject)container ?? this);
             var content = template?.LoadContent() as FrameworkElement;
             if (template == null)
                 content = new TextBlock { Text = (string.IsNullOrEmpty(DisplayMemberPath) ? item : item.GetType().GetProperty(DisplayMemberPath)?.GetValue(item))?.ToString() ?? "" };
             if (content != null)
                 content.DataContext = item;
-            return content;
+            if (container == null)
+                return content;
+            // The container is the content's parent; a null style keeps its default one.
+            container.Content = content;
+            container.Style = ItemContainerStyleSelector?.SelectStyle(item, container) ?? container.Style;
+            return container;
         }
 
         internal override IEnumerable<UIElement> LogicalChildren => _contents.Select(c => c.Value).Where(c => c != null);
@@ -123,6 +141,8 @@ namespace Windows.UI.Xaml.Controls
 
     public class ListBox : Selector
     {
+        protected override DependencyObject GetContainerForItemOverride() => new ListBoxItem();
+
         /// <summary>Nothing is shown, so nothing scrolls.</summary>
         public void ScrollIntoView(object item) { }
     }
@@ -198,7 +218,15 @@ namespace Windows.UI.Xaml.Controls
 
     public class StyleSelector
     {
+        public Style SelectStyle(object item, DependencyObject container) => SelectStyleCore(item, container);
+
         protected virtual Style SelectStyleCore(object item, DependencyObject container) => null;
+    }
+
+    /// <summary>The XAML step hands it the build of its panel; nothing is laid out, so it is not built.</summary>
+    public sealed class ItemsPanelTemplate : DependencyObject
+    {
+        public ItemsPanelTemplate(Func<DependencyObject> build) { }
     }
 
     public class DataTemplateSelector
