@@ -5,6 +5,7 @@
 // and an ItemsControl named like a collection shows it as the property changes (a Selector also selects
 // Selected<singular>), each item in the view located for it unless the list has its own template
 // or a DisplayMemberPath or its items are values or strings (Caliburn's default item template).
+// The attached cal:View.Model makes a ContentControl show the model's view, as that template does.
 using System;
 using System.Collections;
 using System.Collections.Specialized;
@@ -85,7 +86,7 @@ namespace Caliburn.Micro
         }
 
         /// <summary>The model's view: the one it is attached to, else a new one that ViewLocator finds, bound to it.</summary>
-        static UIElement ViewFor(object model)
+        internal static UIElement ViewFor(object model)
         {
             var view = (model as IViewAware)?.GetView() as UIElement;
             if (view != null)
@@ -125,5 +126,11 @@ namespace Caliburn.Micro
                         update();
                 };
         }
+    }
+
+    /// <summary>cal:View.Model: the content control shows the view located for the model, bound to it (none for null).</summary>
+    public static class View
+    {
+        public static void SetModel(DependencyObject d, object value) => ((ContentControl)d).Content = value == null ? null : Conventions.ViewFor(value);
     }
 }

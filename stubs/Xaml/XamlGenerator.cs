@@ -1,6 +1,7 @@
 // Stand-in for the first pass of Windows' XAML compiler (the .g.i.cs it generates): for each .xaml,
 // the x:Class partial with one field per x:Name, InitializeComponent() (which builds the markup's tree
 // and its one-way {Binding}s through XamlLoader.cs), and Main for App.xaml.
+// An ItemsPanelTemplate is built as a DataTemplate is; a {Binding} of a using: owner's attached property goes to its Set<Property>.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -114,7 +115,7 @@ public class GenerateXamlCode : Task
     // inside it go to that content's name scope (scope), not to fields. Gives the element's variable.
     static string Build(XElement element, string parent, string property, StringBuilder sb, SortedSet<string> usings, ref int counter, string scope)
     {
-        var isTemplate = element.Name.NamespaceName == Presentation && element.Name.LocalName == "DataTemplate";
+        var isTemplate = element.Name.NamespaceName == Presentation && (element.Name.LocalName == "DataTemplate" || element.Name.LocalName == "ItemsPanelTemplate");
         if (element.Name.NamespaceName == Presentation && Templates.Contains(element.Name.LocalName) && !isTemplate) return null;
         var key = (string)element.Attribute(XName.Get("Key", XamlNs));
         if (key != null && element.Name.LocalName == "Color")
@@ -166,7 +167,8 @@ public class GenerateXamlCode : Task
     // What the element's attributes say: a literal value or an event handler (XamlLoader.Set), the x:Uid strings
     // (XamlLoader.Uid), an attached property of a using: owner (cal:Message.Attach: Owner.SetAttach) and an
     // animation's Storyboard.TargetName/TargetProperty, and a one-way {Binding Path, Converter={StaticResource Key}}
-    // (XamlLoader.Bind). Other markup extensions and the presentation's other attached properties are left alone.
+    // (XamlLoader.Bind; of a using: owner's attached property, cal:View.Model, through the owner).
+    // Other markup extensions and the presentation's other attached properties are left alone.
     static void Attributes(XElement element, string variable, StringBuilder sb)
     {
         foreach (var attribute in element.Attributes().Where(a => !a.IsNamespaceDeclaration && (!a.Value.StartsWith("{") || a.Value.StartsWith("{Binding"))))
@@ -175,12 +177,14 @@ public class GenerateXamlCode : Task
             var local = attribute.Name.LocalName;
             var value = "@\"" + attribute.Value.Replace("\"", "\"\"") + "\"";
             var binding = System.Text.RegularExpressions.Regex.Match(attribute.Value, @"^\{Binding\s*([\w.]*)\s*(?:,\s*Converter=\{StaticResource (\w+)\})?\s*\}$");
+            var attached = ns.StartsWith("using:") && local.Contains('.');
             if (attribute.Value.StartsWith("{"))
-                sb.Append("            global::XamlLoader.Bind(").Append(variable).Append(", \"").Append(local).Append("\", \"").Append(binding.Groups[1].Value)
-                    .Append("\", ").Append(binding.Groups[2].Success ? "\"" + binding.Groups[2].Value + "\"" : "null").AppendLine(");");
+                sb.Append("            global::XamlLoader.Bind(").Append(variable).Append(", \"").Append(attached ? local.Split('.')[1] : local).Append("\", \"").Append(binding.Groups[1].Value)
+                    .Append("\", ").Append(binding.Groups[2].Success ? "\"" + binding.Groups[2].Value + "\"" : "null")
+                    .Append(attached ? ", typeof(global::" + ns.Substring(6) + "." + local.Split('.')[0] + ")" : "").AppendLine(");");
             else if (ns == XamlNs && local == "Uid")
                 sb.Append("            global::XamlLoader.Uid(").Append(variable).Append(", ").Append(value).AppendLine(");");
-            else if (ns.StartsWith("using:") && local.Contains('.'))
+            else if (attached)
                 sb.Append("            global::").Append(ns.Substring(6)).Append(".").Append(local.Replace(".", ".Set")).Append("(").Append(variable).Append(", ").Append(value).AppendLine(");");
             else if (ns == "" && local.StartsWith("Storyboard."))
                 sb.Append("            global::" + Xaml + ".Media.Animation.Storyboard.Set").Append(local.Substring(11)).Append("(").Append(variable).Append(", ").Append(value).AppendLine(");");

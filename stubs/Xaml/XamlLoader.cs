@@ -1,6 +1,7 @@
 // Stand-in for the runtime half of Windows' XAML loading, compiled into each project that holds .xaml
 // (Xaml.targets): what the InitializeComponent() that XamlGenerator.cs writes calls to join the elements,
 // apply literal attribute values, one-way {Binding}s, hook the code-behind's event handlers and set the x:Uid strings.
+// A {Binding} of an attached property (cal:View.Model="{Binding}") sets it through its owner's Set<Property>.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -82,11 +83,14 @@ static class XamlLoader
     /// {Binding Path, Converter={StaticResource Key}}, one way: the property follows the value at the path (steps
     /// split by '.') from the element's DataContext, through the app's keyed converter, converted to the property's
     /// type as a literal is. It is read again when that DataContext changes and when an object along the path tells
-    /// its next step changed; a path that runs into null leaves the property as it is.
+    /// its next step changed; a path that runs into null leaves the property as it is. An attached property is
+    /// set through its owner's Set<name>.
     /// </summary>
-    public static void Bind(FrameworkElement element, string name, string path, string converterKey)
+    public static void Bind(FrameworkElement element, string name, string path, string converterKey, Type owner = null)
     {
         var property = Property(element, name);
+        var setter = owner?.GetMethod("Set" + name);
+        var type = setter != null ? setter.GetParameters()[1].ParameterType : property.PropertyType;
         var converter = converterKey == null ? null : (IValueConverter)Application.Current.Resources[converterKey];
         var steps = path.Length == 0 ? new string[0] : path.Split('.');
         var listened = new List<KeyValuePair<INotifyPropertyChanged, PropertyChangedEventHandler>>();
@@ -111,10 +115,14 @@ static class XamlLoader
                 value = Property(value, step)?.GetValue(value);
             }
             if (converter != null)
-                value = converter.Convert(value, property.PropertyType, null, "");
-            if (value != null && !property.PropertyType.IsInstanceOfType(value))
-                value = Literal(property.PropertyType, value.ToString());
-            if (value != null || !property.PropertyType.IsValueType)
+                value = converter.Convert(value, type, null, "");
+            if (value != null && !type.IsInstanceOfType(value))
+                value = Literal(type, value.ToString());
+            if (value == null && type.IsValueType)
+                return;
+            if (setter != null)
+                setter.Invoke(null, new[] { element, value });
+            else
                 property.SetValue(element, value);
         };
         element.DataContextChanged += (s, e) => update();
