@@ -29,10 +29,20 @@ namespace Dalnolia.Tests
         [Fact]
         public void StartBuildsTheContainerAndShowsTheHub()
         {
-            var vm = Assert.IsType<HubViewModel>(Phone.Start().DataContext);
+            var hub = Phone.Start();
+            var vm = Assert.IsType<HubViewModel>(hub.DataContext);
             Assert.True(vm.IsActive);
             Assert.IsType<NewProjectView>(vm.Sections[0].GetView());
             Assert.True(vm.Sections.All(s => s.IsActive));
+            // The projects and videos sections show their names above them; the new-project section has no header.
+            var sections = (ItemsControl)hub.FindName("Sections");
+            Assert.Same(Phone.Section(hub, 0), ((ContentControl)sections.ContentFromItem(vm.Sections[0])).Content);
+            foreach (var index in new[] { 1, 2 })
+            {
+                var rows = Assert.IsAssignableFrom<Panel>(sections.ContentFromItem(vm.Sections[index])).Children;
+                Assert.Equal(new[] { "projects", "videos" }[index - 1], Assert.IsType<TextBlock>(rows[0]).Text);
+                Assert.Same(Phone.Section(hub, index), ((ContentControl)rows[1]).Content);
+            }
         }
 
         [Fact]
