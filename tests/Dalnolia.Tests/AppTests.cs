@@ -112,7 +112,7 @@ namespace Dalnolia.Tests
             new ProjectsService(new JsonStorageService()).CreateAsync("Trip").Wait();
             var projects = (ProjectsViewModel)((HubViewModel)Phone.Start().DataContext).Sections[1];
             var row = (FrameworkElement)projects.Projects.Single(p => p.Project.Name == "Old").GetView();
-            Phone.Answer<ProjectNameDialogView>(() => { row.PerformHold(HoldingState.Started); Phone.Click(row, "Edit"); }, d => Phone.EnterName(d, "New"));
+            Phone.Answer<ProjectNameDialogView>(() => { row.PerformHold(HoldingState.Started); row.PerformHold(HoldingState.Completed); Phone.Click(row, "Edit"); }, d => Phone.EnterName(d, "New"));
             Assert.Equal("New", ((TextBlock)row.FindName("ProjectName")).Text);
             var menu = (Popup)row.FindName("Menu");
             Assert.False(menu.IsOpen);

@@ -44,17 +44,23 @@ namespace Windows.UI.Xaml
 
         // Stand-in hooks for a finger or key: the event is raised on this element, then on each parent
         // (bubbling, as routed events do) until a handler marks it handled. Like a finger, they reach only
-        // an element that is shown, enabled and hit-testable.
+        // an element that is shown, enabled and hit-testable, and not in a closed popup. A touch beside an
+        // open light-dismiss popup closes it instead; the lift that ends a hold is the same finger as its
+        // start and closes none.
 
-        /// <summary>Whether a finger reaches this element: it and its parents are shown and hit-testable, and the controls among them enabled.</summary>
-        internal bool IsReachable
+        /// <summary>Whether a new touch reaches this element: it is shown, and no open light-dismiss popup outside it is closed by the touch.</summary>
+        internal bool IsReachable => IsShown && !Windows.UI.Xaml.Controls.Primitives.Popup.LightDismiss(this);
+
+        /// <summary>Whether it and its parents are shown and hit-testable, the controls among them enabled and the popups among them open.</summary>
+        bool IsShown
         {
             get
             {
                 for (var element = this; element != null; element = (element as FrameworkElement)?.Parent as UIElement)
-                    if (element.Visibility == Visibility.Collapsed || !element.IsHitTestVisible || (element as Windows.UI.Xaml.Controls.Control)?.IsEnabled == false)
+                    if (element.Visibility == Visibility.Collapsed || !element.IsHitTestVisible || (element as Windows.UI.Xaml.Controls.Control)?.IsEnabled == false
+                        || (element as Windows.UI.Xaml.Controls.Primitives.Popup)?.IsOpen == false)
                         return false;
-                return !Windows.UI.Xaml.Controls.Primitives.Popup.LightDismiss(this); // a tap beside an open light-dismiss popup closes it instead
+                return true;
             }
         }
 
@@ -70,7 +76,7 @@ namespace Windows.UI.Xaml
         public void PerformHold(Windows.UI.Input.HoldingState state)
         {
             var args = new Windows.UI.Xaml.Input.HoldingRoutedEventArgs(state) { OriginalSource = this };
-            for (var element = IsReachable ? this : null; element != null && !args.Handled; element = (element as FrameworkElement)?.Parent as UIElement)
+            for (var element = (state == Windows.UI.Input.HoldingState.Started ? IsReachable : IsShown) ? this : null; element != null && !args.Handled; element = (element as FrameworkElement)?.Parent as UIElement)
                 element.Holding?.Invoke(element, args);
         }
 
