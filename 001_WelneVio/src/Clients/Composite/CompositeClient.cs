@@ -560,7 +560,10 @@ namespace WelneVio.Clients.Composite
         /// </summary>
         public async Task LogAsync(Log log)
         {
-            foreach (var stream in ReportingStreams) await stream.LogAsync(log);
+            foreach (var stream in ReportingStreams)
+            {
+                await stream.LogAsync(log);
+            }
         }
 
         #endregion
@@ -594,22 +597,34 @@ namespace WelneVio.Clients.Composite
 
         public async Task AppStartAsync()
         {
-            foreach (var stream in ReportingStreams) await stream.AppStartAsync();
+            foreach (var stream in ReportingStreams)
+            {
+                await stream.AppStartAsync();
+            }
         }
 
         public async Task AppSuspendAsync()
         {
-            foreach (var stream in ReportingStreams) await stream.AppSuspendAsync();
+            foreach (var stream in ReportingStreams)
+            {
+                await stream.AppSuspendAsync();
+            }
         }
 
         public async Task AppExitAsync()
         {
-            foreach (var stream in ReportingStreams) await stream.AppExitAsync();
+            foreach (var stream in ReportingStreams)
+            {
+                await stream.AppExitAsync();
+            }
         }
 
         public async Task AppResumeAsync()
         {
-            foreach (var stream in ReportingStreams) await stream.AppResumeAsync();
+            foreach (var stream in ReportingStreams)
+            {
+                await stream.AppResumeAsync();
+            }
         }
 
         public async void EnterPage(string page)
@@ -631,17 +646,26 @@ namespace WelneVio.Clients.Composite
         {
             // The page entered is the current page that the frame's next navigation exits.
             BackingStore.CurrentPageName = page;
-            foreach (var stream in ReportingStreams) await stream.EnterPageAsync(page);
+            foreach (var stream in ReportingStreams)
+            {
+                await stream.EnterPageAsync(page);
+            }
         }
 
         public async Task ExitPageAsync(string page)
         {
-            foreach (var stream in ReportingStreams) await stream.ExitPageAsync(page);
+            foreach (var stream in ReportingStreams)
+            {
+                await stream.ExitPageAsync(page);
+            }
         }
 
         public async Task OrientationChangedAsync(string page, DeviceOrientation orientation)
         {
-            foreach (var stream in ReportingStreams) await stream.OrientationChangedAsync(page, orientation);
+            foreach (var stream in ReportingStreams)
+            {
+                await stream.OrientationChangedAsync(page, orientation);
+            }
         }
 
         public async void SessionEvent(string eventName)
@@ -656,12 +680,18 @@ namespace WelneVio.Clients.Composite
 
         public async Task SessionEventAsync(string eventName)
         {
-            foreach (var stream in ReportingStreams) await stream.SessionEventAsync(eventName);
+            foreach (var stream in ReportingStreams)
+            {
+                await stream.SessionEventAsync(eventName);
+            }
         }
 
         public async Task SessionEventAsync(string eventName, IDictionary<string, string> parameters)
         {
-            foreach (var stream in ReportingStreams) await stream.SessionEventAsync(eventName, parameters);
+            foreach (var stream in ReportingStreams)
+            {
+                await stream.SessionEventAsync(eventName, parameters);
+            }
         }
 
         public async void StartSession()
@@ -676,12 +706,18 @@ namespace WelneVio.Clients.Composite
 
         public async Task StartSessionAsync()
         {
-            foreach (var stream in ReportingStreams) await stream.StartSessionAsync();
+            foreach (var stream in ReportingStreams)
+            {
+                await stream.StartSessionAsync();
+            }
         }
 
         public async Task EndSessionAsync()
         {
-            foreach (var stream in ReportingStreams) await stream.EndSessionAsync();
+            foreach (var stream in ReportingStreams)
+            {
+                await stream.EndSessionAsync();
+            }
         }
 
         #endregion
@@ -749,7 +785,10 @@ namespace WelneVio.Clients.Composite
 
         public async Task SessionEventAsync(string eventName, PropertySet parameters)
         {
-            foreach (var stream in ReportingStreams) await stream.SessionEventAsync(eventName, parameters);
+            foreach (var stream in ReportingStreams)
+            {
+                await stream.SessionEventAsync(eventName, parameters);
+            }
         }
 
         /// <summary>

@@ -23,7 +23,7 @@ namespace Dalnolia.Phone.Common.UI.Controls
                     return;
                 _lowerValue = value;
                 _upperValue = Math.Max(_upperValue, value);
-                OnRangeChanged();
+                RangeChanged?.Invoke(this, EventArgs.Empty);
             }
         }
 
@@ -37,17 +37,11 @@ namespace Dalnolia.Phone.Common.UI.Controls
                     return;
                 _upperValue = value;
                 _lowerValue = Math.Min(_lowerValue, value);
-                OnRangeChanged();
+                RangeChanged?.Invoke(this, EventArgs.Empty);
             }
         }
 
         /// <summary>Raised when the lower or the upper thumb moves.</summary>
         public event EventHandler RangeChanged;
-
-        private void OnRangeChanged()
-        {
-            var handler = RangeChanged;
-            if (handler != null) handler(this, EventArgs.Empty);
-        }
     }
 }

@@ -1,8 +1,9 @@
 // Stand-in for Windows.UI.Xaml.Controls' item lists, text box and selectors: plain objects keeping
 // their items, selection and text. Each item gets the content its template builds, or a text of its
-// DisplayMemberPath property or else of the item (with the item as DataContext and the list as parent); no item containers
-// are generated (nothing is rendered) but a ListBox's: each item's content in a ListBoxItem (the list its parent), which gets
-// the style its ItemContainerStyleSelector selects. The ItemsPanel is only kept.
+// DisplayMemberPath property or else of the item (with the item as DataContext and the list as
+// parent); no item containers are generated (nothing is rendered) but a ListBox's: each item's content
+// in a ListBoxItem (the list its parent), which gets the style its ItemContainerStyleSelector selects.
+// The ItemsPanel is only kept.
 using System;
 using System.Collections;
 using System.Collections.Generic;
