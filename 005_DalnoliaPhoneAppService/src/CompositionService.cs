@@ -110,7 +110,8 @@ namespace Dalnolia.Phone.AppService
             // because Last() needs at least one clip.
             var last = composition.Clips.Last();
             // How far the last clip overshoots the target length. For a clip ending at 12s with a
-            // 10s length, diff is 2s and 2s more is trimmed from its end.
+            // 10s length, diff is 2s and 2s more is trimmed from its end. A clip that ends within the
+            // length is left as it is.
             var diff = last.EndTimeInComposition - length.Value;
             // If the overshoot uses up the whole trimmed duration, the clip is removed instead of
             // being trimmed to zero or less.
@@ -118,7 +119,7 @@ namespace Dalnolia.Phone.AppService
             {
                 composition.Clips.Remove(last);
             }
-            else
+            else if (diff > TimeSpan.Zero)
             {
                 last.TrimTimeFromEnd = last.TrimTimeFromEnd + diff;
             }
@@ -315,9 +316,8 @@ namespace Dalnolia.Phone.AppService
 
         public async Task CleanupPublishedVideoAsync(PublishedVideo publishedVideo)
         {
-            // StartNew with an async lambda returns a Task<Task>. Awaiting it waits only until the
-            // lambda reaches its first await, not until both deletions finish, and errors from the
-            // deletes are not seen here.
+            // StartNew with an async lambda returns a Task<Task>; Unwrap waits until both deletions
+            // finish and passes on their errors.
             await Task.Factory.StartNew(async () =>
             {
                 var file = await StorageFile.GetFileFromPathAsync(publishedVideo.Path);
@@ -328,7 +328,7 @@ namespace Dalnolia.Phone.AppService
                 // delete always has a file to remove.
                 var thumb = await folder.CreateFileAsync(publishedVideo.ThumbnailFilename, CreationCollisionOption.OpenIfExists);
                 await thumb.DeleteAsync(StorageDeleteOption.PermanentDelete);
-            });
+            }).Unwrap();
 
             var token = publishedVideo.Token;
             // The token is cleared before the usage check, so that this video no longer counts as

@@ -60,6 +60,7 @@ namespace Dalnolia.Tests
             Assert.Equal(TimeSpan.FromSeconds(5), prepared.Clips[1].TrimTimeFromEnd);
             Assert.Equal(TimeSpan.FromSeconds(15), prepared.Duration);
             Assert.Equal(TimeSpan.FromSeconds(30), composition.Duration);
+            Assert.Equal(TimeSpan.FromSeconds(30), _service.PrepareComposition(composition, TimeSpan.FromSeconds(40)).Duration);
         }
 
         [Fact]
