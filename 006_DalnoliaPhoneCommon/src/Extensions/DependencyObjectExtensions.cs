@@ -8,7 +8,7 @@ namespace Dalnolia.Phone.Common.Extensions
         /// <summary>
         /// This is a depth-first search of the visual tree that returns the first match. A null or
         /// empty childName matches the first element of type T. A named search also needs a
-        /// FrameworkElement with exactly that Name.
+        /// FrameworkElement with exactly that Name, and goes on below a T whose name does not match.
         /// </summary>
         public static T FindChild<T>(this DependencyObject parent, string childName) where T : DependencyObject
         {
@@ -25,8 +25,6 @@ namespace Dalnolia.Phone.Common.Extensions
                 T childType = child as T;
                 if (childType == null)
                 {
-                    // The search only goes down into children that are not of type T. A T whose
-                    // name does not match is skipped, along with its whole subtree.
                     foundChild = FindChild<T>(child, childName);
 
                     if (foundChild != null)
@@ -37,7 +35,14 @@ namespace Dalnolia.Phone.Common.Extensions
                     var frameworkElement = child as FrameworkElement;
 
                     if (frameworkElement == null || frameworkElement.Name != childName)
+                    {
+                        foundChild = FindChild<T>(child, childName);
+
+                        if (foundChild != null)
+                            break;
+
                         continue;
+                    }
 
                     foundChild = (T)child;
                     break;

@@ -13,13 +13,14 @@ namespace Dalnolia.Phone.Common.Extensions
             new PropertyMetadata(false));
 
         /// <summary>
-        /// Setting the value to false does not unhook the handler. Setting it to true again adds
-        /// another subscription, so ScrollIntoView then runs once per subscription.
+        /// Setting the value to false unhooks the handler, and setting it to true again hooks it
+        /// once.
         /// </summary>
         public static void SetScrollToSelected(ListBox listBox, bool value)
         {
             listBox.SetValue(ScrollToSelectedProperty, value);
 
+            listBox.SelectionChanged -= ListBoxOnSelectionChanged;
             if (value)
             {
                 listBox.SelectionChanged += ListBoxOnSelectionChanged;
@@ -34,11 +35,10 @@ namespace Dalnolia.Phone.Common.Extensions
         private static void ListBoxOnSelectionChanged(object sender, SelectionChangedEventArgs args)
         {
             var listBox = sender as ListBox;
-            if (listBox == null)
+            // When the selection is cleared, SelectedItem is null and there is nothing to scroll to.
+            if (listBox == null || listBox.SelectedItem == null)
                 return;
 
-            // When the selection is cleared, SelectedItem is null, and that null is passed to
-            // ScrollIntoView as it stands.
             listBox.ScrollIntoView(listBox.SelectedItem);
         }
     }
