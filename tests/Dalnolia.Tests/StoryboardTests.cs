@@ -263,6 +263,7 @@ namespace Dalnolia.Tests
             var storyboard = Open();
             Choose(() => Click(storyboard, "Add"), Video(4));
             var seek = TimeSpan.Zero;
+            var previewed = TimeSpan.Zero;
             Phone.Answer<MediaClipEditDialogView>(() => Tap(storyboard, 0, "Thumbnail"), d =>
             {
                 Phone.Click(d, "TrimTitle");
@@ -274,6 +275,8 @@ namespace Dalnolia.Tests
                     trim.UpperValue = 300;
                     trim.UpperValue = 3000;
                 });
+                // The preview plays the trimmed part only.
+                previewed = Find<MediaElement>(Find<CustomMediaPlayerView>(d, "PreviewElement"), "PlayerElement").NaturalDuration.TimeSpan;
                 // Moving the position thumb seeks the trimmed preview.
                 trim.PerformDrag(() => trim.Value = 2000);
                 seek = Find<CustomMediaPlayerView>(d, "PreviewElement").PlayerPosition;
@@ -289,6 +292,7 @@ namespace Dalnolia.Tests
             var clip = Assert.Single(SavedComposition().Clips);
             Assert.Equal(new[] { 0.3, 1, 0.5 }, new[] { clip.TrimTimeFromStart.TotalSeconds, clip.TrimTimeFromEnd.TotalSeconds, clip.Volume });
             Assert.Equal(1.7, seek.TotalSeconds, 1);
+            Assert.Equal(TimeSpan.FromSeconds(2.7), previewed);
             Assert.Equal("2", clip.UserData[Keys.SelectedEffect]);
             Assert.Equal("VintageFilter.VintageEffect", Assert.Single(clip.VideoEffectDefinitions).ActivatableClassId);
         }

@@ -177,7 +177,8 @@ namespace Dalnolia.Phone.App.ViewModels.Editing
         }
 
         /// <summary>
-        /// Keeps the preview clip's start trim equal to the lower thumb in milliseconds.
+        /// Keeps the preview clip's start trim equal to the lower thumb in milliseconds, and
+        /// regenerates the preview.
         /// </summary>
         public void OnLowerValueChanged()
         {
@@ -188,6 +189,7 @@ namespace Dalnolia.Phone.App.ViewModels.Editing
 
             this._previewClip.TrimTimeFromStart = TimeSpan.FromMilliseconds(
                 this.LowerValue);
+            this.UpdatePreview();
         }
 
         private double _upperValue;
@@ -222,6 +224,7 @@ namespace Dalnolia.Phone.App.ViewModels.Editing
             // UpperValue 8000 trim 2000 ms.
             this._previewClip.TrimTimeFromEnd = TimeSpan.FromMilliseconds(
                 this.Maximum - this.UpperValue);
+            this.UpdatePreview();
         }
 
         /// <summary>
