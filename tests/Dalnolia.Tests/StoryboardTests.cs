@@ -320,14 +320,20 @@ namespace Dalnolia.Tests
         {
             var storyboard = Open();
             Choose(() => Click(storyboard, "Add"), Video(4));
+            var preview = MediaElementState.Closed;
             Phone.Answer<TransitionEditDialogView>(() => OnClip<Button>(storyboard, 0, "Transition").PerformClick(), d =>
             {
+                var player = Find<CustomMediaPlayerView>(d, "PreviewElement");
+                PlayPause(player);
+                // The paused preview opens again with the chosen transition.
                 Select<Transition>(d, "AvailableTransitions", t => t.Id == (int)TransitionType.CrossFade);
+                preview = Find<MediaElement>(player, "PlayerElement").CurrentState;
                 Find<Slider>(d, "Duration").Value = 1.5;
                 Phone.Click(d, "Confirm");
             });
 
             var clip = Assert.Single(SavedComposition().Clips);
+            Assert.Equal(MediaElementState.Opening, preview);
             Assert.Equal(new[] { "1", "1.5" }, new[] { clip.UserData["Transition"], clip.UserData["TransitionDuration"] });
             Assert.Equal(new[] { EffectsService.EffectTypes.TransitionBegin, EffectsService.EffectTypes.TransitionEnd },
                 clip.VideoEffectDefinitions.Select(e => e.Properties[EffectsService.PropertyKeys.Type]));

@@ -124,6 +124,12 @@ namespace Dalnolia.Phone.App.ViewModels.Editing
 
                 _selectedAvailableTransition = value;
 
+                // The first selection, in LoadTransitions, comes before the preview clip exists.
+                if (_previewClip != null)
+                {
+                    UpdatePreview();
+                }
+
                 NotifyOfPropertyChange("SelectedAvailableTransition");
             }
         }
@@ -174,6 +180,9 @@ namespace Dalnolia.Phone.App.ViewModels.Editing
 
         private void UpdatePreview()
         {
+            // The preview clip takes the chosen transition and duration first, as Apply gives them.
+            Apply(new MediaClipViewModel(_previewClip));
+
             // Preview is rendered at 480 by 270, twice a 240 by 135 base, keeping a 16:9 ratio.
             // Requires the attached view to implement IPreviewDialogView.
             PreviewDialogView.UpdateSource(_previewComposition.GeneratePreviewMediaStreamSource(240 * 2, 135 * 2));
