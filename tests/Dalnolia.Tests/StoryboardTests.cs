@@ -377,11 +377,12 @@ namespace Dalnolia.Tests
             var storyboard = Open();
             Choose(() => Click(storyboard, "Add"), Video(4));
             PreviewDialogView preview = null;
+            CustomMediaPlayerView player = null;
             var states = new MediaElementState[2];
             Phone.Answer<PreviewDialogView>(() => Phone.Click(Phone.Page<Page>(), "Preview"), d =>
             {
                 preview = d;
-                var player = Find<CustomMediaPlayerView>(d, "MediaPlayer");
+                player = Find<CustomMediaPlayerView>(d, "MediaPlayer");
                 var element = Find<MediaElement>(player, "PlayerElement");
                 Assert.Equal(TimeSpan.FromSeconds(4), element.NaturalDuration.TimeSpan);
                 states[0] = element.CurrentState;
@@ -391,6 +392,8 @@ namespace Dalnolia.Tests
             });
             Assert.Equal(new[] { MediaElementState.Playing, MediaElementState.Paused }, states);
             Assert.False(((Popup)preview.Parent).IsOpen);
+            // The closed player's position no longer ticks.
+            Assert.False(player.PositionTimerEnabled);
         }
     }
 }

@@ -51,6 +51,11 @@ namespace Dalnolia.Phone.App.Views
         private void OnUnloaded(object sender, RoutedEventArgs routedEventArgs)
         {
             Window.Current.VisibilityChanged -= OnWindowVisibilityChanged;
+            // OnLoaded adds the handlers and makes new timers on each load.
+            Position.RemoveHandler(PointerPressedEvent, new PointerEventHandler(OnPositionPressed));
+            Position.RemoveHandler(PointerCaptureLostEvent, new PointerEventHandler(OnPositionCaptureLost));
+            _positionUpdateTimer.Stop();
+            _controlsStateTimer.Stop();
         }
 
         private void OnWindowVisibilityChanged(object sender, VisibilityChangedEventArgs args)

@@ -104,6 +104,13 @@ namespace Windows.UI.Xaml
             list.Add((Delegate)handler);
         }
 
+        public void RemoveHandler(RoutedEvent routedEvent, object handler)
+        {
+            List<Delegate> list;
+            if (_handlers != null && _handlers.TryGetValue(routedEvent, out list))
+                list.Remove((Delegate)handler);
+        }
+
         /// <summary>Stand-in hook: the user's finger presses this element, makes the move, and lifts.</summary>
         public void PerformDrag(Action move)
         {
