@@ -268,10 +268,9 @@ namespace Dalnolia.Phone.App.Views
         }
 
         /// <summary>
-        /// Tracks visibility for tap toggling; it starts false, so the controls are shown at load
-        /// but the first tap calls OpenControls.
+        /// Tracks visibility for tap toggling; it starts true, as the controls are shown at load.
         /// </summary>
-        bool _controlsShown;
+        bool _controlsShown = true;
         private void OnPlayerTapped(object sender, TappedRoutedEventArgs e)
         {
             if (_controlsShown)
