@@ -85,9 +85,9 @@ namespace Dalnolia.Phone.App.Views.Editing
             if (element == null)
                 return false;
 
-            // The position is relative to the item's parent panel, so it is compared directly
-            // against the list's visible width.
-            var elementPosition = element.TransformToVisual((UIElement) element.Parent).TransformPoint(new Windows.Foundation.Point());
+            // The position is relative to the list itself, so the scroll offset counts, and it is
+            // compared directly against the list's visible width.
+            var elementPosition = element.TransformToVisual(Clips).TransformPoint(new Windows.Foundation.Point());
             // For example, a 300-wide item counts as 225 wide for the right-edge check.
             var realWidth = element.ActualWidth - 75;   // Subtract the Playhead size.
         
