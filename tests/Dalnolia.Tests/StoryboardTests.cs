@@ -263,6 +263,7 @@ namespace Dalnolia.Tests
             var storyboard = Open();
             Choose(() => Click(storyboard, "Add"), Video(4));
             var seek = TimeSpan.Zero;
+            var previewed = TimeSpan.Zero;
             Phone.Answer<MediaClipEditDialogView>(() => Tap(storyboard, 0, "Thumbnail"), d =>
             {
                 Phone.Click(d, "TrimTitle");
@@ -274,6 +275,8 @@ namespace Dalnolia.Tests
                     trim.UpperValue = 300;
                     trim.UpperValue = 3000;
                 });
+                // The preview plays the trimmed part only.
+                previewed = Find<MediaElement>(Find<CustomMediaPlayerView>(d, "PreviewElement"), "PlayerElement").NaturalDuration.TimeSpan;
                 // Moving the position thumb seeks the trimmed preview.
                 trim.PerformDrag(() => trim.Value = 2000);
                 seek = Find<CustomMediaPlayerView>(d, "PreviewElement").PlayerPosition;
@@ -289,6 +292,7 @@ namespace Dalnolia.Tests
             var clip = Assert.Single(SavedComposition().Clips);
             Assert.Equal(new[] { 0.3, 1, 0.5 }, new[] { clip.TrimTimeFromStart.TotalSeconds, clip.TrimTimeFromEnd.TotalSeconds, clip.Volume });
             Assert.Equal(1.7, seek.TotalSeconds, 1);
+            Assert.Equal(TimeSpan.FromSeconds(2.7), previewed);
             Assert.Equal("2", clip.UserData[Keys.SelectedEffect]);
             Assert.Equal("VintageFilter.VintageEffect", Assert.Single(clip.VideoEffectDefinitions).ActivatableClassId);
         }
@@ -316,14 +320,20 @@ namespace Dalnolia.Tests
         {
             var storyboard = Open();
             Choose(() => Click(storyboard, "Add"), Video(4));
+            var preview = MediaElementState.Closed;
             Phone.Answer<TransitionEditDialogView>(() => OnClip<Button>(storyboard, 0, "Transition").PerformClick(), d =>
             {
+                var player = Find<CustomMediaPlayerView>(d, "PreviewElement");
+                PlayPause(player);
+                // The paused preview opens again with the chosen transition.
                 Select<Transition>(d, "AvailableTransitions", t => t.Id == (int)TransitionType.CrossFade);
+                preview = Find<MediaElement>(player, "PlayerElement").CurrentState;
                 Find<Slider>(d, "Duration").Value = 1.5;
                 Phone.Click(d, "Confirm");
             });
 
             var clip = Assert.Single(SavedComposition().Clips);
+            Assert.Equal(MediaElementState.Opening, preview);
             Assert.Equal(new[] { "1", "1.5" }, new[] { clip.UserData["Transition"], clip.UserData["TransitionDuration"] });
             Assert.Equal(new[] { EffectsService.EffectTypes.TransitionBegin, EffectsService.EffectTypes.TransitionEnd },
                 clip.VideoEffectDefinitions.Select(e => e.Properties[EffectsService.PropertyKeys.Type]));
@@ -367,11 +377,12 @@ namespace Dalnolia.Tests
             var storyboard = Open();
             Choose(() => Click(storyboard, "Add"), Video(4));
             PreviewDialogView preview = null;
+            CustomMediaPlayerView player = null;
             var states = new MediaElementState[2];
             Phone.Answer<PreviewDialogView>(() => Phone.Click(Phone.Page<Page>(), "Preview"), d =>
             {
                 preview = d;
-                var player = Find<CustomMediaPlayerView>(d, "MediaPlayer");
+                player = Find<CustomMediaPlayerView>(d, "MediaPlayer");
                 var element = Find<MediaElement>(player, "PlayerElement");
                 Assert.Equal(TimeSpan.FromSeconds(4), element.NaturalDuration.TimeSpan);
                 states[0] = element.CurrentState;
@@ -381,6 +392,8 @@ namespace Dalnolia.Tests
             });
             Assert.Equal(new[] { MediaElementState.Playing, MediaElementState.Paused }, states);
             Assert.False(((Popup)preview.Parent).IsOpen);
+            // The closed player's position no longer ticks.
+            Assert.False(player.PositionTimerEnabled);
         }
     }
 }

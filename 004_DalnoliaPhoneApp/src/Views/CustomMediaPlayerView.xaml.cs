@@ -51,6 +51,11 @@ namespace Dalnolia.Phone.App.Views
         private void OnUnloaded(object sender, RoutedEventArgs routedEventArgs)
         {
             Window.Current.VisibilityChanged -= OnWindowVisibilityChanged;
+            // OnLoaded adds the handlers and makes new timers on each load.
+            Position.RemoveHandler(PointerPressedEvent, new PointerEventHandler(OnPositionPressed));
+            Position.RemoveHandler(PointerCaptureLostEvent, new PointerEventHandler(OnPositionCaptureLost));
+            _positionUpdateTimer.Stop();
+            _controlsStateTimer.Stop();
         }
 
         private void OnWindowVisibilityChanged(object sender, VisibilityChangedEventArgs args)
@@ -263,10 +268,9 @@ namespace Dalnolia.Phone.App.Views
         }
 
         /// <summary>
-        /// Tracks visibility for tap toggling; it starts false, so the controls are shown at load
-        /// but the first tap calls OpenControls.
+        /// Tracks visibility for tap toggling; it starts true, as the controls are shown at load.
         /// </summary>
-        bool _controlsShown;
+        bool _controlsShown = true;
         private void OnPlayerTapped(object sender, TappedRoutedEventArgs e)
         {
             if (_controlsShown)
