@@ -255,6 +255,15 @@ namespace Dalnolia.Tests
             Phone.Answer<MediaClipEditDialogView>(() => Tap(storyboard, 0, "Thumbnail"), d => Phone.Click(d, "Cancel"));
             Choose(() => Click(storyboard, "Add"), Video(1));
             Assert.Equal(3, SavedComposition().Clips.Count);
+            // A pick that comes back while reordering is on (the closing menu tapped away, a clip held) adds its clip once.
+            Phone.Picking(() => Application.RunOnUIThread(async () =>
+            {
+                Phone.Click(await Phone.Next<AddClipContextMenuView>(() => Click(storyboard, "Add")), "Choose");
+                Tap(storyboard, 0, "Thumbnail");
+                OnClip<UIElement>(storyboard, 0, "Thumbnail").PerformHold(HoldingState.Started);
+            }), Video(1));
+            Assert.True(timeline.ReorderEnabled);
+            Assert.Equal(4, SavedComposition().Clips.Count);
         }
 
         [Fact]

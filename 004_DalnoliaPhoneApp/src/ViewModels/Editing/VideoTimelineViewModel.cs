@@ -159,10 +159,10 @@ namespace Dalnolia.Phone.App.ViewModels.Editing
 
                         addedClips.Add(viewModel);
 
-                        // The composition is updated before the bindable list because
-                        // ReorderEnabled may be true here, and the list handler would otherwise
-                        // insert the same clip again.
-                        _composition.Clips.Insert(insertionIndex, mediaClip);
+                        // ReorderEnabled may be true here, and then the list handler inserts the
+                        // clip into the composition, so it is inserted here only otherwise.
+                        if (!ReorderEnabled)
+                            _composition.Clips.Insert(insertionIndex, mediaClip);
                         Clips.Insert(insertionIndex, viewModel);
                         insertionIndex++;
 
