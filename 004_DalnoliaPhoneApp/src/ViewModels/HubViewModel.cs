@@ -59,9 +59,10 @@ namespace Dalnolia.Phone.App.ViewModels {
         }
         public
         void OnSelectedSectionChanged() {
-            // IndexOf gives -1 when the selection is null or not in Sections, and the constructor
-            // would then index Sections with -1.
-            _lastSectionIndex = Sections.IndexOf (SelectedSection);
+            // A null selection, as the binding may set while the page is left, keeps the last
+            // index: IndexOf would give -1, and the constructor would then index Sections with it.
+            if (SelectedSection != null)
+                _lastSectionIndex = Sections.IndexOf (SelectedSection);
         }
 
         public
