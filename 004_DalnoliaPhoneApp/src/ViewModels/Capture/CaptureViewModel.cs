@@ -179,10 +179,10 @@ namespace Dalnolia.Phone.App.ViewModels.Capture
             }
             else
             {
-                // A running recording is stopped before the hardware is released, so the file is
-                // finalized and the shot is added to the list.
-                if (CurrentState == CaptureState.Capturing)
-                    ToggleRecord();
+                // A running recording is stopped, and the stop awaited, before the hardware is
+                // released, so the file is finalized and the shot is added to the list.
+                if (CurrentState == CaptureState.Capturing && !_busy)
+                    await StopCaptureAsync();
 
                 await CloseHardwareAsync();
             }
