@@ -399,6 +399,7 @@ namespace Dalnolia.Phone.App.ViewModels.Capture
             _currentCapture.ShotNumber = RecordedVideos.Count + 1;
             _currentCapture.Length = CurrentDuration;
             RecordedVideos.Add(_currentCapture);
+            CurrentDuration = TimeSpan.Zero;
             // The hint after recording appears only after the first shot, and it is hidden again
             // from the second shot on.
             ShowRecordInstructions = RecordedVideos.Count == 1;
@@ -628,9 +629,8 @@ namespace Dalnolia.Phone.App.ViewModels.Capture
         private TimeSpan _currentDuration;
 
         /// <summary>
-        /// This is the sum of the finished shots plus the running one. CurrentDuration is not reset
-        /// after a stop, so the last shot's length is counted twice until the next recording or a
-        /// retake resets it.
+        /// This is the sum of the finished shots plus the running one. CurrentDuration is reset once
+        /// a stopped shot is in the list, so no shot is counted twice.
         /// </summary>
         public TimeSpan TotalDuration => RecordedVideos.Aggregate(TimeSpan.Zero, (t, recordedVideo) => t + recordedVideo.Length) + CurrentDuration;
 
