@@ -390,10 +390,10 @@ namespace Dalnolia.Phone.App.ViewModels.Editing
           renderStage = await composition.RenderToFileAsync(file, MediaTrimmingPreference.Precise, profile).AsTask(_cancellationSource.Token, progress);
         }
 
-        // Any failure reason other than None ends the export here, before a published video is
-        // recorded or the Completed state is shown.
+        // Any failure reason other than None fails the export here, before a published video is
+        // recorded or the Completed state is shown, so the caller reports the export error.
         if (renderStage != TranscodeFailureReason.None)
-          return;
+          throw new InvalidOperationException("The render failed: " + renderStage);
 
         // Track the successful publish
         ViewModelService.AnalyticsService.SessionEvent("Movie published", new Dictionary<string, string>
