@@ -74,14 +74,13 @@ namespace Dalnolia.Phone.App.Extensions
         //
         public static long ToUnixTime(this DateTime time)
         {
-            // Compared by ticks regardless of Kind, so a local time is treated as if it were UTC
-            // here.
-            if (time < UnixEpoch)
+            // Unspecified or local times are converted to UTC first, as ToRelativeDescription does.
+            if (time.ToUniversalTime() < UnixEpoch)
             {
                 throw new ArgumentException($"time cannot be less than Unix Epoch of {UnixEpoch}");
             }
 
-            var delta = time - UnixEpoch;
+            var delta = time.ToUniversalTime() - UnixEpoch;
 
             // Fractions of a second are truncated; 90.9 seconds after the epoch gives 90.
             return (long)delta.TotalSeconds;
