@@ -2,6 +2,7 @@ using System;
 using Windows.ApplicationModel.DataTransfer;
 using Windows.Storage;
 using Windows.Storage.Streams;
+using Windows.UI.Popups;
 using Caliburn.Micro;
 using Dalnolia.Phone.App.Resources;
 using Dalnolia.Phone.App.Views.Capture;
@@ -22,7 +23,7 @@ namespace Dalnolia.Phone.App.ViewModels.Capture
 
         /// <summary>
         /// async void so the override matches the base; any failure opening or playing the file is
-        /// swallowed and the player stays empty.
+        /// reported with the app's error dialog, and the player stays empty.
         /// </summary>
         protected override async void OnViewLoaded(object view)
         {
@@ -39,6 +40,7 @@ namespace Dalnolia.Phone.App.ViewModels.Capture
             }
             catch
             {
+                await new MessageDialog(AppResources.AppUnknownError, AppResources.ApplicationErrorTitle).ShowAsync();
             }
         }
 
