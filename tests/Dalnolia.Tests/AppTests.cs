@@ -16,6 +16,7 @@ using Windows.ApplicationModel.Store;
 using Windows.Phone.UI.Input;
 using Windows.Foundation;
 using Windows.UI.Input;
+using Windows.UI.ViewManagement;
 using Windows.UI.Xaml;
 using Windows.UI.Xaml.Controls;
 using Windows.UI.Xaml.Controls.Primitives;
@@ -32,6 +33,8 @@ namespace Dalnolia.Tests
             var hub = Phone.Start();
             var vm = Assert.IsType<HubViewModel>(hub.DataContext);
             Assert.True(vm.IsActive);
+            // The loaded page hides the phone's status bar.
+            Assert.False(StatusBar.GetForCurrentView().IsVisible);
             Assert.IsType<NewProjectView>(vm.Sections[0].GetView());
             Assert.True(vm.Sections.All(s => s.IsActive));
             // The projects and videos sections show their names above them; the new-project section has no header.
