@@ -13,6 +13,7 @@ using WelneVio.Internals.Queuing;
 using WelneVio.Internals.Queuing.Durability;
 using WelneVio.Models.Common;
 using System.Threading;
+using System.Threading.Tasks;
 using WelneVio.Internals.DataProviders;
 using WelneVio.Internals.OptOut;
 using WelneVio.Models.Exceptions;
@@ -88,7 +89,8 @@ namespace WelneVio
 
         /// <summary>
         /// This is the UTC time at which the current session started. It is null until SetUpEvents
-        /// runs, and while it is null the next resume or activation always starts a session.
+        /// runs and after the window is deactivated, and while it is null the next resume or
+        /// activation always starts a session.
         /// </summary>
         static long? TimeActivated = null;
 
@@ -307,17 +309,17 @@ namespace WelneVio
             }
         }
 
-        async void SaveState()
+        async Task SaveState()
         {
             try
             {
                 await PersistenceManager.Instance.PersistQueues().ConfigureAwait(false);
             }
-            catch (AggregateException ex)
+            catch (Exception ex)
             {
-                // Only AggregateException is caught here. Any other exception from PersistQueues
-                // escapes this async void method.
-                LoggingManager.Instance.LogError("Error persisting queues to disk", ex.Flatten());
+                // An awaited failure arrives unwrapped, so any exception from PersistQueues is
+                // logged here.
+                LoggingManager.Instance.LogError("Error persisting queues to disk", ex);
             }
         }
 
@@ -369,7 +371,7 @@ namespace WelneVio
             PersistenceManager.Instance.Start();
         }
 
-        void SuspendInternal()
+        async Task SuspendInternal()
         {
             LoggingManager.Instance.Log(InternalLogLevel.Debug, "Suspending SDK");
 
@@ -377,9 +379,8 @@ namespace WelneVio
             // ending session.
             Instance._client.AppSuspend();
             Instance._client.EndSession();
-            // SaveState is async void and is not awaited, so the persistence manager may be
-            // stopped before the write finishes.
-            SaveState();
+            // The queues are written before the persistence manager is stopped.
+            await SaveState();
             PersistenceManager.Instance.Stop();
         }
 
@@ -789,7 +790,7 @@ namespace WelneVio
 
                 //Have to include this here because we miss the original Navigated event on startup otherwise; the listener doesn't get setup fast enough
                 if (frame.Content != null)
-                    Instance._client.EnterPage(frame.Content.GetType().ToString());
+                    Instance._client.EnterPage(frame.Content.GetType().Name);
 
                 frame.Navigated += (sender, args) =>
                 {
@@ -915,12 +916,12 @@ namespace WelneVio
         {
             ResumeInternal();
         }
-        void OnSuspendingInternal(object sender, Windows.ApplicationModel.SuspendingEventArgs suspendingEventArgs)
+        async void OnSuspendingInternal(object sender, Windows.ApplicationModel.SuspendingEventArgs suspendingEventArgs)
         {
-            // The suspending deferral keeps the app alive until SuspendInternal returns. The
-            // asynchronous queue save it starts is not covered by the deferral.
+            // The suspending deferral keeps the app alive until SuspendInternal, with its queue
+            // save, has finished.
             var deffered = suspendingEventArgs.SuspendingOperation.GetDeferral();
-            SuspendInternal();
+            await SuspendInternal();
             deffered.Complete();
         }
 
@@ -938,13 +939,13 @@ namespace WelneVio
                         {
                             window.Activated += (sender, e) =>
                             {
-                                // Deactivation ends the session without resetting TimeActivated.
-                                // Reactivation within the inactivity window therefore does not
-                                // start a new one.
+                                // Deactivation ends the session and clears TimeActivated, so the
+                                // next resume or activation starts a new one.
                                 if (e.WindowActivationState == CoreWindowActivationState.Deactivated)
                                 {
                                     /* Window is get hidden, probaby a phonecall */
                                     Instance._client.EndSession();
+                                    TimeActivated = null;
                                 }
 
                                 // Only code and pointer activations count; other activation states

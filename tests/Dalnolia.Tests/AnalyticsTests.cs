@@ -9,6 +9,7 @@ using System.Text.RegularExpressions;
 using System.Threading;
 using Dalnolia.Phone.AppService;
 using WelneVio;
+using WelneVio.Clients.Composite;
 using WelneVio.Clients.Instance;
 using WelneVio.Internals;
 using WelneVio.Internals.DataProviders;
@@ -111,6 +112,18 @@ namespace Dalnolia.Tests
             Assert.Equal(1, Count("/api/v2/session/event", "{\"Key\":\"Clips\",\"Value\":\"3\"}"));
             Assert.Equal(1, Count("/api/v2/log", "\"Message\":\"Publish Export\""));
             Assert.Equal(1, Count("/api/v2/session", "\"ApiKey\":\"YOUR-WELNEVIO-APP-ID\""));
+            Assert.Equal(0, Count("/api/v2/session", "\"IpAddress\":\"Unknown\""));
+        }
+
+        [Fact]
+        public void AwaitedFatalIsQueuedWhenItCompletes()
+        {
+            var queue = QueueFactory.GetBuffer<OutboundMessage>();
+            var client = new CompositeClient("key", queue, DataProviders.Instance);
+            client.StartSession();
+            client.FatalAsync("Crash").Wait();
+
+            Assert.Equal(2, queue.Count);
         }
 
         [Fact]
@@ -155,6 +168,22 @@ namespace Dalnolia.Tests
         }
 
         [Fact]
+        public void MessageThatCannotBeSentIsDroppedPastItsRetries()
+        {
+            var outbound = QueueFactory.GetBuffer<OutboundMessage>();
+            var retries = QueueFactory.GetPriorityQueue<OutboundMessage, int>(100, x => x.SecondsUntilSendable);
+            var manager = NetworkManagerFactory.GetNetworkManager(outbound, retries);
+            // a domain set without its scheme: the send fails before any request is made
+            outbound.Enqueue(new OutboundMessage(new NewSessionEvent { EventName = "last" }, "127.0.0.1:9/api/v2/session/event", "POST") { Attempts = NetworkConstants.MaxRetries });
+            manager.Start();
+
+            Assert.True(WaitFor(() => outbound.Count == 0));
+            Thread.Sleep(NetworkConstants.PollingInterval);
+            manager.Stop();
+            Assert.Equal(0, retries.Count);
+        }
+
+        [Fact]
         public void QueuedMessagesAreSentAfterRestart()
         {
             var queue = QueueFactory.GetDurableBuffer(StoragePaths.OutboundQueueFolder, Constants.OutboundQueueFile);
@@ -175,6 +204,21 @@ namespace Dalnolia.Tests
             CoreApplication.ComeBack();
 
             Assert.True(WaitFor(() => Count("/api/v2/session/event", "\"AppSuspend\"") == 1 && Count("/api/v2/session/end", "") > 0 && Count("/api/v2/session/event", "\"AppResume\"") == 1));
+            // the session ended on leaving; coming back starts a new one
+            Assert.True(WaitFor(() => Count("/api/v2/session", "") == 2));
+        }
+
+        [Fact]
+        public void LeavingSavesTheQueueBeforeTheAppIsSuspended()
+        {
+            Phone.Start();
+            Assert.True(WaitFor(() => AnalyticClient.IsInitialized));
+            CoreApplication.Leave();
+            // a suspended app does not run: what is on disk now is what the next start finds
+            var saved = Directory.GetFiles(Root, "msgs-*", SearchOption.AllDirectories).Select(File.ReadAllText).ToArray();
+            CoreApplication.ComeBack();
+
+            Assert.Contains(saved, f => f.Contains("\"AppSuspend\""));
         }
 
         [Fact]

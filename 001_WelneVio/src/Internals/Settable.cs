@@ -81,7 +81,8 @@ namespace WelneVio.Internals
 
             // Uses the default equality comparer, so reference types without Equals overrides
             // compare by reference.
-            if(EqualityComparer<T>.Default.Equals(Value, value))
+            // The first set, from the constructor, has no current value to compare with.
+            if(_values.Count > 0 && EqualityComparer<T>.Default.Equals(Value, value))
                 return false;
             
             try

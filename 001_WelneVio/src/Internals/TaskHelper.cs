@@ -25,8 +25,10 @@ namespace WelneVio.Internals
 
         public static Task None()
         {
-            // The returned task is never started, so awaiting it does not complete.
-            return new NoTask();
+            // The no-op is run before it is returned, so the task is already complete.
+            var task = new NoTask();
+            task.RunSynchronously();
+            return task;
         }
 
         public static Task<T> Run<T>(Func<T> invoker, CancellationToken cancellationToken)

@@ -545,9 +545,9 @@ namespace WelneVio.Clients.Composite
 
         public async Task FatalAsync(string message, Exception exception, IDictionary<string, string> state)
         {
-            // Goes through the fire-and-forget Log, so this method itself does not await the inner
-            // client.
-            Log(new Log(LogLevel.Fatal, message, exception, state));
+            // Awaits the inner client, so the entry is logged, or its error raised, before this
+            // task completes.
+            await LogAsync(new Log(LogLevel.Fatal, message, exception, state));
         }
 
         public async void Log(Log log)

@@ -39,14 +39,15 @@ namespace WelneVio.Internals.Storage
 				// returned.
 				if (!string.IsNullOrEmpty(searchPattern))
 				{
+					// a leading wildcard matches anywhere in the name
+					var anywhere = searchPattern.StartsWith("*");
 					// remove all wildcard symbols
-					searchPattern = searchPattern.TrimEnd('*');
+					searchPattern = searchPattern.Trim('*').ToLowerInvariant();
 
 					// perform a pseudo-wildcard match
-					var filteredFiles = files.Where(x => x.Name.ToLowerInvariant().StartsWith(searchPattern));
-					// Only trailing asterisks are removed, so a pattern like "a*b" is compared
-					// literally; names are lowercased but the pattern is not, so a pattern with
-					// capitals never matches.
+					var filteredFiles = files.Where(x => anywhere ? x.Name.ToLowerInvariant().Contains(searchPattern) : x.Name.ToLowerInvariant().StartsWith(searchPattern));
+					// Only leading and trailing asterisks are removed, so a pattern like "a*b" is
+					// compared literally; names and pattern are both lowercased.
 					return filteredFiles.Select(x => x.Name).ToArray();
 				}
 				
@@ -187,9 +188,10 @@ namespace WelneVio.Internals.Storage
 			var folder = ApplicationData.Current.LocalFolder;
 
 			StorageFolder x = null;
-			// Only "/" separates segments, and StringSplitOptions.None keeps empty ones, so a
-			// leading, trailing or doubled slash reaches the check below and throws.
-			var folders = path.Split(new[] { "/" }, StringSplitOptions.None);
+			// "/" and "\" (Path.Combine's separator on Windows) both separate segments, and
+			// StringSplitOptions.None keeps empty ones, so a leading, trailing or doubled separator
+			// reaches the check below and throws.
+			var folders = path.Split(new[] { "/", "\\" }, StringSplitOptions.None);
 			foreach (var f in folders)
 			{
 				if (string.IsNullOrWhiteSpace(f))

@@ -5,9 +5,10 @@ namespace WelneVio.Internals.DataProviders.DateTimeImpl
     {
         public Tuple<long, long> GetDateTimeAndUtcOffset()
         {
-            // Now is read twice. The time and the offset can come from slightly different moments,
-            // for example across a daylight-saving change.
-            return new Tuple<long, long>(GetDateTime(), GetUtcOffset());
+            // Now is read once, so the time and the offset match even across a daylight-saving
+            // change.
+            var now = DateTimeOffset.Now;
+            return new Tuple<long, long>(now.Ticks, now.Offset.Ticks);
         }
 
         public long GetDateTime()

@@ -68,11 +68,10 @@ namespace WelneVio.Internals.DataProviders.UserPropertiesImpl
                 if (networkProfile == null || networkProfile.NetworkAdapter == null)
                     return "Disconnected";
 
-                // SingleOrDefault throws if more than one host name matches the adapter; the catch
-                // below then reports "Unknown".
+                // An adapter usually has several host names (IPv4 and IPv6); the first is reported.
                 var host =
                     NetworkInformation.GetHostNames()
-                        .SingleOrDefault(
+                        .FirstOrDefault(
                             hn =>
                                 hn.IPInformation != null
                                 && hn.IPInformation.NetworkAdapter != null

@@ -259,7 +259,11 @@ namespace WelneVio.Internals.Networking.NetworkManagerImpl
                     {
                         //okay, send it off!
                         retryMessage = MessagesNeedingResend.Dequeue();
-                        if (retryMessage != null)
+                        // A retry enqueued since the Peek may have taken the head; it waits out
+                        // its backoff.
+                        if (retryMessage != null && !retryMessage.CanSend)
+                            MessagesNeedingResend.Enqueue(retryMessage, x => x.SecondsUntilSendable);
+                        else if (retryMessage != null)
                         {
                             NetworkSender
                                 .SendMessage(retryMessage, cancellationToken)
@@ -313,7 +317,10 @@ namespace WelneVio.Internals.Networking.NetworkManagerImpl
             // The failure is recorded before enqueuing so the priority uses the delay for the next
             // attempt; the logged values are the ones before this failure.
             message.AttemptFailed();
-            MessagesNeedingResend.Enqueue(message, x => x.SecondsUntilSendable);
+            // A poisoned message, which has exhausted its retries, is dropped as in
+            // HandleApiResponse.
+            if (!message.IsPoisoned)
+                MessagesNeedingResend.Enqueue(message, x => x.SecondsUntilSendable);
             return false;
         }
 

@@ -2,6 +2,7 @@ using System.IO;
 using System.IO.Compression;
 using System.Net.Http;
 using System.Net.Http.Headers;
+using System.Text;
 using WelneVio.Internals.Storage.Serialization;
 
 namespace WelneVio.Internals.Networking.NetworkSenderImpl
@@ -23,6 +24,9 @@ namespace WelneVio.Internals.Networking.NetworkSenderImpl
             using (var jsonSerializedStream = new MemoryStream())
             {
                 serializer.Serialize(jsonSerializedStream, payload);
+                // The "__type" property is stripped as in the plain sender, since the server can't
+                // handle it.
+                var json = Encoding.UTF8.GetBytes(Regex.Replace(Encoding.UTF8.GetString(jsonSerializedStream.ToArray()), string.Empty));
                 jsonSerializedStream.Seek(0, SeekOrigin.Begin); //seek to the beginning
 
                 using (var innerStream = new MemoryStream())
@@ -32,7 +36,7 @@ namespace WelneVio.Internals.Networking.NetworkSenderImpl
                     using (var gzipStream = new GZipStream(innerStream, CompressionMode.Compress, true))
                     {
                         //copy the data into the gzip stream
-                        jsonSerializedStream.CopyTo(gzipStream);
+                        gzipStream.Write(json, 0, json.Length);
                     }
 
                     //copy the gzipped stream into the MemoryStream we'll be submitting

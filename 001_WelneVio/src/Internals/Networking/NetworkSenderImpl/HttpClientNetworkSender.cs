@@ -63,7 +63,9 @@ namespace WelneVio.Internals.Networking.NetworkSenderImpl
 
         public ApiResponse ProcessHttpResponse(HttpResponseMessage responseMessage, OutboundMessage originalMessage)
         {
-            return new ApiResponse()
+            // Only the headers were read; disposing the response releases its connection.
+            using (responseMessage)
+                return new ApiResponse()
                 {
                     HttpStatus = (int)responseMessage.StatusCode,
                     Message = originalMessage,
@@ -93,7 +95,7 @@ namespace WelneVio.Internals.Networking.NetworkSenderImpl
                 var stringData = sr.ReadToEnd();
 
                 //The server can't handle expecting "__type": property, since that's a Microsoft-only thing. So we have to strip it out before converting to a string.
-                stringData = Regex.Replace(stringData, string.Empty, 1);
+                stringData = Regex.Replace(stringData, string.Empty);
                 var httpContent = new StringContent(stringData);
                 httpContent.Headers.ContentType = new MediaTypeHeaderValue(serializer.HttpContentType);
                 return httpContent;

@@ -136,14 +136,16 @@ namespace WelneVio.Internals.Queuing.Durability
         public async Task PersistQueues()
         {
             // Skips the tick if a previous save is still running, so slow storage never stacks
-            // overlapping writes. The check and the set below are separate lock acquisitions, so
-            // two callers arriving together can both pass.
-            if (IsPersisting) return;
+            // overlapping writes. The check and the set are made under one lock, so of two callers
+            // arriving together only one passes.
+            lock (_isPersistingLock)
+            {
+                if (IsPersisting) return;
+                IsPersisting = true;
+            }
 
             try
             {
-                IsPersisting = true;
-
                 var tasks = new List<Task>();
                 
                 foreach (var taker in Caretakers)

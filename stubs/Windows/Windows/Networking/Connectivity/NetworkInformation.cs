@@ -79,7 +79,7 @@ namespace Windows.Networking.Connectivity
         public static IReadOnlyList<HostName> GetHostNames()
         {
             return Interfaces().SelectMany(nic => nic.GetIPProperties().UnicastAddresses
-                    .Where(a => a.Address.AddressFamily == AddressFamily.InterNetwork)
+                    .Where(a => a.Address.AddressFamily == AddressFamily.InterNetwork || a.Address.AddressFamily == AddressFamily.InterNetworkV6)
                     .Select(a => new HostName(a.Address.ToString(), new IPInformation(new NetworkAdapter(nic)))))
                 .ToList();
         }
