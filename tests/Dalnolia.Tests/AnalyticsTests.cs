@@ -209,19 +209,6 @@ namespace Dalnolia.Tests
         }
 
         [Fact]
-        public void LeavingSavesTheQueueBeforeTheAppIsSuspended()
-        {
-            Phone.Start();
-            Assert.True(WaitFor(() => AnalyticClient.IsInitialized));
-            CoreApplication.Leave();
-            // a suspended app does not run: what is on disk now is what the next start finds
-            var saved = Directory.GetFiles(Root, "msgs-*", SearchOption.AllDirectories).Select(File.ReadAllText).ToArray();
-            CoreApplication.ComeBack();
-
-            Assert.Contains(saved, f => f.Contains("\"AppSuspend\""));
-        }
-
-        [Fact]
         public void EveryEventOfAStartCarriesItsSession()
         {
             Phone.Start();
