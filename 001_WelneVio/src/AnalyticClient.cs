@@ -350,8 +350,9 @@ namespace WelneVio
         {
             LoggingManager.Instance.Log(InternalLogLevel.Debug, "Resuming SDK");
 
-            // A new session starts only when no activation time is recorded or the recorded time
-            // is older than Constants.MaxAppInActiveTime. The comparison subtracts UTC values and
+            // A new session starts only when no activation time is recorded (none is after the
+            // window's deactivation) or the recorded time is older than
+            // Constants.MaxAppInActiveTime. The comparison subtracts UTC values and
             // compares the difference with the timespan's Ticks, so GetUtcDateTime is assumed to
             // return tick counts. For example, if the limit is 30 seconds (300,000,000 ticks), a
             // resume 10 seconds after activation keeps the current session and a resume 40 seconds
