@@ -7,6 +7,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
@@ -317,11 +318,16 @@ namespace Dalnolia.Phone.AppService
         public async Task CleanupPublishedVideoAsync(PublishedVideo publishedVideo)
         {
             // StartNew with an async lambda returns a Task<Task>; Unwrap waits until both deletions
-            // finish and passes on their errors.
+            // finish and passes on their errors. A video whose file is already gone has only its
+            // thumbnail left to delete.
             await Task.Factory.StartNew(async () =>
             {
-                var file = await StorageFile.GetFileFromPathAsync(publishedVideo.Path);
-                await file.DeleteAsync();
+                try
+                {
+                    var file = await StorageFile.GetFileFromPathAsync(publishedVideo.Path);
+                    await file.DeleteAsync();
+                }
+                catch (FileNotFoundException) { }
 
                 var folder = await ApplicationData.Current.LocalFolder.CreateFolderAsync("thumbnails", CreationCollisionOption.OpenIfExists);
                 // OpenIfExists creates an empty thumbnail file if none exists, so the following

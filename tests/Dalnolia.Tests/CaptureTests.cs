@@ -36,8 +36,13 @@ namespace Dalnolia.Tests
             var view = OpenCamera();
             var vm = (CaptureViewModel)view.DataContext;
 
-            Phone.Record();
+            // A shot over a second long, so that the total shows it before the retake.
+            Application.RunOnUIThread(HardwareButtons.PressCamera);
+            Application.RunOnUIThread(() => Task.Delay(1600));
+            Application.RunOnUIThread(HardwareButtons.PressCamera);
+            Assert.Equal("0:01", ((TextBlock)view.FindName("TotalDuration")).Text);
             Application.RunOnUIThread(() => Phone.Click(view, "Retake"));
+            Assert.Equal("0:00", ((TextBlock)view.FindName("TotalDuration")).Text);
             Phone.Record();
             Phone.Record();
             Application.RunOnUIThread(() => ItemClick(view, "RecordedVideos", vm.RecordedVideos[0]));

@@ -97,7 +97,22 @@ namespace Dalnolia.Tests
 
             Phone.Answer<MessageDialogView>(() => { row.PerformHold(HoldingState.Started); Phone.Click(row, "Delete"); }, d => Phone.Click(d, "Confirm"));
             Assert.Empty(videos.Videos);
+            Assert.False(File.Exists(Output()));
             Assert.Empty(new PublishedVideosService(new JsonStorageService()).GetAllAsync().Result);
+        }
+
+        [Fact]
+        public void APublishedVideoWhoseFileIsGoneIsDeletedFromTheList()
+        {
+            OpenPublish(5);
+            Publish();
+            File.Delete(Output());
+            var videos = (VideosViewModel)((HubViewModel)Phone.Start().DataContext).Sections[2];
+            var row = (FrameworkElement)videos.Videos.Single().GetView();
+
+            var printed = Phone.Printed(() => Phone.Answer<MessageDialogView>(() => { row.PerformHold(HoldingState.Started); Phone.Click(row, "Delete"); }, d => Phone.Click(d, "Confirm")));
+            Assert.DoesNotContain("MessageDialog", printed);
+            Assert.Empty(videos.Videos);
         }
 
         [Fact]

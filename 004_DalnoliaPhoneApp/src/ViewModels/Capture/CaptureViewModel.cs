@@ -425,6 +425,7 @@ namespace Dalnolia.Phone.App.ViewModels.Capture
             // Pictures library.
             RecordedVideos.Clear();
             CurrentDuration = TimeSpan.Zero;
+            NotifyOfPropertyChange(nameof(TotalDuration));
 
             if (!_hasPreviewStarted)
             {
