@@ -28,8 +28,7 @@ namespace Dalnolia.Phone.Common.Storage
             {
                 storageFile = await ApplicationData.Current.LocalFolder.GetFileAsync(filename);
                 string json = await FileIO.ReadTextAsync(storageFile);
-                string data = json;
-                return JsonConvert.DeserializeObject<T>(data);
+                return JsonConvert.DeserializeObject<T>(json);
             }
             catch (FileNotFoundException)
             {
@@ -51,8 +50,7 @@ namespace Dalnolia.Phone.Common.Storage
             // is used as the file name with a .json suffix, so it must be a valid file name.
             StorageFile storageFile = await ApplicationData.Current.LocalFolder.CreateFileAsync(filename, CreationCollisionOption.OpenIfExists);
             string json = JsonConvert.SerializeObject(value);
-            string data = json;
-            await FileIO.WriteTextAsync(storageFile, data);
+            await FileIO.WriteTextAsync(storageFile, json);
         }
     }
 }
