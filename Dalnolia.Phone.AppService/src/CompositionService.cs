@@ -244,8 +244,7 @@ namespace Dalnolia.Phone.AppService
             background = background ?? backgrounds[0];
             foreground = foreground ?? foregrounds[0];
             font = font ?? _fontsService.GetDefault();
-            // The default font size is derived from the default title length: 5 * 11.5 = 57.5.
-            size = size ?? DefaultLengths.Title * 11.5d;
+            size = size ?? TitlesService.DefaultFontSize;
 
             var imageFile = await _titlesService.CreateTitleImageAsync(filename, text, font, size.Value, foreground.Value, background.Value);
             // Title clips get no permission token because the image is created by the app. Cleanup
