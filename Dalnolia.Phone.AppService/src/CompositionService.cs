@@ -368,8 +368,8 @@ namespace Dalnolia.Phone.AppService
 
             foreach (var token in tokens)
             {
-                var usedInProject = projects.Any(p => p.UsesToken(token)) || publishedVideos.Any(p => p.UsesToken(token));
-                if (usedInProject)
+                var stillUsed = projects.Any(p => p.UsesToken(token)) || publishedVideos.Any(p => p.UsesToken(token));
+                if (stillUsed)
                 {
                     continue;
                 }
