@@ -75,12 +75,12 @@ namespace Dalnolia.Phone.AppService
             AnalyticClient.Error(message, exception, actualState);
         }
 
-        public void InAppPurchaseComplete(string productId, string name)
+        public void InAppPurchaseComplete(string productId, string productName)
         {
             var purchase = new InAppPurchase
             {
                 ProductId = productId,
-                ProductName = name,
+                ProductName = productName,
             };
             AnalyticClient.InAppPurchaseComplete(purchase);
         }
