@@ -21,19 +21,19 @@ namespace Dalnolia.Phone.App.Extensions
     public static class DateTimeExtensions
     {
         // Time Constants
-        private const int Minute = 60;
         /// <summary>
         /// Durations in seconds; a year counts as 365 days and a month as 30 days.
         /// </summary>
+        private const int Minute = 60;
         private const int Hour = 3600;
         private const int Day = 86400;
+        private const int Year = 31536000;
+
+        // Thresholds
         /// <summary>
         /// Keys are exclusive upper bounds on elapsed seconds, and the map is scanned in insertion
         /// order, so entries must stay in ascending order.
         /// </summary>
-        private const int Year = 31536000;
-
-        // Thresholds
         private static readonly Dictionary<long, Func<TimeSpan, string>> Thresholds = new Dictionary<long, Func<TimeSpan, string>>
         {
             { 2, t => AppResources.DateTimeRelativeASecondAgo },
