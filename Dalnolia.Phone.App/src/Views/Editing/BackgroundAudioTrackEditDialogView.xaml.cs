@@ -126,7 +126,7 @@ namespace Dalnolia.Phone.App.Views.Editing
             if (PreviewElement.PositionTimerEnabled)
                 return;
             // The player position is relative to the trim start. For example, Value 7000 with
-            // LowerValue 2000 seeks to 2 s.
+            // LowerValue 2000 seeks to 5 s.
             var position = TrimSlider.Value - TrimSlider.LowerValue;
             PreviewElement.PlayerPosition = TimeSpan.FromMilliseconds(position);
         }
