@@ -261,8 +261,6 @@ namespace Dalnolia.Phone.App
             // already showing.
             _analyticsService.LogLastChanceException(e);
 
-            string explanation = AppResources.AppUnknownError;
-
             if (_showingUnhandledException)
             {
                 return;
@@ -271,7 +269,7 @@ namespace Dalnolia.Phone.App
             // The flag is set only for the lifetime of the awaited dialog; other errors raised
             // meanwhile are logged but not shown.
             _showingUnhandledException = true;
-            await new MessageDialog(explanation, AppResources.ApplicationErrorTitle).ShowAsync();
+            await new MessageDialog(AppResources.AppUnknownError, AppResources.ApplicationErrorTitle).ShowAsync();
             _showingUnhandledException = false;
         }
 
