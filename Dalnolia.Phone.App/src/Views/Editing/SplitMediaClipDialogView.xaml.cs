@@ -113,8 +113,7 @@ namespace Dalnolia.Phone.App.Views.Editing
                 return;
 
             // The split slider maps directly to player time in milliseconds, with no trim offset.
-            var value = SplitSlider.Value;
-            PreviewElement.PlayerPosition = TimeSpan.FromMilliseconds(value);
+            PreviewElement.PlayerPosition = TimeSpan.FromMilliseconds(SplitSlider.Value);
         }
 
         private void OnPlayerPositionChanged(object sender, EventArgs e)
