@@ -307,7 +307,6 @@ namespace Dalnolia.Phone.App.ViewModels.Capture
 
         private async void ShowOpenHardwareFailedAsync()
         {
-            var dialogManager = ViewModelService.WindowManager;
             var message = new MessageDialogViewModel(ViewModelService)
             {
                 Title = AppResources.CaptureOpenHardwareFailTitle,
@@ -315,7 +314,7 @@ namespace Dalnolia.Phone.App.ViewModels.Capture
                 ShowCancel = false,
                 ConfirmLabel = AppResources.CaptureOpenHardwareFailConfirm
             };
-            await dialogManager.ShowConfirmationDialogAsync(message);
+            await ViewModelService.WindowManager.ShowConfirmationDialogAsync(message);
             Navigate.ToHome();
         }
         #endregion
@@ -443,8 +442,8 @@ namespace Dalnolia.Phone.App.ViewModels.Capture
             // shots start a new project instead.
             if (ProjectId == Guid.Empty)
             {
-                var storyboard = new NewProjectViewModel(ViewModelService);
-                var newProject = await storyboard.CreateWithFilesAsync(
+                var newProjectViewModel = new NewProjectViewModel(ViewModelService);
+                var newProject = await newProjectViewModel.CreateWithFilesAsync(
                     RecordedVideos.Select(r => new NewProjectFile(r.File, r.AppliedEffect)).ToArray());
                 if (newProject != null)
                     Navigate.ToStoryboard(newProject);
@@ -457,7 +456,6 @@ namespace Dalnolia.Phone.App.ViewModels.Capture
             var composition = await project.LoadCompositionAsync();
             if (composition == null)
             {
-                var dialogManager = ViewModelService.WindowManager;
                 var message = new MessageDialogViewModel(ViewModelService)
                 {
                     Title =
@@ -466,7 +464,7 @@ namespace Dalnolia.Phone.App.ViewModels.Capture
                     ShowCancel = false,
                     ConfirmLabel = AppResources.CompositionFailedToLoadConfirm
                 };
-                await dialogManager.ShowConfirmationDialogAsync(message);
+                await ViewModelService.WindowManager.ShowConfirmationDialogAsync(message);
                 Navigate.ToHome();
                 return;
             }
@@ -477,10 +475,9 @@ namespace Dalnolia.Phone.App.ViewModels.Capture
             int insertionIndex = InsertionIndex;
             foreach (var recordedVideo in RecordedVideos)
             {
-                var pvmClip = await ViewModelService.CompositionService.PrepareMediaClipForProjectAsync(project, recordedVideo.File, recordedVideo.AppliedEffect);
-                if (pvmClip == null)
+                var clip = await ViewModelService.CompositionService.PrepareMediaClipForProjectAsync(project, recordedVideo.File, recordedVideo.AppliedEffect);
+                if (clip == null)
                 {
-                    var dialogManager = ViewModelService.WindowManager;
                     var message = new MessageDialogViewModel(ViewModelService)
                     {
                         Title = AppResources.VideoTimelineInvalidFileTitle,
@@ -488,12 +485,12 @@ namespace Dalnolia.Phone.App.ViewModels.Capture
                         ConfirmLabel = AppResources.VideoTimelineInvalidFileConfirm,
                         ShowCancel = false
                     };
-                    await dialogManager.ShowConfirmationDialogAsync(message);
+                    await ViewModelService.WindowManager.ShowConfirmationDialogAsync(message);
 
                     continue;
                 }
 
-                composition.Clips.Insert(insertionIndex++, pvmClip);
+                composition.Clips.Insert(insertionIndex++, clip);
             }
 
             await project.SaveCompositionAsync(composition);
@@ -513,10 +510,9 @@ namespace Dalnolia.Phone.App.ViewModels.Capture
             var capturesFolder = await rootFolder.CreateFolderAsync(
                 AppResources.CapturesVideoFolderName,
                 Windows.Storage.CreationCollisionOption.OpenIfExists);
-            var file = await capturesFolder.CreateFileAsync(
+            return await capturesFolder.CreateFileAsync(
                 $"{DateTimeOffset.Now:yyyy-MM-dd}.mp4",
                 Windows.Storage.CreationCollisionOption.GenerateUniqueName);
-            return file;
         }
         #endregion
 
