@@ -137,7 +137,7 @@ namespace Dalnolia.Phone.App.ViewModels.Capture
                     return 90;
                 // This keeps the frame's aspect ratio at 144 wide; for example 1280x720 gives a
                 // height of 81.
-                double scale = ((double) 144/(double) Resolution.Properties.Width);
+                double scale = (double) ThumbnailWidth/Resolution.Properties.Width;
                 return (int) (Resolution.Properties.Height*scale);
             }
         }
@@ -149,9 +149,9 @@ namespace Dalnolia.Phone.App.ViewModels.Capture
                 // The thumbnail is rendered at 288 wide, twice the 144 display width, with height
                 // kept in proportion; for example 1280x720 gives 288x162. Resolution and
                 // Composition must already be set.
-                double scale = ((double) 288/(double) Resolution.Properties.Width);
-                var tempHeight = (int) (Resolution.Properties.Height*scale);
-                using (var stream = await Composition.GetThumbnailAsync(TimeSpan.Zero, 288, tempHeight, VideoFramePrecision.NearestKeyFrame))
+                double scale = (double) 288/Resolution.Properties.Width;
+                var height = (int) (Resolution.Properties.Height*scale);
+                using (var stream = await Composition.GetThumbnailAsync(TimeSpan.Zero, 288, height, VideoFramePrecision.NearestKeyFrame))
                 {
                     Thumbnail = new BitmapImage();
                     Thumbnail.SetSource(stream);
