@@ -80,7 +80,7 @@ namespace Dalnolia.Phone.App.ViewModels {
         async void ToPlayer(string title, StorageFile file) {
             // Opens the file in whichever app the system links to its type; the title is not used.
             // The launch result is not checked.
-            await Windows.System.Launcher.LaunchFileAsync(file as IStorageFile);
+            await Windows.System.Launcher.LaunchFileAsync(file);
         }
     }
 }
