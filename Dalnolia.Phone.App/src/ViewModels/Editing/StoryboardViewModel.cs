@@ -368,7 +368,7 @@ namespace Dalnolia.Phone.App.ViewModels.Editing
                 return;
             }
 
-            // Naviagte to new storyboard form
+            // Ask for the new name
             var viewModel = new ProjectNameDialogViewModel(ViewModelService, ProjectDialogState.Edit)
             {
                 EnteredName = Project.Name
