@@ -75,9 +75,9 @@ namespace Dalnolia.Phone.App.ViewModels.Editing
             Project = project;
             _composition = mediaComposition;
 
-            List<MediaClipViewModel> cvm = _composition.Clips.Select(MediaClipViewModel.Create).ToList();
+            List<MediaClipViewModel> clipViewModels = _composition.Clips.Select(MediaClipViewModel.Create).ToList();
 
-            Clips.AddRange(cvm);
+            Clips.AddRange(clipViewModels);
 
             foreach (var x in Clips)
             {
