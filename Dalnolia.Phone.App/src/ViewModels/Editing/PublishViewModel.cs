@@ -375,7 +375,7 @@ namespace Dalnolia.Phone.App.ViewModels.Editing
       _cancellationSource = new CancellationTokenSource();
 
       var keepAlive = new DisplayRequest();
-      var renderStage = TranscodeFailureReason.None;
+      var failureReason = TranscodeFailureReason.None;
 
       try
       {
@@ -383,17 +383,17 @@ namespace Dalnolia.Phone.App.ViewModels.Editing
 
         // Transcode the video to local storage
         if (ViewModelService.SettingsService.OutputQuality == VideoEncodingQuality.Auto)
-          renderStage = await composition.RenderToFileAsync(file, MediaTrimmingPreference.Precise).AsTask(_cancellationSource.Token, progress);
+          failureReason = await composition.RenderToFileAsync(file, MediaTrimmingPreference.Precise).AsTask(_cancellationSource.Token, progress);
         else
         {
           var profile = MediaEncodingProfile.CreateMp4(ViewModelService.SettingsService.OutputQuality);
-          renderStage = await composition.RenderToFileAsync(file, MediaTrimmingPreference.Precise, profile).AsTask(_cancellationSource.Token, progress);
+          failureReason = await composition.RenderToFileAsync(file, MediaTrimmingPreference.Precise, profile).AsTask(_cancellationSource.Token, progress);
         }
 
         // Any failure reason other than None fails the export here, before a published video is
         // recorded or the Completed state is shown, so the caller reports the export error.
-        if (renderStage != TranscodeFailureReason.None)
-          throw new InvalidOperationException("The render failed: " + renderStage);
+        if (failureReason != TranscodeFailureReason.None)
+          throw new InvalidOperationException("The render failed: " + failureReason);
 
         // Track the successful publish
         ViewModelService.AnalyticsService.SessionEvent("Movie published", new Dictionary<string, string>
@@ -440,7 +440,6 @@ namespace Dalnolia.Phone.App.ViewModels.Editing
 
     static async Task SaveThumbnailAsync(MediaComposition composition, PublishedVideo publishedVideo)
     {
-      // Take the final frame in the video as our thumbnail
       var thumbnailPoint = composition.GetThumbnailPoint();
       // Fixed 640x360 frame, taken at the composition's thumbnail point and not at the last frame.
       using (var image = await composition.GetThumbnailAsync(thumbnailPoint, 640, 360, VideoFramePrecision.NearestKeyFrame))
