@@ -1,6 +1,7 @@
 namespace Dalnolia.Phone.App.ViewModels.Editing
 {
     using Dalnolia.Phone.App.Views.Editing;
+    using Dalnolia.Phone.AppService;
     using System;
     using System.Linq;
     using Windows.Media.Editing;
@@ -103,7 +104,7 @@ namespace Dalnolia.Phone.App.ViewModels.Editing
 
             // Treats the image clip's full length as 20 seconds. For example, Duration 5 trims 15
             // seconds from the end.
-            var trimEnd = 20 - this.Duration;
+            var trimEnd = CompositionService.MaxLengths.Image - this.Duration;
 
             this._previewClip.TrimTimeFromEnd = TimeSpan.FromSeconds(trimEnd);
 
@@ -206,7 +207,7 @@ namespace Dalnolia.Phone.App.ViewModels.Editing
         public void Apply(MediaClipViewModel mediaClip)
         {
             mediaClip.Clip.TrimTimeFromEnd = TimeSpan.FromSeconds(
-                20 - this.Duration);
+                CompositionService.MaxLengths.Image - this.Duration);
             mediaClip.SelectedEffect = this.SelectedEffect.Id;
             this.ReplaceClipEffect(mediaClip.Clip);
         }

@@ -95,9 +95,9 @@ namespace Dalnolia.Phone.App.ViewModels.Editing
                 _previewComposition.Clips.Remove(_previewClip);
                 // The image clip is always 20 seconds long and is cut down to Duration by trimming
                 // the end; for example, a Duration of 5 trims 15 seconds.
-                _previewClip = await MediaClip.CreateFromImageFileAsync(file, TimeSpan.FromSeconds(20));
+                _previewClip = await MediaClip.CreateFromImageFileAsync(file, TimeSpan.FromSeconds(CompositionService.MaxLengths.Title));
 
-                var trimmedDuration = (20 - Duration);
+                var trimmedDuration = CompositionService.MaxLengths.Title - Duration;
                 // A Duration above 20 gives a negative trim.
                 _previewClip.TrimTimeFromEnd = TimeSpan.FromSeconds(trimmedDuration);
 
@@ -171,7 +171,7 @@ namespace Dalnolia.Phone.App.ViewModels.Editing
             var clip = await ViewModelService.CompositionService.PrepareTitleClipForProjectAsync(Guid.NewGuid().ToString(), Text, SelectedFont, Size, SelectedForeground, SelectedBackground);
 
             // Trim to desired length
-            var trimmedDuration = (20 - Duration);
+            var trimmedDuration = CompositionService.MaxLengths.Title - Duration;
             clip.TrimTimeFromEnd = TimeSpan.FromSeconds(trimmedDuration);
 
             var mediaClipViewModel = new TitleMediaClipViewModel(clip)
@@ -311,12 +311,12 @@ namespace Dalnolia.Phone.App.ViewModels.Editing
 
         public override void Confirm()
         {
-            var iv = InputPane.GetForCurrentView();
+            var inputPane = InputPane.GetForCurrentView();
             // While the on-screen keyboard covers part of the screen, the first Confirm only hides
             // it; a second Confirm closes the dialog.
-            if (iv.OccludedRect.Height > 0)
+            if (inputPane.OccludedRect.Height > 0)
             {
-                iv.TryHide();
+                inputPane.TryHide();
                 return;
             }
 
