@@ -1,4 +1,5 @@
 using System;
+using Dalnolia.Phone.AppService;
 using Windows.Media.Editing;
 
 namespace Dalnolia.Phone.App.ViewModels.Editing
@@ -82,9 +83,9 @@ namespace Dalnolia.Phone.App.ViewModels.Editing
 
         public double Size
         {
-            // Falls back to 57.5 when no size is stored; the value is parsed with the invariant
-            // culture so a stored "57.5" does not misread under comma-decimal locales.
-            get { return Clip.UserData.ContainsKey("Size") ? Convert.ToDouble(Clip.UserData["Size"], System.Globalization.CultureInfo.InvariantCulture) : 57.5; }
+            // Falls back to the default font size when no size is stored; the value is parsed with
+            // the invariant culture so a stored "57.5" does not misread under comma-decimal locales.
+            get { return Clip.UserData.ContainsKey("Size") ? Convert.ToDouble(Clip.UserData["Size"], System.Globalization.CultureInfo.InvariantCulture) : TitlesService.DefaultFontSize; }
             set
             {
                 if (Size == value)
