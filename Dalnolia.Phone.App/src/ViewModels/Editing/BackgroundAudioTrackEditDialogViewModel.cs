@@ -196,10 +196,9 @@ namespace Dalnolia.Phone.App.ViewModels.Editing
         {
             // Also guards _previewClip, which is created together with the preview track.
             if (_previewTrack == null) return;
-            // Despite the local's name, this is the trim taken from the start.
-            TimeSpan endTrim = TimeSpan.FromMilliseconds(LowerValue);
-            _previewTrack.TrimTimeFromStart = endTrim;
-            _previewClip.TrimTimeFromStart  = endTrim;
+            TimeSpan startTrim = TimeSpan.FromMilliseconds(LowerValue);
+            _previewTrack.TrimTimeFromStart = startTrim;
+            _previewClip.TrimTimeFromStart  = startTrim;
             _updatePreviewTimer.Reset();
         }
 
