@@ -58,10 +58,10 @@ namespace Dalnolia.Phone.App.ViewModels.Editing
 
             TitleMediaClipEditDialogViewModel dialogViewModel = new TitleMediaClipEditDialogViewModel(ViewModelService, clipViewModel);
 
-            bool showDialog = await ViewModelService.WindowManager.ShowConfirmationDialogAsync(dialogViewModel);
+            bool confirmed = await ViewModelService.WindowManager.ShowConfirmationDialogAsync(dialogViewModel);
 
             // On cancel the default title inserted above stays in the timeline.
-            if (!showDialog) return;
+            if (!confirmed) return;
 
             // The dialog builds a new clip view model rather than editing in place, so the
             // placeholder is swapped out while the timeline is marked as working.

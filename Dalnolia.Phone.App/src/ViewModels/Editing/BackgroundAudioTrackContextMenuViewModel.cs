@@ -45,9 +45,9 @@ namespace Dalnolia.Phone.App.ViewModels.Editing
 
             BackgroundAudioTrackEditDialogViewModel dialogViewModel = new BackgroundAudioTrackEditDialogViewModel(ViewModelService, _timeline.CurrentTrack);
 
-            bool showDialog = await ViewModelService.WindowManager.ShowConfirmationDialogAsync(dialogViewModel);
+            bool confirmed = await ViewModelService.WindowManager.ShowConfirmationDialogAsync(dialogViewModel);
 
-            if (!showDialog) return;
+            if (!confirmed) return;
 
             // Changes reach the real track only after confirmation; the dialog works on a cloned
             // track until then.

@@ -52,8 +52,8 @@ namespace Dalnolia.Phone.App.ViewModels.Editing
             var vm = new SplitMediaClipDialogViewModel(ViewModelService, _clipViewModel);
             // When the dialog is cancelled, the menu is already dismissed and the clip is left
             // unchanged.
-            var show = await ViewModelService.WindowManager.ShowConfirmationDialogAsync(vm);
-            if (!show) return;
+            var confirmed = await ViewModelService.WindowManager.ShowConfirmationDialogAsync(vm);
+            if (!confirmed) return;
 
             using (_timeline.Working())
             {
