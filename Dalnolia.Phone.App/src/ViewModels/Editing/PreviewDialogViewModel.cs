@@ -13,16 +13,16 @@ namespace Dalnolia.Phone.App.ViewModels.Editing
     {
         public TimeSpan StartPosition
         {
-            get { return tm; }
+            get { return _startPosition; }
             set
             {
                 // Setting the same position again raises no change notification.
-                if (TimeSpan.Equals(tm, value))
+                if (TimeSpan.Equals(_startPosition, value))
                 {
                     return;
                 }
 
-                tm = value;
+                _startPosition = value;
                 NotifyOfPropertyChange("StartPosition");
             }
         }
@@ -39,12 +39,12 @@ namespace Dalnolia.Phone.App.ViewModels.Editing
 
             // Deferred to the UI thread because the work below reaches into the view and its
             // player.
-            Execute.OnUIThread(InitialiseCompositionAsync);
+            Execute.OnUIThread(InitialiseComposition);
         }
 
         #region Private Parts
 
-        private void InitialiseCompositionAsync()
+        private void InitialiseComposition()
         {
             // With no clips there is nothing to preview, so the player is emptied and no copy is
             // prepared.
@@ -76,7 +76,7 @@ namespace Dalnolia.Phone.App.ViewModels.Editing
         }
 
         private readonly MediaComposition _composition;
-        private TimeSpan tm;
+        private TimeSpan _startPosition;
 
         #endregion
     }
