@@ -309,9 +309,7 @@ namespace Dalnolia.Phone.App.ViewModels.Editing
 
         private void UpdatePreview()
         {
-            var view = this.PreviewDialogView;
-
-            view.UpdateSource(this._previewComposition.GeneratePreviewMediaStreamSource(480, 270));
+            this.PreviewDialogView.UpdateSource(this._previewComposition.GeneratePreviewMediaStreamSource(480, 270));
         }
 
         private IPreviewDialogView PreviewDialogView
