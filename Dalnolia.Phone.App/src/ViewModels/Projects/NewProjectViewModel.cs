@@ -52,12 +52,12 @@ namespace Dalnolia.Phone.App.ViewModels.Projects
             {
                 // The picker result is tagged with this screen's DisplayName in NewFromVideo, so
                 // only picks started here get this far; each one becomes a project file.
-                Project createProject = await this.CreateWithFilesAsync(message.Files.Select(f => new NewProjectFile(f)).ToArray());
+                Project project = await this.CreateWithFilesAsync(message.Files.Select(f => new NewProjectFile(f)).ToArray());
 
                 // Null means the name dialog was cancelled, so there is nothing to open.
-                if (createProject != null)
+                if (project != null)
                 {
-                    this.Navigate.ToStoryboard(createProject);
+                    this.Navigate.ToStoryboard(project);
                 }
             }
         }
@@ -102,8 +102,7 @@ namespace Dalnolia.Phone.App.ViewModels.Projects
                     else 
                     { 
                         // File has been invalid
-                        IWindowManager windowManager = this.ViewModelService.WindowManager;
-                        MessageDialogViewModel vmGone = new MessageDialogViewModel(this.ViewModelService)
+                        MessageDialogViewModel invalidFileDialog = new MessageDialogViewModel(this.ViewModelService)
                             {
                                 Title = AppResources.VideoTimelineInvalidFileTitle,
                                 Message = string.Format(AppResources.VideoTimelineInvalidFileMessageFormat, file.Name),
@@ -112,7 +111,7 @@ namespace Dalnolia.Phone.App.ViewModels.Projects
                             };
                         // Awaited inside the loop so several bad files give one dialog after
                         // another, never overlapping.
-                        await windowManager.ShowConfirmationDialogAsync(vmGone);
+                        await this.ViewModelService.WindowManager.ShowConfirmationDialogAsync(invalidFileDialog);
                     }
                 }
 
