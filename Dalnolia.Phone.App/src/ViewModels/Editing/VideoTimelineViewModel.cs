@@ -155,7 +155,7 @@ namespace Dalnolia.Phone.App.ViewModels.Editing
                     {
                         var viewModel = ViewModelService.PickerService.IsVideoFile(f) ? 
                             new MediaClipViewModel(mediaClip) : 
-                            (MediaClipViewModel)new ImageMediaClipViewModel(mediaClip);
+                            new ImageMediaClipViewModel(mediaClip);
 
                         addedClips.Add(viewModel);
 
