@@ -174,12 +174,10 @@ namespace Dalnolia.Phone.App.ViewModels.Editing
             var trimmedDuration = CompositionService.MaxLengths.Title - Duration;
             clip.TrimTimeFromEnd = TimeSpan.FromSeconds(trimmedDuration);
 
-            var mediaClipViewModel = new TitleMediaClipViewModel(clip)
+            return new TitleMediaClipViewModel(clip)
             {
                 Index = _mediaClip.Index
             };
-
-            return mediaClipViewModel;
         }
 
         private BindableCollection<Windows.UI.Color> _backgrounds;
