@@ -1,7 +1,0 @@
-using WelneVio.Internals;
-using WelneVio.Models.Enums;
-using Windows.Foundation.Collections;
-
-namespace WelneVio.Models
-{
-}

@@ -1,8 +1,0 @@
-using WelneVio.Internals;
-using WelneVio.Internals.SessionEvents;
-using WelneVio.Models.Enums;
-using Windows.Foundation.Collections;
-
-namespace WelneVio.Models
-{
-}
