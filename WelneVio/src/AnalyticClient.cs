@@ -423,7 +423,7 @@ namespace WelneVio
         /// <param name="message">The simple, textual representation of the message.</param>
         public static void Trace(string message)
         {
-            Call(() => ((ILoggingApi)Instance._client).Trace(message));
+            Call(() => Instance._client.Trace(message));
         }
 
         /// <summary>
@@ -435,7 +435,7 @@ namespace WelneVio
         /// associated with this log message</param>
         public static void Trace(string message, IDictionary<string, string> state)
         {
-            Call(() => ((ILoggingApi)Instance._client).Trace(message, state));
+            Call(() => Instance._client.Trace(message, state));
         }
 
         /// <summary>
@@ -447,7 +447,7 @@ namespace WelneVio
         [DefaultOverload]
         public static void Trace(string message, Exception exception)
         {
-            Call(() => ((ILoggingApi)Instance._client).Trace(message, exception));
+            Call(() => Instance._client.Trace(message, exception));
         }
 
         /// <summary>
@@ -460,7 +460,7 @@ namespace WelneVio
         /// associated with this log message</param>
         public static void Trace(string message, Exception exception, IDictionary<string, string> state)
         {
-            Call(() => ((ILoggingApi)Instance._client).Trace(message, exception, state));
+            Call(() => Instance._client.Trace(message, exception, state));
         }
 
         #endregion
@@ -473,7 +473,7 @@ namespace WelneVio
         /// <param name="message">The simple, textual representation of the message.</param>
         public static void Info(string message)
         {
-            Call(() => ((ILoggingApi)Instance._client).Info(message));
+            Call(() => Instance._client.Info(message));
         }
 
         /// <summary>
@@ -485,7 +485,7 @@ namespace WelneVio
         /// associated with this log message</param>
         public static void Info(string message, IDictionary<string, string> state)
         {
-            Call(() => ((ILoggingApi)Instance._client).Info(message, state));
+            Call(() => Instance._client.Info(message, state));
         }
 
         /// <summary>
@@ -497,7 +497,7 @@ namespace WelneVio
         [DefaultOverload]
         public static void Info(string message, Exception exception)
         {
-            Call(() => ((ILoggingApi)Instance._client).Info(message, exception));
+            Call(() => Instance._client.Info(message, exception));
         }
 
         /// <summary>
@@ -510,7 +510,7 @@ namespace WelneVio
         /// associated with this log message</param>
         public static void Info(string message, Exception exception, IDictionary<string, string> state)
         {
-            Call(() => ((ILoggingApi)Instance._client).Info(message, exception, state));
+            Call(() => Instance._client.Info(message, exception, state));
         }
 
         #endregion
@@ -523,7 +523,7 @@ namespace WelneVio
         /// <param name="message">The simple, textual representation of the message.</param>
         public static void Debug(string message)
         {
-            Call(() => ((ILoggingApi)Instance._client).Debug(message));
+            Call(() => Instance._client.Debug(message));
         }
 
         /// <summary>
@@ -535,7 +535,7 @@ namespace WelneVio
         /// associated with this log message</param>
         public static void Debug(string message, IDictionary<string, string> state)
         {
-            Call(() => ((ILoggingApi)Instance._client).Debug(message, state));
+            Call(() => Instance._client.Debug(message, state));
         }
 
         /// <summary>
@@ -547,7 +547,7 @@ namespace WelneVio
         [DefaultOverload]
         public static void Debug(string message, Exception exception)
         {
-            Call(() => ((ILoggingApi)Instance._client).Debug(message, exception));
+            Call(() => Instance._client.Debug(message, exception));
         }
 
         /// <summary>
@@ -560,7 +560,7 @@ namespace WelneVio
         /// associated with this log message</param>
         public static void Debug(string message, Exception exception, IDictionary<string, string> state)
         {
-            Call(() => ((ILoggingApi)Instance._client).Debug(message, exception, state));
+            Call(() => Instance._client.Debug(message, exception, state));
         }
 
         #endregion
@@ -573,7 +573,7 @@ namespace WelneVio
         /// <param name="message">The simple, textual representation of the message.</param>
         public static void Error(string message)
         {
-            Call(() => ((ILoggingApi)Instance._client).Error(message));
+            Call(() => Instance._client.Error(message));
         }
 
         /// <summary>
@@ -585,7 +585,7 @@ namespace WelneVio
         /// associated with this log message</param>
         public static void Error(string message, IDictionary<string, string> state)
         {
-            Call(() => ((ILoggingApi)Instance._client).Error(message, state));
+            Call(() => Instance._client.Error(message, state));
         }
 
         /// <summary>
@@ -597,7 +597,7 @@ namespace WelneVio
         [DefaultOverload]
         public static void Error(string message, Exception exception)
         {
-            Call(() => ((ILoggingApi)Instance._client).Error(message, exception));
+            Call(() => Instance._client.Error(message, exception));
         }
 
         /// <summary>
@@ -610,7 +610,7 @@ namespace WelneVio
         /// associated with this log message</param>
         public static void Error(string message, Exception exception, IDictionary<string, string> state)
         {
-            Call(() => ((ILoggingApi)Instance._client).Error(message, exception, state));
+            Call(() => Instance._client.Error(message, exception, state));
         }
         #endregion
 
@@ -622,7 +622,7 @@ namespace WelneVio
         /// <param name="message">The simple, textual representation of the message.</param>
         public static void Fatal(string message)
         {
-            Call(() => ((ILoggingApi)Instance._client).Fatal(message));
+            Call(() => Instance._client.Fatal(message));
         }
 
         /// <summary>
@@ -634,7 +634,7 @@ namespace WelneVio
         /// associated with this log message</param>
         public static void Fatal(string message, IDictionary<string, string> state)
         {
-            Call(() => ((ILoggingApi)Instance._client).Fatal(message, state));
+            Call(() => Instance._client.Fatal(message, state));
         }
 
         /// <summary>
@@ -646,7 +646,7 @@ namespace WelneVio
         [DefaultOverload]
         public static void Fatal(string message, Exception exception)
         {
-            Call(() => ((ILoggingApi)Instance._client).Fatal(message, exception));
+            Call(() => Instance._client.Fatal(message, exception));
         }
 
         /// <summary>
@@ -659,7 +659,7 @@ namespace WelneVio
         /// associated with this log message</param>
         public static void Fatal(string message, Exception exception, IDictionary<string, string> state)
         {
-            Call(() => ((ILoggingApi)Instance._client).Fatal(message, exception, state));
+            Call(() => Instance._client.Fatal(message, exception, state));
         }
         #endregion
 
@@ -714,7 +714,7 @@ namespace WelneVio
         [DefaultOverload]
         public static void SessionEvent(string eventName)
         {
-            Call(() => ((ISessionApi)Instance._client).SessionEvent(eventName));
+            Call(() => Instance._client.SessionEvent(eventName));
         }
 
         /// <summary>
@@ -725,7 +725,7 @@ namespace WelneVio
         /// <param name="parameters">Dictionary of optional parameters to include with the session event</param>
         public static void SessionEvent(string eventName, IDictionary<string, string> parameters)
         {
-            Call(() => ((ISessionApi)Instance._client).SessionEvent(eventName, parameters));
+            Call(() => Instance._client.SessionEvent(eventName, parameters));
         }
 
         #endregion
@@ -801,7 +801,7 @@ namespace WelneVio
                     {
                         if (args.Content != null)
                         {
-                            var pageName = args.Content.GetType().Name.ToString();
+                            var pageName = args.Content.GetType().Name;
                             // The previous page is exited before the new one is entered, so at
                             // most one page is open at a time.
                             Instance._client.ExitPage(BackingStore.CurrentPageName);
@@ -990,7 +990,7 @@ namespace WelneVio
         /// associated with this log message</param>
         public static void Trace(string message, Windows.Foundation.Collections.PropertySet state)
         {
-            Call(() => ((ILoggingApi)Instance._client).Trace(message, state));
+            Call(() => Instance._client.Trace(message, state));
         }
 
         /// <summary>
@@ -1007,7 +1007,7 @@ namespace WelneVio
         [DefaultOverload]
         public static void Trace(string message, Exception exception, Windows.Foundation.Collections.PropertySet state)
         {
-            Call(() => ((ILoggingApi)Instance._client).Trace(message, exception, state));
+            Call(() => Instance._client.Trace(message, exception, state));
         }
 
         /// <summary>
@@ -1022,7 +1022,7 @@ namespace WelneVio
         /// associated with this log message</param>
         public static void Info(string message, Windows.Foundation.Collections.PropertySet state)
         {
-            Call(() => ((ILoggingApi)Instance._client).Info(message, state));
+            Call(() => Instance._client.Info(message, state));
         }
 
         /// <summary>
@@ -1039,7 +1039,7 @@ namespace WelneVio
         [DefaultOverload]
         public static void Info(string message, Exception exception, Windows.Foundation.Collections.PropertySet state)
         {
-            Call(() => ((ILoggingApi)Instance._client).Info(message, exception, state));
+            Call(() => Instance._client.Info(message, exception, state));
         }
 
         /// <summary>
@@ -1054,7 +1054,7 @@ namespace WelneVio
         /// associated with this log message</param>
         public static void Debug(string message, Windows.Foundation.Collections.PropertySet state)
         {
-            Call(() => ((ILoggingApi)Instance._client).Debug(message, state));
+            Call(() => Instance._client.Debug(message, state));
         }
 
         /// <summary>
@@ -1071,7 +1071,7 @@ namespace WelneVio
         [DefaultOverload]
         public static void Debug(string message, Exception exception, Windows.Foundation.Collections.PropertySet state)
         {
-            Call(() => ((ILoggingApi)Instance._client).Debug(message, exception, state));
+            Call(() => Instance._client.Debug(message, exception, state));
         }
 
         /// <summary>
@@ -1086,7 +1086,7 @@ namespace WelneVio
         /// associated with this log message</param>
         public static void Error(string message, Windows.Foundation.Collections.PropertySet state)
         {
-            Call(() => ((ILoggingApi)Instance._client).Error(message, state));
+            Call(() => Instance._client.Error(message, state));
 
         }
 
@@ -1104,7 +1104,7 @@ namespace WelneVio
         [DefaultOverload]
         public static void Error(string message, Exception exception, Windows.Foundation.Collections.PropertySet state)
         {
-            Call(() => ((ILoggingApi)Instance._client).Error(message, exception, state));
+            Call(() => Instance._client.Error(message, exception, state));
         }
 
         /// <summary>
@@ -1119,7 +1119,7 @@ namespace WelneVio
         /// associated with this log message</param>
         public static void Fatal(string message, Windows.Foundation.Collections.PropertySet state)
         {
-            Call(() => ((ILoggingApi)Instance._client).Fatal(message, state));
+            Call(() => Instance._client.Fatal(message, state));
         }
 
         /// <summary>
@@ -1136,7 +1136,7 @@ namespace WelneVio
         [DefaultOverload]
         public static void Fatal(string message, Exception exception, Windows.Foundation.Collections.PropertySet state)
         {
-            Call(() => ((ILoggingApi)Instance._client).Fatal(message, exception, state));
+            Call(() => Instance._client.Fatal(message, exception, state));
         }
 
         #endregion
@@ -1155,7 +1155,7 @@ namespace WelneVio
         [DefaultOverload]
         public static void SessionEvent(string eventName, Windows.Foundation.Collections.PropertySet parameters)
         {
-            Call(() => ((ISessionApi)Instance._client).SessionEvent(eventName, parameters));
+            Call(() => Instance._client.SessionEvent(eventName, parameters));
         }
 
         #endregion
