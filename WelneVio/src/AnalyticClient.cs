@@ -104,8 +104,8 @@ namespace WelneVio
         {
             // The outbound buffer holds 1000 messages. The retry queue holds 100 messages and is
             // ordered by SecondsUntilSendable.
-            _messageQueue = QueueFactory.GetDurableBuffer(StoragePaths.OutboundQueueFolder, Constants.OutboundQueueFile, 1000);
-            _retryQueue = QueueFactory.GetDurablePriorityQueue(StoragePaths.RetryQueueFolder, Constants.RetryQueueFile, 100,
+            _messageQueue = QueueFactory.GetDurableBuffer(StoragePaths.OutboundQueueFolder, Constants.OutboundQueueFile, QueueFactory.DEFAULT_BUFFER_CAPACITY);
+            _retryQueue = QueueFactory.GetDurablePriorityQueue(StoragePaths.RetryQueueFolder, Constants.RetryQueueFile, QueueFactory.DEFAULT_QUEUE_CAPACITY,
                 x => { return x.SecondsUntilSendable; });
 
             // The composite client writes into the same buffer that the network manager drains, so

@@ -14,7 +14,7 @@ namespace WelneVio.Internals.Networking.NetworkManagerImpl
         public static INetworkManager GetNetworkManager(ICircularBuffer<OutboundMessage> messageQueue, IPriorityQueue<OutboundMessage, int> retryQueue = null)
         {
             // When no retry queue is given, a new priority queue with capacity 100 is created.
-            var queue = retryQueue ?? QueueFactory.GetPriorityQueue<OutboundMessage, int>(100, null);
+            var queue = retryQueue ?? QueueFactory.GetPriorityQueue<OutboundMessage, int>(QueueFactory.DEFAULT_QUEUE_CAPACITY, null);
             return new WinRTNetworkManager(queue, messageQueue, NetworkSenderFactory.GetNetworkSender());
         }
     }
