@@ -41,7 +41,7 @@ namespace WelneVio.Internals
 
         public static String SetUnknownIfNullOrEmpty(this String str)
         {
-            return string.IsNullOrEmpty(str) ? "Unknown" : str;
+            return string.IsNullOrEmpty(str) ? Constants.UnknownValue : str;
         }
         
     }

@@ -105,7 +105,7 @@ namespace WelneVio.Internals.DataProviders.DevicePropertiesImpl
             catch (Exception ex)
             {
                 ErrorLogger.LogError("Error attempting to DPI for WinRT", ex);
-                return "Unknown";
+                return Constants.UnknownValue;
             }
         }
 
@@ -115,7 +115,7 @@ namespace WelneVio.Internals.DataProviders.DevicePropertiesImpl
             {
                 if (Windows.UI.Xaml.Window.Current == null)
                 {
-                    return "Unknown";
+                    return Constants.UnknownValue;
                 }
                 var bounds = Windows.UI.Xaml.Window.Current.Bounds;
                 // Bounds are in view pixels, for example "1366x768".
@@ -124,7 +124,7 @@ namespace WelneVio.Internals.DataProviders.DevicePropertiesImpl
             catch (Exception ex)
             {
                 ErrorLogger.LogError("Error attempting to capture screen resolution for WinRT", ex);
-                return "Unknown";
+                return Constants.UnknownValue;
             }
         }
 

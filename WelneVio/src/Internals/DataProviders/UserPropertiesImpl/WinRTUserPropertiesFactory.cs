@@ -66,7 +66,7 @@ namespace WelneVio.Internals.DataProviders.UserPropertiesImpl
             {
                 var networkProfile = NetworkInformation.GetInternetConnectionProfile();
                 if (networkProfile == null || networkProfile.NetworkAdapter == null)
-                    return "Disconnected";
+                    return Constants.Disconnected;
 
                 // An adapter usually has several host names (IPv4 and IPv6); the first is reported.
                 var host =
@@ -77,13 +77,13 @@ namespace WelneVio.Internals.DataProviders.UserPropertiesImpl
                                 && hn.IPInformation.NetworkAdapter != null
                                 && hn.IPInformation.NetworkAdapter.NetworkAdapterId
                                 == networkProfile.NetworkAdapter.NetworkAdapterId);
-                return host != null ? host.CanonicalName : "Disconnected";
+                return host != null ? host.CanonicalName : Constants.Disconnected;
             }
             catch (Exception ex)
             {
                 ErrorLogger.LogError("Encountered error when attempting to resolve IP address", ex);
 
-                return "Unknown";
+                return Constants.UnknownValue;
             }
         }
 
