@@ -901,8 +901,7 @@ namespace WelneVio
                 // unhandled exceptions are not captured here.
                 if (Windows.UI.Xaml.Application.Current != null)
                 {
-                    var xamlApp = Windows.UI.Xaml.Application.Current;
-                    xamlApp.UnhandledException +=
+                    Windows.UI.Xaml.Application.Current.UnhandledException +=
                        (sender, args) => { LogLastChanceExceptionInternal(args); };
 
                 }

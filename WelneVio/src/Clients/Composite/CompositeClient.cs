@@ -59,11 +59,10 @@ namespace WelneVio.Clients.Composite
             {
                 foreach (var stream in ReportingStreams)
                 {
-                    var t = stream.InAppPurchaseCompleteAsync(purchase);
                     // Waiting on the stream's task turns a failure into an AggregateException.
                     // That exception stops the loop, so the remaining streams never receive this
                     // purchase, and it faults the returned task.
-                    t.Wait();
+                    stream.InAppPurchaseCompleteAsync(purchase).Wait();
                 }
             });
         }
@@ -78,8 +77,7 @@ namespace WelneVio.Clients.Composite
             {
                 foreach (var stream in ReportingStreams)
                 {
-                    var t = stream.TrialConversionCompleteAsync(purchase);
-                    t.Wait();
+                    stream.TrialConversionCompleteAsync(purchase).Wait();
                 }
             });
         }
@@ -165,8 +163,7 @@ namespace WelneVio.Clients.Composite
             {
                 foreach (var stream in ReportingStreams)
                 {
-                    var t = stream.ChangeOptOutPreferencesAsync(optOut);
-                    t.Wait();
+                    stream.ChangeOptOutPreferencesAsync(optOut).Wait();
                 }
             });
         }

@@ -18,8 +18,7 @@ namespace WelneVio.Internals.Networking
         {
             // Only an Internet-level profile maps to Ethernet, WiFi or Cellular, so None and
             // Disconnected both read as unavailable here.
-            var info = GetNetworkConnectivity();
-            switch (info)
+            switch (GetNetworkConnectivity())
             {
                 case NetworkConnectivity.Ethernet:
                 case NetworkConnectivity.WiFi:

@@ -36,8 +36,7 @@ namespace WelneVio.Internals.DataProviders.DevicePropertiesImpl
                 // thread until it returns.
                 var task = CoreWindowExtensions.FromCoreWindow(() => DisplayInformation.GetForCurrentView().CurrentOrientation);
                 task.Wait();
-                var orientation = task.Result;
-                return MapDeviceOrientation(orientation);
+                return MapDeviceOrientation(task.Result);
             }
             catch (Exception ex)
             {

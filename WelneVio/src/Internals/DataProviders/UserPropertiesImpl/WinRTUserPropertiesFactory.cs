@@ -100,9 +100,8 @@ namespace WelneVio.Internals.DataProviders.UserPropertiesImpl
                 if (!string.IsNullOrEmpty(UserId))
                     return UserId;
 
-                var adId = AdvertisingManager.AdvertisingId;
                 // always prioritize the advertisingId as this will keep track of users even if they factory reset their phone
-                UserId = adId;
+                UserId = AdvertisingManager.AdvertisingId;
 
                 if (string.IsNullOrEmpty(UserId))
                 {

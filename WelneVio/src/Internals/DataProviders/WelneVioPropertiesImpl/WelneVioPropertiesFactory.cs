@@ -8,12 +8,10 @@ namespace WelneVio.Internals.DataProviders.WelneVioPropertiesImpl
     {
         public WelneVioProperties GetWelneVioProperties()
         {
-            var welneVioProperties = new WelneVioProperties()
+            return new WelneVioProperties()
             {
                 SdkVersion = _versionNumberCache.Value
             };
-
-            return welneVioProperties;
         }
 
         public string GetSdkVersion()

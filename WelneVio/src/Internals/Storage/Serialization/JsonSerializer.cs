@@ -22,8 +22,7 @@ namespace WelneVio.Internals.Storage.Serialization
         public T Deserialize(Stream stream)
         {
             // The cast throws if the stream holds a different type than T.
-            var deserialized = (T)_jsonSerializer.ReadObject(stream);
-            return deserialized;
+            return (T)_jsonSerializer.ReadObject(stream);
         }
     }
 }
