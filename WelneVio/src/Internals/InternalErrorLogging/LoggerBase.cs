@@ -61,7 +61,7 @@ namespace WelneVio.Internals.InternalErrorLogging
         /// </summary>
         static string WriteString(InternalLogLevel logLevel, string inputStr)
         {
-            string outputString = GetProcessId();
+            string outputString = GetPlatformName();
             // Produces for example "Windows Runtime - DEBUG 12/30/2014 8:50:31 PM: text".
             outputString = string.Format("{0} - {1} {2}: {3}", outputString, logLevel.ToString().ToUpper(), DateTime.Now, inputStr);
             return outputString + Environment.NewLine;
@@ -69,22 +69,22 @@ namespace WelneVio.Internals.InternalErrorLogging
 
         static string WriteString(InternalLogLevel logLevel, string inputStr, Exception ex, params object[] state)
         {
-            var processId = GetProcessId();
-            var outputString = string.Format("{0} - {1} {2}: {3}", processId, logLevel.ToString().ToUpper(), DateTime.Now, inputStr)
+            var platformName = GetPlatformName();
+            var outputString = string.Format("{0} - {1} {2}: {3}", platformName, logLevel.ToString().ToUpper(), DateTime.Now, inputStr)
                                + Environment.NewLine;
-            outputString += string.Format("{0} - {1} {2}: {3}", processId, logLevel.ToString().ToUpper(), DateTime.Now, ex)
+            outputString += string.Format("{0} - {1} {2}: {3}", platformName, logLevel.ToString().ToUpper(), DateTime.Now, ex)
                             + Environment.NewLine;
             // A null entry in state makes x.ToString() throw. The catch in LogError then writes
             // "logger error" instead.
             if (state != null && state.Length > 0)
-                outputString += string.Format("{0} - {1} {2}: arguments {3}", processId, logLevel.ToString().ToUpper(), DateTime.Now,
+                outputString += string.Format("{0} - {1} {2}: arguments {3}", platformName, logLevel.ToString().ToUpper(), DateTime.Now,
                     string.Join(",", state.Select(x => x.ToString()).ToArray()))
                                 + Environment.NewLine;
             return outputString;
         }
 
 
-        static string GetProcessId()
+        static string GetPlatformName()
         {
             return  "Windows Runtime";
         }

@@ -22,11 +22,11 @@ namespace WelneVio.Internals.Networking.NetworkSenderImpl
         {
             try
             {
-                var responseMessage = PrepareMessage(message);
+                var requestMessage = PrepareMessage(message);
                 // Only headers are awaited; a fault surfaces through x.Result as an
                 // AggregateException, which the catch turns into a failed response with status
                 // 500.
-                return await Client.SendAsync(responseMessage, HttpCompletionOption.ResponseHeadersRead)
+                return await Client.SendAsync(requestMessage, HttpCompletionOption.ResponseHeadersRead)
                                    .ContinueWith(x => ProcessHttpResponse(x.Result, message));
             }
             catch (AggregateException)
@@ -44,10 +44,10 @@ namespace WelneVio.Internals.Networking.NetworkSenderImpl
         {
             try
             {
-                var responseMessage = PrepareMessage(message);
+                var requestMessage = PrepareMessage(message);
                 // A cancelled send makes the continuation throw on x.Result, so the manager sees a
                 // fault rather than a cancellation.
-                return await Client.SendAsync(responseMessage, HttpCompletionOption.ResponseHeadersRead,cancellationToken)
+                return await Client.SendAsync(requestMessage, HttpCompletionOption.ResponseHeadersRead,cancellationToken)
                                    .ContinueWith(x => ProcessHttpResponse(x.Result, message));
             }
             catch (AggregateException)
