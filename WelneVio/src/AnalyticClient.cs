@@ -920,9 +920,9 @@ namespace WelneVio
         {
             // The suspending deferral keeps the app alive until SuspendInternal, with its queue
             // save, has finished.
-            var deffered = suspendingEventArgs.SuspendingOperation.GetDeferral();
+            var deferral = suspendingEventArgs.SuspendingOperation.GetDeferral();
             await SuspendInternal();
-            deffered.Complete();
+            deferral.Complete();
         }
 
         internal async void ListenToCurrentWindowChanges()

@@ -60,7 +60,7 @@ namespace WelneVio.Internals.Networking
 
                             // The adapter type only decides the reported kind; every
                             // Internet-level profile counts as available in IsInternetAvailable.
-                            return IdentityNetworkDevice(ianaInterfaceId);
+                            return IdentifyNetworkDevice(ianaInterfaceId);
                         default:
                             return NetworkConnectivity.None;
                     }
@@ -76,7 +76,7 @@ namespace WelneVio.Internals.Networking
             }
         }
 
-        internal static NetworkConnectivity IdentityNetworkDevice(uint ianaInterfaceId)
+        internal static NetworkConnectivity IdentifyNetworkDevice(uint ianaInterfaceId)
         {
             // Any interface type other than 6 or 71 falls through to Cellular, so unknown adapters
             // still report Internet as available.
