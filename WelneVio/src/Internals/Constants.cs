@@ -47,7 +47,7 @@ namespace WelneVio.Internals
         #region timing
 
         /// <summary>
-        /// For every iteration in <see cref="Durability.DurabilityActor"/>, we should wait 1.5 seconds for throttling.
+        /// For every iteration in <see cref="Queuing.Durability.PersistenceManager"/>, we should wait 1.5 seconds for throttling.
         /// </summary>
         public static readonly TimeSpan DurabilityPollingInterval = TimeSpan.FromSeconds(1.5);
 

@@ -143,7 +143,7 @@ namespace WelneVio.Clients.Composite
         #region ILoggingAPI methods
 
         /// <summary>
-        /// Allows a developer on the client to change their <see cref="Session.OptOutStatus"/> settings
+        /// Allows a developer on the client to change their opt-out settings
         /// and send a change request up to the server
         /// </summary>
         public async void ChangeOptOutPreferences(bool optOut)
@@ -152,7 +152,7 @@ namespace WelneVio.Clients.Composite
         }
 
         /// <summary>
-        /// Allows a developer on the client to change their <see cref="Session.OptOutStatus"/> settings
+        /// Allows a developer on the client to change their opt-out settings
         /// and send a change request up to the server
         /// </summary>
         public async Task ChangeOptOutPreferencesAsync(bool optOut)

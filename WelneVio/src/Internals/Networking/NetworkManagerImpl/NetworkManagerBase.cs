@@ -336,7 +336,7 @@ namespace WelneVio.Internals.Networking.NetworkManagerImpl
             }
             else
             {
-                var message = apiResponse.Message; //this is a copy of the failed message
+                var message = apiResponse.Message;
                 message.AttemptFailed();
 
                 // Poisoned messages, which have exhausted their retries, are dropped and never
