@@ -79,10 +79,10 @@ namespace WelneVio
             {
                 IsInitialized = true;
                 //process any pending calls
-                Action _call;
-                while (pendingCalls.TryDequeue(out _call))
+                Action pendingCall;
+                while (pendingCalls.TryDequeue(out pendingCall))
                 {
-                    _call();
+                    pendingCall();
                 }
             }
         }

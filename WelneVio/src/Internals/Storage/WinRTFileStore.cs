@@ -187,26 +187,26 @@ namespace WelneVio.Internals.Storage
 		{
 			var folder = ApplicationData.Current.LocalFolder;
 
-			StorageFolder x = null;
+			StorageFolder created = null;
 			// "/" and "\" (Path.Combine's separator on Windows) both separate segments, and
 			// StringSplitOptions.None keeps empty ones, so a leading, trailing or doubled separator
 			// reaches the check below and throws.
 			var folders = path.Split(new[] { "/", "\\" }, StringSplitOptions.None);
-			foreach (var f in folders)
+			foreach (var segment in folders)
 			{
-				if (string.IsNullOrWhiteSpace(f))
+				if (string.IsNullOrWhiteSpace(segment))
 				{
 					throw new ArgumentException("The path contains an empty path segment", "path");
 				}
 
 				// Each segment is opened or created under the previous one, so "a/b" yields
 				// LocalFolder\a\b; every missing level is created on the way down.
-				x = await folder.CreateFolderAsync(f, CreationCollisionOption.OpenIfExists);
-				folder = x;
+				created = await folder.CreateFolderAsync(segment, CreationCollisionOption.OpenIfExists);
+				folder = created;
 			}
 
-			// whichever x was the last folder we created + assigned
-			return x;
+			// the last folder we created + assigned
+			return created;
 		}
 	}
 }

@@ -16,7 +16,7 @@ namespace WelneVio.Internals.DataProviders.DevicePropertiesImpl
         /// dot and a digit.
         /// </summary>
         private const string OSVersionRegex = @"(?<=Windows)(?<osname>(\w|\s)*)(?<osversion>([0-9]\.[0-9]((\.[0-9])*)?))";
-        private static readonly Regex R = new Regex(OSVersionRegex);
+        private static readonly Regex OSVersionMatcher = new Regex(OSVersionRegex);
 
         /// <summary>
         /// Returns null instead of throwing when the version cannot be read.
@@ -58,12 +58,12 @@ namespace WelneVio.Internals.DataProviders.DevicePropertiesImpl
                         {
                             try
                             {
-                                var m = R.Match(e.Value);
-                                var osVersion = m.Groups["osversion"].Value;
+                                var match = OSVersionMatcher.Match(e.Value);
+                                var osVersion = match.Groups["osversion"].Value;
                                 // Puts back the "Windows" prefix that the lookbehind dropped. If
                                 // nothing matches, the name is just "Windows" and the version is
                                 // empty.
-                                var osName = "Windows" + m.Groups["osname"].Value;
+                                var osName = "Windows" + match.Groups["osname"].Value;
                                 taskCompletionSource.SetResult(Tuple.Create(osName, osVersion));
                             }
                             catch (Exception ex)
