@@ -22,7 +22,7 @@ namespace WelneVio.Internals.Queuing
 
             // Without a defaultPriority the heap's own default ordering applies.
             var queue = defaultPriority == null ? new ConcurrentBinaryHeap<OutboundMessage, TPriority>(capacity) : new ConcurrentBinaryHeap<OutboundMessage, TPriority>(capacity, defaultPriority);
-            var caretaker = GetCareTaker<OutboundMessage>(folderName, fileName);
+            var caretaker = GetCaretaker<OutboundMessage>(folderName, fileName);
             
             // Registration is what makes the queue durable. From here on it is saved on each
             // persistence tick and restored by RestoreQueues.
@@ -41,7 +41,7 @@ namespace WelneVio.Internals.Queuing
             if (String.IsNullOrEmpty(folderName) || String.IsNullOrEmpty(fileName)) throw new ArgumentNullException("folderName", "Cannot have a null folder or file name");
 
             var buffer = new ConcurrentCircularBuffer<OutboundMessage>(capacity);
-            var caretaker = GetCareTaker<OutboundMessage>(folderName, fileName);
+            var caretaker = GetCaretaker<OutboundMessage>(folderName, fileName);
 
             PersistenceManager.Instance.RegisterCaretaker(buffer, caretaker);
 
@@ -52,7 +52,7 @@ namespace WelneVio.Internals.Queuing
         /// The default capacity of 1 matches how PersistenceManager uses a caretaker: one snapshot
         /// pushed per save and one popped per restore.
         /// </summary>
-        internal static Caretaker<T> GetCareTaker<T>(string folderName, string fileName, int capacity = 1)
+        internal static Caretaker<T> GetCaretaker<T>(string folderName, string fileName, int capacity = 1)
         {
             return new Caretaker<T>(folderName, fileName, capacity);
         }
