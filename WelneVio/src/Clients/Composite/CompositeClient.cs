@@ -59,11 +59,10 @@ namespace WelneVio.Clients.Composite
             {
                 foreach (var stream in ReportingStreams)
                 {
-                    var t = stream.InAppPurchaseCompleteAsync(purchase);
                     // Waiting on the stream's task turns a failure into an AggregateException.
                     // That exception stops the loop, so the remaining streams never receive this
                     // purchase, and it faults the returned task.
-                    t.Wait();
+                    stream.InAppPurchaseCompleteAsync(purchase).Wait();
                 }
             });
         }
@@ -78,8 +77,7 @@ namespace WelneVio.Clients.Composite
             {
                 foreach (var stream in ReportingStreams)
                 {
-                    var t = stream.TrialConversionCompleteAsync(purchase);
-                    t.Wait();
+                    stream.TrialConversionCompleteAsync(purchase).Wait();
                 }
             });
         }
@@ -145,7 +143,7 @@ namespace WelneVio.Clients.Composite
         #region ILoggingAPI methods
 
         /// <summary>
-        /// Allows a developer on the client to change their <see cref="Session.OptOutStatus"/> settings
+        /// Allows a developer on the client to change their opt-out settings
         /// and send a change request up to the server
         /// </summary>
         public async void ChangeOptOutPreferences(bool optOut)
@@ -154,7 +152,7 @@ namespace WelneVio.Clients.Composite
         }
 
         /// <summary>
-        /// Allows a developer on the client to change their <see cref="Session.OptOutStatus"/> settings
+        /// Allows a developer on the client to change their opt-out settings
         /// and send a change request up to the server
         /// </summary>
         public async Task ChangeOptOutPreferencesAsync(bool optOut)
@@ -165,8 +163,7 @@ namespace WelneVio.Clients.Composite
             {
                 foreach (var stream in ReportingStreams)
                 {
-                    var t = stream.ChangeOptOutPreferencesAsync(optOut);
-                    t.Wait();
+                    stream.ChangeOptOutPreferencesAsync(optOut).Wait();
                 }
             });
         }

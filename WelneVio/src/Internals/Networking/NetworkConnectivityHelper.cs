@@ -18,8 +18,7 @@ namespace WelneVio.Internals.Networking
         {
             // Only an Internet-level profile maps to Ethernet, WiFi or Cellular, so None and
             // Disconnected both read as unavailable here.
-            var info = GetNetworkConnectivity();
-            switch (info)
+            switch (GetNetworkConnectivity())
             {
                 case NetworkConnectivity.Ethernet:
                 case NetworkConnectivity.WiFi:
@@ -61,7 +60,7 @@ namespace WelneVio.Internals.Networking
 
                             // The adapter type only decides the reported kind; every
                             // Internet-level profile counts as available in IsInternetAvailable.
-                            return IdentityNetworkDevice(ianaInterfaceId);
+                            return IdentifyNetworkDevice(ianaInterfaceId);
                         default:
                             return NetworkConnectivity.None;
                     }
@@ -77,7 +76,7 @@ namespace WelneVio.Internals.Networking
             }
         }
 
-        internal static NetworkConnectivity IdentityNetworkDevice(uint ianaInterfaceId)
+        internal static NetworkConnectivity IdentifyNetworkDevice(uint ianaInterfaceId)
         {
             // Any interface type other than 6 or 71 falls through to Cellular, so unknown adapters
             // still report Internet as available.

@@ -36,8 +36,7 @@ namespace WelneVio.Internals.DataProviders.DevicePropertiesImpl
                 // thread until it returns.
                 var task = CoreWindowExtensions.FromCoreWindow(() => DisplayInformation.GetForCurrentView().CurrentOrientation);
                 task.Wait();
-                var orientation = task.Result;
-                return MapDeviceOrientation(orientation);
+                return MapDeviceOrientation(task.Result);
             }
             catch (Exception ex)
             {
@@ -105,7 +104,7 @@ namespace WelneVio.Internals.DataProviders.DevicePropertiesImpl
             catch (Exception ex)
             {
                 ErrorLogger.LogError("Error attempting to DPI for WinRT", ex);
-                return "Unknown";
+                return Constants.UnknownValue;
             }
         }
 
@@ -115,7 +114,7 @@ namespace WelneVio.Internals.DataProviders.DevicePropertiesImpl
             {
                 if (Windows.UI.Xaml.Window.Current == null)
                 {
-                    return "Unknown";
+                    return Constants.UnknownValue;
                 }
                 var bounds = Windows.UI.Xaml.Window.Current.Bounds;
                 // Bounds are in view pixels, for example "1366x768".
@@ -124,7 +123,7 @@ namespace WelneVio.Internals.DataProviders.DevicePropertiesImpl
             catch (Exception ex)
             {
                 ErrorLogger.LogError("Error attempting to capture screen resolution for WinRT", ex);
-                return "Unknown";
+                return Constants.UnknownValue;
             }
         }
 
